@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections;
+using Soomla.Store;
+
+public class CoinPanel : MonoBehaviour {
+	public UILabel textLabel;
+
+	IEnumerator Start() {
+		// The balance is read after a 2 second wait; later changes arrive through
+		// OnCurrencyBalanceChanged.
+		yield return new WaitForSeconds(2f);
+		textLabel.text = StoreInventory.GetItemBalance(PlayroomStoreAssets.SOFT_CURRENCY.ItemId).ToString();
+	}
+
+	void OnEnable () {
+		StoreEvents.OnCurrencyBalanceChanged += onBalanceChanged;
+	}
+	
+	void OnDisable () {
+		StoreEvents.OnCurrencyBalanceChanged -= onBalanceChanged;
+	}
+
+	void Update () {
+	
+	}
+
+	void onBalanceChanged (VirtualCurrency arg1, int arg2, int arg3)
+	{
+		// Only the soft currency updates this label.
+		if (arg1.ID == PlayroomStoreAssets.SOFT_CURRENCY.ItemId) {
+			textLabel.text = StoreInventory.GetItemBalance(PlayroomStoreAssets.SOFT_CURRENCY.ItemId).ToString();
+		}
+	}
+}

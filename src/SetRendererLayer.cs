@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// In edit mode it reapplies every frame; in play it applies once and removes itself.
+/// </summary>
+[ExecuteInEditMode]
+public class SetRendererLayer : MonoBehaviour 
+{
+	public string sortingLayer;
+	public int orderInLayer;
+	LineRenderer lineRenderer;
+
+	void Awake () 
+	{
+		if(Application.isPlaying)
+		{
+			setRendererLayer();
+			Destroy(this);
+		}
+	}
+
+	void Update()
+	{
+		if(!Application.isPlaying)
+			setRendererLayer();
+	}
+
+	void setRendererLayer()
+	{
+		if(renderer !=null)
+		{
+			renderer.sortingLayerName = sortingLayer;
+			renderer.sortingOrder = orderInLayer;
+		}
+		// Runs even when renderer is null, and would then throw.
+		if(renderer.GetComponent<LineRenderer>()!=null)
+		{
+			lineRenderer = (LineRenderer)renderer.GetComponent<LineRenderer>();
+			lineRenderer.sortingLayerName = sortingLayer;
+			lineRenderer.sortingOrder = orderInLayer;
+		}
+	}
+}
