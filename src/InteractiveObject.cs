@@ -1,6 +1,6 @@
 using System.Linq;
 using UnityEngine;
-using Utils;
+using static Utils;
 
 /// <summary>
 /// Entry point for clicks and dropped items; it passes the id to every enabled logic on this

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Utils;
+using static Utils;
 using System.Collections.Generic;
 
 /// <summary>

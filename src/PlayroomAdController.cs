@@ -17,7 +17,7 @@ public class PlayroomAdController : Singleton<PlayroomAdController> {
 		}
 		
 		AdCriteria a = new AdCriteria();
-		this.interstitial = AdFactory.CreateInterstitialAd(InterstitialAdType.Google_Interstitial, PlayroomAdController.adUnitId);
+		this.interstitial = AdFactory.CreateInterstitialAd(InterstitialAdType.Google, PlayroomAdController.adUnitId);
 		this.interstitial.LoadAd(a);
 		
 		if(this.interstitial != null){

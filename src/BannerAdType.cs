@@ -1,0 +1,7 @@
+/// <summary>
+/// Banner ad networks known to AdFactory.
+/// </summary>
+public enum BannerAdType
+{
+	Google
+}

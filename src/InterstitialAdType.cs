@@ -1,0 +1,7 @@
+/// <summary>
+/// Interstitial ad networks AdFactory can create.
+/// </summary>
+public enum InterstitialAdType
+{
+	Google
+}

@@ -1,0 +1,141 @@
+// Stand-in for Unity's UnityEngine.GameObject (engine not available on .NET): components, activation, tags, messages.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool inWorld, persistent;
+        internal bool selfActive = true;
+        Transform tr;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name, params Type[] components) : this(name, true)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+        internal GameObject(string name, bool intoWorld)
+        {
+            objName = name ?? "";
+            tr = new Transform();
+            tr.go = this;
+            this.components.Add(tr);
+            if (intoWorld) World.Add(this);
+        }
+
+        public Transform transform { get { return tr; } }
+        public GameObject gameObject { get { return this; } }
+        public int layer { get; set; }
+        public string tag { get; set; } = "Untagged";
+        public bool CompareTag(string t) { return tag == t; }
+        public bool activeSelf { get { return selfActive; } }
+        public bool activeInHierarchy { get { return selfActive && (tr.parent == null || tr.parent.go.activeInHierarchy); } }
+        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+        internal bool Live { get { return inWorld && !destroyed && activeInHierarchy; } }
+        public bool isStatic { get; set; }
+
+        public void SetActive(bool value)
+        {
+            if (selfActive == value) return;
+            selfActive = value;
+            Lifecycle.Refresh(this);
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type) { return Lifecycle.AddComponent(this, type); }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+            return null;
+        }
+        public Component GetComponent(string type)
+        {
+            foreach (var c in components) if (c.GetType().Name == type && !c.destroyed) return c;
+            return null;
+        }
+        public T[] GetComponents<T>() { return Convert<T>(Collect(typeof(T), false, false, true)); }
+        public Component[] GetComponents(Type type) { return Collect(type, false, false, true).ToArray(); }
+        public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+        public Component GetComponentInChildren(Type type) { var l = Collect(type, true, false, false); return l.Count > 0 ? l[0] : null; }
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return Convert<T>(Collect(typeof(T), true, includeInactive, true)); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect(type, true, includeInactive, true).ToArray(); }
+        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
+        public Component GetComponentInParent(Type type)
+        {
+            for (var t = tr; t != null; t = t.parent)
+            {
+                if (!t.go.activeInHierarchy) continue;
+                var c = t.go.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var l = new List<Component>();
+            for (var t = tr; t != null; t = t.parent)
+                if (includeInactive || t.go.activeInHierarchy) foreach (var c in t.go.components) if (c is T && !c.destroyed) l.Add(c);
+            return Convert<T>(l);
+        }
+
+        internal List<Component> Collect(Type type, bool children, bool includeInactive, bool all)
+        {
+            var l = new List<Component>();
+            CollectInto(l, type, children, includeInactive || !children, all);
+            return l;
+        }
+        void CollectInto(List<Component> l, Type type, bool children, bool includeInactive, bool all)
+        {
+            if (!includeInactive && !activeInHierarchy) return;
+            foreach (var c in components)
+                if (type.IsInstanceOfType(c) && !c.destroyed) { l.Add(c); if (!all) return; }
+            if (children)
+                foreach (var ch in tr.children) { ch.go.CollectInto(l, type, true, includeInactive, all); if (!all && l.Count > 0) return; }
+        }
+        static T[] Convert<T>(List<Component> l) { var a = new T[l.Count]; for (int i = 0; i < a.Length; i++) a[i] = (T)(object)l[i]; return a; }
+
+        public void SendMessage(string methodName) { Messages.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, false, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, true, options); }
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool any = false;
+            for (var t = tr; t != null; t = t.parent) any |= Messages.Send(t.go, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool any = Broadcast(methodName, value);
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+        }
+        bool Broadcast(string methodName, object value)
+        {
+            bool any = Messages.Send(this, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
+            foreach (var ch in tr.children.ToArray()) any |= ch.go.Broadcast(methodName, value);
+            return any;
+        }
+
+        public static GameObject Find(string name) { return World.FindByName(name); }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
+        public static GameObject[] FindGameObjectsWithTag(string tag) { return World.Live().FindAll(g => g.tag == tag).ToArray(); }
+
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
+        public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public GUIText guiText { get { return GetComponent<GUIText>(); } }
+    }
+
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+}

@@ -1,0 +1,146 @@
+// Stand-in for Unity's UnityEngine.Transform (engine not available on .NET): hierarchy and parent-chain TRS.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World = 0, Self = 1 }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentTr;
+        internal readonly List<Transform> children = new List<Transform>();
+        Vector3 lp = Vector3.zero, ls = Vector3.one;
+        Quaternion lr = Quaternion.identity;
+
+        internal Transform() { }
+
+        public Vector3 localPosition { get { return lp; } set { lp = value; } }
+        public Quaternion localRotation { get { return lr; } set { lr = value; } }
+        public Vector3 localScale { get { return ls; } set { ls = value; } }
+        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
+
+        public Vector3 position
+        {
+            get { return parentTr == null ? lp : parentTr.TransformPoint(lp); }
+            set { lp = parentTr == null ? value : parentTr.InverseTransformPoint(value); }
+        }
+        public Quaternion rotation
+        {
+            get { return parentTr == null ? lr : parentTr.rotation * lr; }
+            set { lr = parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value; }
+        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 lossyScale { get { return parentTr == null ? ls : Vector3.Scale(parentTr.lossyScale, ls); } }
+
+        public Vector3 right { get { return rotation * Vector3.right; } }
+        public Vector3 up { get { return rotation * Vector3.up; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            var v = lp + lr * Vector3.Scale(ls, p);
+            return parentTr == null ? v : parentTr.TransformPoint(v);
+        }
+        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            var v = parentTr == null ? p : parentTr.InverseTransformPoint(p);
+            v = Quaternion.Inverse(lr) * (v - lp);
+            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+        }
+        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
+        static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+        public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
+
+        public void Translate(Vector3 t) { Translate(t, Space.Self); }
+        public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.World ? t : TransformDirection(t); }
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
+        public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo == null ? t : relativeTo.TransformDirection(t); }
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { Apply(Quaternion.Euler(eulers), relativeTo); }
+        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Apply(Quaternion.Euler(x, y, z), relativeTo); }
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Apply(Quaternion.AngleAxis(angle, axis), relativeTo); }
+        void Apply(Quaternion q, Space relativeTo)
+        {
+            if (relativeTo == Space.Self) lr = lr * q;
+            else rotation = q * rotation;
+        }
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            var q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            var d = worldPosition - position;
+            if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
+        }
+        public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
+        public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
+
+        public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (ReferenceEquals(p, parentTr)) return;
+            for (var t = p; t != null; t = t.parentTr) if (t == this) return;
+            Vector3 wp = position, wsc = lossyScale;
+            Quaternion wr = rotation;
+            if (parentTr != null) parentTr.children.Remove(this);
+            parentTr = p;
+            if (p != null) p.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = wp; rotation = wr;
+                if (p == null) ls = wsc;
+                else { var ps = p.lossyScale; ls = new Vector3(Div(wsc.x, ps.x), Div(wsc.y, ps.y), Div(wsc.z, ps.z)); }
+            }
+            if (go != null) Lifecycle.Reparented(go);
+        }
+        public Transform root { get { var t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index)
+        {
+            if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
+            return children[index];
+        }
+        public int GetSiblingIndex() { return parentTr == null ? World.RootIndex(this) : parentTr.children.IndexOf(this); }
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTr == null) return;
+            var l = parentTr.children; l.Remove(this);
+            l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
+        }
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
+        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTr) if (t == p) return true; return false; }
+
+        public Transform Find(string name)
+        {
+            var t = this;
+            foreach (var part in name.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = null;
+                foreach (var c in t.children) if (c.go.name == part) { next = c; break; }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+        public Transform FindChild(string name) { return Find(name); }
+
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < children.Count; i++) yield return children[i];
+        }
+    }
+
+    public class UnityException : Exception { public UnityException(string message) : base(message) { } }
+}

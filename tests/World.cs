@@ -1,0 +1,29 @@
+// Test helpers: a fresh world (engine, persistent folder, process-wide game state) and objects as a scene holds them.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public static class World
+{
+	/// <summary>A new run of the game: empty world, and a new persistent folder unless one is given (the same device).</summary>
+	public static string Fresh(string persistentDir = null)
+	{
+		persistentDir = persistentDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(persistentDir);
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDir);
+		Host.Reset();
+		typeof(UserData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		Soomla.Store.SoomlaStandIn.ResetForTests();
+		return persistentDir;
+	}
+
+	public static T Add<T>(string name = null, Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name ?? typeof(T).Name);
+		if (parent != null) go.transform.parent = parent;
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+}
