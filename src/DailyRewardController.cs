@@ -24,7 +24,7 @@ public class DailyRewardController : Singleton<DailyRewardController>
 	public void updateDataFromConfig(bool success)
 	{
 		JSONObject table = GameConfig.instance.Get<JSONObject>("DailyRewards", new JSONObject());
-		if (table.Count == 0) return;
+		if (table.Count <= 0) return;
 		int[] coins = new int[table.Count];
 		for (int i = 0; i < coins.Length; i++)
 		{

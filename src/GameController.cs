@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Per-level controller: finishes the level and returns to the level menu.
+/// Per-level controller: finishes the level (marked completed, HUD win popup) and returns to the level menu.
 /// </summary>
 public class GameController : Singleton<GameController>
 {
@@ -11,7 +11,9 @@ public class GameController : Singleton<GameController>
 	{
 		UserData.instance.CurrentLevelCompleted();
 		GameEvents.LevelComplete();
-		// The win popup is shown from here.
+		HudController hud = FindObjectOfType<HudController>();
+		if (hud != null)
+			hud.ShowWinPopup();
 	}
 
 	public void goToMenu()

@@ -137,9 +137,8 @@ public class LevelHintsData : ScriptableObject
 
             XmlSerializer serializer = new XmlSerializer(holder.GetType());
             serializer.Serialize(writer, holder);
-            // The stream is closed before the writer is flushed.
-            stream.Close();
             writer.Flush();
+            stream.Close();
         }
     }
 }

@@ -71,8 +71,9 @@ public class NeighbourChangePuzzle : PuzzleBase
 	public override void prepareToSave()
 	{
 		saveState("reopened", true);
-		// Lit cells are appended to the existing lists. Saving more than once can repeat entries,
-		// which still restore the same state.
+		// Only the cells lit now are saved; cells switched off since the last save must not come back.
+		changedI.Clear();
+		changedJ.Clear();
 		for (int i = 0; i < 4; ++i)
 		{
 			for (int j = 0; j < 4; ++j)

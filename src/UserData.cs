@@ -89,8 +89,8 @@ public class UserData
 
 			XmlSerializer serializer = new XmlSerializer(data.GetType());
 			serializer.Serialize(writer, data);
-			stream.Close();
 			writer.Flush();
+			stream.Close();
 		}
 	}
 
@@ -263,7 +263,7 @@ public class UserData
 
     public class UserDataContainer
     {
-        [XmlAttribute("LastRewardTime")]
+        [XmlElement("LastRewardTime")]
         public DateTime? lastRewardTime;
         [XmlAttribute("givenRewardCount")]
         public int givenRewardCount;

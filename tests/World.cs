@@ -20,6 +20,13 @@ public static class World
 		return persistentDir;
 	}
 
+	/// <summary>Script exceptions are logged by the engine, not thrown: this fails the test on any.</summary>
+	public static void NoErrors()
+	{
+		foreach (string line in Host.Logs)
+			if (line.StartsWith("Exception:") || line.StartsWith("Error:")) throw new Xunit.Sdk.XunitException(line);
+	}
+
 	public static T Add<T>(string name = null, Transform parent = null) where T : Component
 	{
 		GameObject go = new GameObject(name ?? typeof(T).Name);

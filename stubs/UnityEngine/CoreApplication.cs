@@ -11,8 +11,6 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
     public static class Application
     {
         internal static List<string> scenes = new List<string>();
@@ -22,12 +20,9 @@ namespace UnityEngine
 
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static int loadedLevel { get { return level; } }
         public static string loadedLevelName { get { return levelName; } }
-        public static int levelCount { get { return scenes.Count; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static string persistentDataPath
         {
             get
@@ -137,19 +132,10 @@ namespace UnityEngine
         static void Write(string line) { Console.WriteLine(line); Host.Logs.Add(line); }
         static string Text(object m) { return m == null ? "Null" : m.ToString(); }
         public static void Log(object message) { Write(Text(message)); }
-        public static void Log(object message, Object context) { Write(Text(message)); }
         public static void LogWarning(object message) { Write("Warning: " + Text(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write("Error: " + Text(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Write("Exception: " + exception); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-        public static void Break() { }
-        public static bool isDebugBuild { get { return true; } }
     }
 
     public sealed class WWW : IDisposable
@@ -164,7 +150,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             task = Task.Run(() => Fetch(url));
             lock (inFlight) inFlight.Add(task);
         }
@@ -194,7 +179,6 @@ namespace UnityEngine
             catch (Exception e) { err = e is TaskCanceledException ? "Request timed out" : e.Message; }
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }
         public float progress { get { return isDone ? 1f : 0f; } }
         public string error { get { return isDone ? err : null; } }

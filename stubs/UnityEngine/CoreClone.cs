@@ -131,8 +131,8 @@ namespace UnityEngine
             var root = CloneTree(go, null, remap, pairs);
             root.objName = go.name + "(Clone)";
             foreach (var p in pairs) Serial.CopyFields(p.Key, p.Value, remap);
-            if (position.HasValue) root.transform.position = position.Value;
-            if (rotation.HasValue) root.transform.rotation = rotation.Value;
+            root.transform.position = position ?? go.transform.position;
+            root.transform.rotation = rotation ?? go.transform.rotation;
             AddToWorld(root);
             Lifecycle.Refresh(root);
             return comp != null ? remap[comp] : root;
@@ -141,7 +141,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> remap, List<KeyValuePair<Component, Component>> pairs)
         {
             var g = new GameObject(src.name, false);
-            g.layer = src.layer; g.tag = src.tag; g.selfActive = src.selfActive; g.isStatic = src.isStatic;
+            g.layer = src.layer; g.tag = src.tag; g.selfActive = src.selfActive;
             var t = g.transform;
             remap[src] = g; remap[src.transform] = t;
             t.localPosition = src.transform.localPosition; t.localRotation = src.transform.localRotation; t.localScale = src.transform.localScale;

@@ -29,12 +29,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) { return tag == t; }
         public bool activeSelf { get { return selfActive; } }
         public bool activeInHierarchy { get { return selfActive && (tr.parent == null || tr.parent.go.activeInHierarchy); } }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         internal bool Live { get { return inWorld && !destroyed && activeInHierarchy; } }
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -52,35 +49,20 @@ namespace UnityEngine
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return Convert<T>(Collect(typeof(T), false, false, true)); }
-        public Component[] GetComponents(Type type) { return Collect(type, false, false, true).ToArray(); }
-        public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-        public Component GetComponentInChildren(Type type) { var l = Collect(type, true, false, false); return l.Count > 0 ? l[0] : null; }
+        public T GetComponentInChildren<T>() { var l = Collect(typeof(T), true, false, false); return l.Count > 0 ? (T)(object)l[0] : default(T); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Convert<T>(Collect(typeof(T), true, includeInactive, true)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect(type, true, includeInactive, true).ToArray(); }
-        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-        public Component GetComponentInParent(Type type)
+        public T GetComponentInParent<T>()
         {
+            var type = typeof(T);
             for (var t = tr; t != null; t = t.parent)
             {
                 if (!t.go.activeInHierarchy) continue;
                 var c = t.go.GetComponent(type);
-                if (c != null) return c;
+                if (c != null) return (T)(object)c;
             }
-            return null;
-        }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var l = new List<Component>();
-            for (var t = tr; t != null; t = t.parent)
-                if (includeInactive || t.go.activeInHierarchy) foreach (var c in t.go.components) if (c is T && !c.destroyed) l.Add(c);
-            return Convert<T>(l);
+            return default(T);
         }
 
         internal List<Component> Collect(Type type, bool children, bool includeInactive, bool all)
@@ -103,12 +85,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, false, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, true, options); }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            for (var t = tr; t != null; t = t.parent) any |= Messages.Send(t.go, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
         public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
@@ -125,7 +101,6 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) { return World.FindByName(name); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return World.Live().FindAll(g => g.tag == tag).ToArray(); }
 

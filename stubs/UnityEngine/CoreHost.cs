@@ -106,7 +106,6 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Loop.time; } }
         public static float deltaTime { get { return Host.FrameTime * Loop.timeScale; } }
-        public static float unscaledDeltaTime { get { return Host.FrameTime; } }
         public static float realtimeSinceStartup { get { return (float)Loop.realtime; } }
         public static float timeSinceLevelLoad { get { return (float)Loop.levelTime; } }
         public static int frameCount { get { return Loop.frameCount; } }
@@ -139,8 +138,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
         public static int touchCount { get { return 0; } }
-        public static bool anyKey { get { return pressed.Count > 0 || held[0] || held[1] || held[2]; } }
-        public static bool anyKeyDown { get { return pressed.Count > 0 || down[0] || down[1] || down[2]; } }
     }
 
     public static class Screen

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static void Add(GameObject g) { g.inWorld = true; all.Add(g); }
         internal static void Remove(GameObject g) { g.inWorld = false; all.Remove(g); }
         internal static List<GameObject> Live() { return all.FindAll(g => g.Live); }
-        internal static int RootIndex(Transform t) { return all.FindAll(g => g.transform.parent == null).IndexOf(t.gameObject); }
 
         internal static List<Object> FindAll(Type type, bool first)
         {

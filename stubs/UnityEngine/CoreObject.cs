@@ -9,8 +9,6 @@ namespace UnityEngine
         internal bool destroyed;
         internal string objName = "";
         public virtual string name { get { return objName; } set { objName = value ?? ""; } }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         internal virtual bool IsAlive { get { return !destroyed; } }
@@ -30,11 +28,9 @@ namespace UnityEngine
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Lifecycle.ScheduleDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Lifecycle.DestroyNow(obj, true); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Lifecycle.DestroyNow(obj, true); }
         public static void DontDestroyOnLoad(Object target) { Lifecycle.KeepOnLoad(target); }
         public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, null); }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { var all = World.FindAll(type, true); return all.Count > 0 ? all[0] : null; }
         public static T[] FindObjectsOfType<T>() where T : Object { return World.FindAll(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
@@ -42,6 +38,4 @@ namespace UnityEngine
 
         internal Object ShallowCopy() { var c = (Object)MemberwiseClone(); return c; }
     }
-
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 }

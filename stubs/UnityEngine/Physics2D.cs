@@ -150,6 +150,12 @@ namespace UnityEngine
         public float gravityScale = 1f, mass = 1f;
         public CollisionDetectionMode2D collisionDetectionMode;
 
+        // Plain kinematic step: the body moves by its velocity each frame (no gravity, no collisions).
+        void Update()
+        {
+            if (!isKinematic) transform.position += (Vector3)(velocity * Time.deltaTime);
+        }
+
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (!isKinematic) velocity += force * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime) / mass;
