@@ -72,5 +72,6 @@ public class Aquarium : PuzzleBase {
 		fishes.Remove(fishWithKey);
 		fishWithKey = null;
 		saveState("fish", true);
+		checkComplete();
 	}
 }

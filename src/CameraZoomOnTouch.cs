@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Toggles the main camera between its normal size (FREE) and a zoomed size (ZOOMED), easing the
-/// orthographic size; every state change is passed to the player (OnCameraStateChanged).
+/// orthographic size; every state change, and the closing of a zoomed view, is passed to the player
+/// (OnCameraStateChanged).
 /// </summary>
 public class CameraZoomOnTouch : MonoBehaviour {
 	// ZOOMED size = normal size * zoomFactor (above 1 shows more of the scene).
@@ -23,20 +24,38 @@ public class CameraZoomOnTouch : MonoBehaviour {
 				return;
 			}
 			_state = value;
+			tellPlayer();
+		}
+	}
 
-			CharacterController player = CharacterController.instance;
-			if (player == null) {
-				player = FindObjectOfType<CharacterController>();
-			}
-			if (player != null) {
-				player.OnCameraStateChanged(value);
-			}
+	private void tellPlayer() {
+		CharacterController player = CharacterController.instance;
+		if (player == null) {
+			player = FindObjectOfType<CharacterController>();
+		}
+		if (player != null) {
+			player.OnCameraStateChanged(_state);
 		}
 	}
 
 	private void Awake() {
 		this.cam = GetComponent<Camera>();
 		this.freeSize = this.cam.orthographicSize;
+	}
+
+	// ShowPuzzle freezes the player; closing the zoomed view frees it again unless the camera is zoomed.
+	private void OnEnable() {
+		Singleton<ZoomObjectContainer>.instance.OnObjectDestroyed += zoomClosed;
+	}
+
+	private void OnDisable() {
+		if (Singleton<ZoomObjectContainer>.HasInstance) {
+			Singleton<ZoomObjectContainer>.instance.OnObjectDestroyed -= zoomClosed;
+		}
+	}
+
+	private void zoomClosed(GameObject obj) {
+		tellPlayer();
 	}
 
 	public void switchState() {

@@ -27,7 +27,7 @@ public class Combine : InventoryItem
 
 						// The result is added before the zoomed view is destroyed; the container's
 						// zoomed object is the other ingredient.
-						Singleton <Inventory>.instance.addToInventory(combine.resultObject);
+						Singleton <Inventory>.instance.addToInventory(combine.resultObject, null, true);
 						Singleton <ZoomObjectContainer>.instance.DestroyContainedObject();
 						Singleton <Inventory>.instance.repositionInNextFrame();
 						return;
@@ -59,7 +59,7 @@ public class Combine : InventoryItem
 							GA.API.Design.NewEvent("ItemUsed:Success:"+itemName+":Combine:"+combine.itemName);
 							Singleton<Inventory>.instance.ItemUsed(combine.itemName,ItemUsedType.Combine);
 							Singleton<Inventory>.instance.ItemUsed(itemName, ItemUsedType.Combine);
-							Singleton <Inventory>.instance.addToInventory(cmbi.resultObject);
+							Singleton <Inventory>.instance.addToInventory(cmbi.resultObject, null, true);
 							Singleton<Inventory>.instance.repositionInNextFrame();
 							return;
 						}
@@ -70,7 +70,7 @@ public class Combine : InventoryItem
 		// The fail event is sent only when another inventory item was hit but no pair matched.
 		if(inventItem != null)
 		{
-			GA.API.Design.NewEvent("ItemUsed:Fail:"+itemName+":Combine:"+inventItem.name);
+			GA.API.Design.NewEvent("ItemUsed:Fail:"+itemName+":Combine:"+inventItem.itemName);
 		}
 
 		Singleton <Inventory>.instance.repositionInNextFrame();

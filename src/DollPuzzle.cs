@@ -34,11 +34,11 @@ public class DollPuzzle : PuzzleBase {
 		}
         if (hasState("holesState")) {
             holesState = getState<int[]>("holesState");
-            for (int i = 0; i < holesState.Length; i++) {
+            // The state is kept per hole: the needles fill the filled holes in turn.
+            int needle = 0;
+            for (int i = 0; i < holesState.Length && needle < needles.Length; i++) {
                 if (holesState[i] == 1) {
-                    // Restores needle i into hole i, which assumes needles and holes share
-                    // indices.
-                    needles[i].transform.position = holes[i].position;
+                    needles[needle++].transform.position = holes[i].position;
                 }
             }
         }

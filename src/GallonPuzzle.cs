@@ -16,9 +16,9 @@ public class GallonPuzzle : PuzzleBase {
 	// Use this for initialization
 	void Start () {
         gallon.GetComponent<AddToInventoryLogic>().OnApply += onApplied;
-        // A saved completion replays the completion effects on load.
+        // Solved routes saved earlier show the full gallon again; the puzzle completes only when it is taken.
         if (getState("completed")) {
-            puzzleComplete();
+            RPpuzzleComplete();
         }
         if (hasState("data")) {
             // Restores the RoutesPuzzle on this object from data saved in prepareToSave.

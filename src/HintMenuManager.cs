@@ -59,10 +59,10 @@ public class HintMenuManager : MonoBehaviour {
 			showHintBtn.gameObject.SetActive(false);
 			empty = true;
 		}
-		// Selection order: the dragged item, then the zoomed object if it has a hint, then the
-		// first grid entry.
+		// Selection order: the dragged item if it has a hint, then the zoomed object if it has a
+		// hint, then the first grid entry.
 		if (!empty) {
-			if (!isDraged) {
+			if (!isDraged || !inventoryItems.ContainsKey(dragedItemId)) {
 				if (ZoomObjectContainer.instance.zoomedObject != null && data.getItemHintData(ZoomObjectContainer.instance.zoomedObject.GetComponent<ZoomedObject>().objName) != null) {
 						enter (ZoomObjectContainer.instance.zoomedObject.GetComponent<ZoomedObject>().objName);
 				} else {

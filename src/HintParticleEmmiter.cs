@@ -27,14 +27,13 @@ public class HintParticleEmmiter : MonoBehaviour {
 	}
 	
 	void OnAction(string item) {
-		// Zeroing t pushes back the running countdown. The coroutine ends after creating a
-		// particle, so it is restarted only in that case.
+		// Zeroing t pushes back the countdown, restarted as it ends after its check at 60 s.
 		t = 0;
 		if (particle != null){
 						Destroy(particle.gameObject);
-						StopCoroutine("waitForHint");
-						StartCoroutine("waitForHint");
 				}
+		StopCoroutine("waitForHint");
+		StartCoroutine("waitForHint");
 	}
 
 	IEnumerator waitForHint(){
@@ -74,6 +73,8 @@ public class HintParticleEmmiter : MonoBehaviour {
 	}
 
 	void OnDestroy() {
+		GameEvents.onItemCollected -= OnAction;
+		GameEvents.onItemUsed -= OnAction;
 		if (particle != null) {
 			Destroy(particle.gameObject);
 		}

@@ -12,10 +12,9 @@ public class LanguageChangeController : MonoBehaviour
     void Start()
     {
         flagsName = Localization.dictionary["Flag"];
-        string[] nativeLanguage = Localization.dictionary["LanguageNativeName"];
-        // Index of the current language in the native-name list. The same index is used into Flag
-        // and knownLanguages, so all three lists must share one order.
-        index = Array.IndexOf(nativeLanguage, Localization.language);
+        // Index of the current language in knownLanguages; the same index is used into Flag, so
+        // both lists share one order.
+        index = Array.IndexOf(Localization.knownLanguages, Localization.language);
         flag.spriteName = flagsName[index];
 
     }

@@ -30,6 +30,13 @@ public class LevelActionsTracker : MonoBehaviour {
         GameEnergy.instance.OnManaUsed += onEnergyUsed;
     }
 
+    // Each level's trail starts empty; the object itself lives on across scenes.
+    void OnLevelWasLoaded(int level)
+    {
+        actionCount = 0;
+        levelActions = string.Empty;
+    }
+
     void OnEnable()
     {
         GameEvents.onItemCollected += onItemCollected;

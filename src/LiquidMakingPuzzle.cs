@@ -30,9 +30,11 @@ public class LiquidMakingPuzzle : PuzzleBase
 			syringe.LiquidColor = color;
 			syringe.value = val;
 			int flaskIndex = getState<int>("syringe_flask");
-			// The syringe is restored above the flask it was last filled from, so the saved flask
-			// index has to stay within the flasks array.
-			syringe.transform.position = flasks[flaskIndex].transform.position + new Vector3(0.5f, 1f, syringe.transform.position.z);
+			// The syringe is restored where OnSyringeApplied placed it above the flask it was last
+			// filled from, so the saved flask index has to stay within the flasks array.
+			Vector3 p = flasks[flaskIndex].transform.position + new Vector3(0.2f, 1f, 0);
+			p.z = syringe.transform.position.z;
+			syringe.transform.position = p;
 		}
 		
 		if (getState("mainFlaskRemoved"))

@@ -16,6 +16,8 @@ public class Mirror : PuzzleBase
 		dirt.OnApply += OnDirtRemoved;
 		paperArea.OnApply += OnPaperAdded;
 		if (getState<bool>("dirt")) {
+			// Disabled first so the dirt's own Start cannot switch its chained paper area off again.
+			dirt.enabled = false;
 			Destroy(dirt.gameObject);
 			// Once the dirt is gone, the paper area is enabled only until the paper has been
 			// placed.

@@ -27,7 +27,7 @@ public class MusicBox : PuzzleBase
 
 		// Reaching the end point opens the box. The position is checked before the clamp below, so
 		// it uses last frame's drag.
-		if (Utils.V3Equal(key.position, toDrag.position)) {
+		if (!IsComplete && Utils.V3Equal(key.position, toDrag.position)) {
 			applyWhenOpened.Apply(objectId);
 			saveState("boxOpened", true);
 		}

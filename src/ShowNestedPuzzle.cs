@@ -15,12 +15,11 @@ public class ShowNestedPuzzle : InteractiveObjectLogic {
 
 	private void Awake() {
 		GameObject nestedObject = GameObject.Find(this.showPuzzle.name + "(nested)");
-		// A later trigger keeps its own completion targets and data and pushes them into the
+		// Every trigger keeps its own completion targets and data and pushes them into the
 		// shared puzzle on each apply.
+		this.externalData = this.showPuzzle.externalData;
+		this.enableAfterComplete = this.showPuzzle.enableAfterComplete;
 		if (nestedObject) {
-			this.externalData = this.showPuzzle.externalData;
-			this.enableAfterComplete = this.showPuzzle.enableAfterComplete;
-
 			Destroy(this.showPuzzle.gameObject);
 			this.showPuzzle = nestedObject.GetComponent<ShowPuzzle>();
 			if (this.showPuzzle == null) {

@@ -68,6 +68,7 @@ public class TelescopePuzzle : PuzzleBase {
 			// Removes the dial scripts so the solved code can no longer be changed.
 			Destroy(numbers[i].GetComponent<TouchNumber>());
 		}
+		base.puzzleComplete();
 	}
 	
 	public override object getData() {

@@ -50,6 +50,7 @@ public class XrayMousePuzzle : PuzzleBase
 			values= _values;
 			itemForScan.gameObject.SetActive(true);
 			itemForScan.sprite = _sprite;
+			scanedSprite.sprite = (Sprite)values["sprite"];
 
 			onItemInserted();
 		}

@@ -31,9 +31,9 @@ public static class Issue3Helpers
 	{
 		GameObject go = new GameObject(n + "Floor");
 		go.layer = Layer("FloorTouch");
-		go.transform.position = new Vector3(0, y, 0);
+		go.transform.position = new Vector3(0, y, 1);
 		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-		box.size = new Vector2(width, 2);
+		box.size = new Vector2(width, 6);
 		if (Scene.MainCamera.GetComponent<CameraZoomOnTouch>() == null) Scene.MainCamera.gameObject.AddComponent<CameraZoomOnTouch>();
 		Scene.Player.touchMask = 1 << Layer("FloorTouch") | 1 << Layer("Interactive");
 		Scene.Player.interactiveMask = 1 << Layer("Interactive");
@@ -58,6 +58,38 @@ public static class Issue3Helpers
 		Host.SetMouseButton(0, false);
 	}
 
+	/// <summary>Turns a tree built in the world into a prefab (leaves the world, no further messages).</summary>
+	public static T Asset<T>(T root, string path = null) where T : Component
+	{
+		Host.RegisterPrefab(path ?? "prefabs/" + root.name + System.Guid.NewGuid(), root.gameObject);
+		root.gameObject.SetActive(true);
+		return root;
+	}
+
+	/// <summary>An inactive object to build a prefab in (no messages until it is an asset).</summary>
+	public static T Hidden<T>(string name, Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent;
+		else go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>An InteractivePuzzle prefab whose parts are zoomed objects applied by a tap.</summary>
+	public static InteractivePuzzle Steps(int parts, string id = "steps")
+	{
+		InteractivePuzzle puzzle = World.Add<InteractivePuzzle>(id);
+		puzzle.objectId = id;
+		puzzle.interactives = new InteractiveObjectLogic[parts];
+		for (int i = 0; i < parts; i++)
+		{
+			InteractiveObject part = Io("part" + i, i * 2, 0, true);
+			part.transform.parent = puzzle.transform;
+			puzzle.interactives[i] = Logic<ApplyTrigger>(part);
+		}
+		return Asset(puzzle);
+	}
+
 	public static GameObject Item(string id, Dict values = null)
 	{
 		Singleton<Inventory>.instance.addToInventory(id, values);
@@ -66,13 +98,16 @@ public static class Issue3Helpers
 	}
 
 	/// <summary>NGUI's drag of an inventory icon released over a main-camera world point.</summary>
-	public static void Drop(GameObject icon, Vector3 world, GameObject hovered = null)
+	public static void Drop(GameObject icon, Vector3 world, System.Action during = null) { DropAt(icon, Utils.MainToGui(world), during); }
+
+	/// <summary>NGUI's press, drag and release of an icon moved to a GUI-camera world point.</summary>
+	public static void DropAt(GameObject icon, Vector3 gui, System.Action during = null)
 	{
 		icon.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		icon.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
-		icon.transform.position = Utils.MainToGui(world);
+		icon.transform.position = gui;
 		icon.SendMessage("OnDrag", Vector2.zero, SendMessageOptions.DontRequireReceiver);
-		UICamera.hoveredObject = hovered;
+		if (during != null) during();
 		icon.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
 		icon.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		Host.RunFrames(1);

@@ -32,8 +32,12 @@ public class Issue4GridTests
 		int[] values = { 2, 9, 6, 7, 5, 1, 4, 3, 8 };
 		return Prefab<Lucky15>(p =>
 		{
-			p.buttons = Enumerable.Range(0, 9).Select(i => Add<PuzzleButton2>(p, "b" + i, i % 3, -(i / 3), typeof(Data), typeof(TextMesh), typeof(CTweenColor))).ToArray();
-			for (int i = 0; i < 9; i++) { p.buttons[i].puzzle = p; p.buttons[i].GetComponent<Data>().Add("value", values[i]); }
+			p.buttons = Enumerable.Range(0, 9).Select(i => Add<PuzzleButton2>(p, "b" + i, i % 3, -(i / 3), typeof(Data), typeof(TextMesh), typeof(SpriteRenderer), typeof(CTweenColor))).ToArray();
+			for (int i = 0; i < 9; i++)
+			{
+				p.buttons[i].puzzle = p; p.buttons[i].GetComponent<Data>().Add("value", values[i]);
+				p.buttons[i].GetComponent<CTweenColor>().toColor = Color.green;
+			}
 			p.rowLights = Enumerable.Range(0, 3).Select(i => Add<SpriteSwitcher>(p)).ToArray();
 			p.columnLights = Enumerable.Range(0, 3).Select(i => Add<SpriteSwitcher>(p)).ToArray();
 		});
@@ -45,7 +49,13 @@ public class Issue4GridTests
 		Level();
 		Lucky15 p = Open(Lucky());
 		Assert.Equal(new[] { 1, 1, 2 }, p.rowLights.Select(l => l.state));
-		Tap(p.buttons[0], 2);
+		SpriteRenderer first = p.buttons[0].GetComponent<SpriteRenderer>();
+		Tap(p.buttons[0]);
+		Host.RunFrames(60);
+		Assert.Equal(Color.green, first.color);
+		Tap(p.buttons[0]);
+		Host.RunFrames(60);
+		Assert.Equal(Color.white, first.color);
 		Tap(p.buttons[0]); Tap(p.buttons[8]);
 		Assert.Equal(new Vector3(2, -2, 0), p.buttons[0].transform.localPosition);
 		p = Reopen<Lucky15>(true);
@@ -68,8 +78,8 @@ public class Issue4GridTests
 		{
 			for (int i = 0; i < 36; i++)
 			{
-				TouchNumber n = Add<TouchNumber>(s, "btn" + i, i % 6, -(i / 6), typeof(Renderer), typeof(Data));
-				n.allowedValues = "123456"; n.textMesh = Text(n);
+				TouchNumber n = Dial(s, "123456");
+				n.gameObject.AddComponent<Data>();
 				n.GetComponent<Data>().data = Data("row", i / 6, "col", i % 6, "group", g[i]);
 				if (g[i] > 0) n.index = g[i] - 1;
 				s.buttonsList.Add(n);

@@ -1,5 +1,6 @@
 // Issue 4 helpers: puzzle prefabs built as assets, opened and reopened through a ShowPuzzle, taps and mouse drags.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 public static class Issue4Helpers
@@ -7,7 +8,13 @@ public static class Issue4Helpers
 	public static int Done;
 	public static ShowPuzzle Show;
 
-	public static void Level() { Scene.Level(); Done = 0; }
+	/// <summary>A level scene; GameEvents handlers left by destroyed objects of earlier tests are dropped (a new process has none).</summary>
+	public static void Level()
+	{
+		foreach (FieldInfo f in typeof(GameEvents).GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
+		Scene.Level();
+		Done = 0;
+	}
 
 	/// <summary>An asset: built while inactive (nothing wakes), then registered so it stays out of the world.</summary>
 	public static T Prefab<T>(Action<T> build) where T : Component
@@ -48,10 +55,11 @@ public static class Issue4Helpers
 		return d;
 	}
 
-	public static T Open<T>(T prefab, Dict data = null) where T : PuzzleBase
+	public static T Open<T>(T prefab, Dict data = null, Action<ShowPuzzle> setup = null) where T : PuzzleBase
 	{
 		Show = Scene.Shower(prefab, "1", data);
 		Show.PuzzleComplete += () => Done++;
+		if (setup != null) setup(Show);
 		return Reopen<T>();
 	}
 
@@ -64,6 +72,29 @@ public static class Issue4Helpers
 	}
 
 	public static void Tap(Component c, int times = 1) { for (int i = 0; i < times; i++) Scene.Tap(c); }
+
+	/// <summary>Taps the children of the puzzle with these names.</summary>
+	public static void Press(Component puzzle, params string[] names) { foreach (string n in names) Tap(puzzle.transform.Find(n)); }
+
+	public static TouchNumber Dial(Component parent, string values, float x = 0)
+	{
+		TouchNumber n = Add<TouchNumber>(parent, "dial", x, 0, typeof(Renderer));
+		n.allowedValues = values;
+		n.textMesh = Text(n);
+		return n;
+	}
+
+	public static void Near(Vector3 expected, Vector3 actual) { Xunit.Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual); }
+
+	/// <summary>NGUI's drag of an inventory icon released over a main-camera world point.</summary>
+	public static void DropItem(string id, Vector3 world)
+	{
+		GameObject icon = Singleton<Inventory>.instance.getItemById(id);
+		icon.SendMessage("OnDragStart");
+		icon.transform.position = Utils.MainToGui(world);
+		icon.SendMessage("OnDragEnd");
+		Host.RunFrames(1);
+	}
 
 	/// <summary>A mouse drag: press on the object, move the pointer to the world point, release.</summary>
 	public static void DragTo(Component c, float x, float y)

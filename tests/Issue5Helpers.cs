@@ -1,5 +1,6 @@
 // Issue 5 helpers: puzzle prefabs built from parts, opened through ShowPuzzle, played with the engine's mouse messages.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static class Issue5Helpers
@@ -61,6 +62,33 @@ public static class Issue5Helpers
 		T puzzle = Scene.Open<T>(Show);
 		Host.RunFrames(1);
 		return puzzle;
+	}
+
+	/// <summary>Routes on the puzzle: a triangle of bulbs 0-1-2 with a tail 2-3 (one stroke starts at 2 or 3); the restart
+	/// button is wired as a scene does.</summary>
+	public static RoutesPuzzle Routes(PuzzleBase host)
+	{
+		host.gameObject.AddComponent<LineRenderer>();
+		RoutesPuzzle routes = host.gameObject.AddComponent<RoutesPuzzle>();
+		routes.puzzle = host.gameObject;
+		routes.restartBtn = Part<ForwardEvents>(host, "restart", 0, -3, typeof(BoxCollider2D)).transform;
+		routes.restartBtn.GetComponent<ForwardEvents>().onMouseDown.Add(new EventDelegate(routes, "restart"));
+		float[] x = { -1, 1, 0, 0 }, y = { 0, 0, 1, 2 };
+		int[][] links = { new[] { 1, 2 }, new[] { 0, 2 }, new[] { 0, 1, 3 }, new[] { 2 } };
+		routes.bulbs = new RoutesPuzzleBulb[4];
+		for (int i = 0; i < 4; i++)
+		{
+			routes.bulbs[i] = Part<RoutesPuzzleBulb>(host, "bulb" + i, x[i], y[i], typeof(SpriteRenderer), typeof(CircleCollider2D));
+			routes.bulbs[i].index = i;
+			routes.bulbs[i].puzzle = routes;
+		}
+		for (int i = 0; i < 4; i++) routes.bulbs[i].neighbours = links[i].Select(j => routes.bulbs[j]).ToArray();
+		return routes;
+	}
+
+	public static void Stroke(Component puzzle, params int[] bulbs)
+	{
+		foreach (int i in bulbs) Scene.Tap(puzzle.GetComponent<RoutesPuzzle>().bulbs[i]);
 	}
 
 	public static Sprite[] Sprites(int n)

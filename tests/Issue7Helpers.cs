@@ -59,7 +59,9 @@ public static class Issue7Helpers
 
 	public static void DragTo(Component c, Component onto) { DragTo(c, onto.transform.position.x, onto.transform.position.y); }
 
-	public static void Hit(Component c, Component other) { Send(c, "OnCollisionEnter2D", new Collision2D(other.GetComponent<Collider2D>())); }
+	public static void Hit(Component c, Component other) { Hit(c, other.gameObject); }
+
+	public static void Hit(Component c, GameObject other) { Send(c, "OnCollisionEnter2D", new Collision2D(other.GetComponent<Collider2D>())); }
 
 	public static ShowPuzzle Show(PuzzleBase prefab, Action onComplete)
 	{
@@ -68,6 +70,8 @@ public static class Issue7Helpers
 		show.PuzzleComplete += onComplete;
 		return show;
 	}
+
+	public static void Near(Vector3 expected, Vector3 actual) { Xunit.Assert.True((expected - actual).magnitude < 1e-4f, expected + " != " + actual); }
 
 	public static bool Logged(string text) { return Host.Logs.Exists(l => l.Contains(text)); }
 }

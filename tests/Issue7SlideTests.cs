@@ -6,6 +6,7 @@ using static Issue7Helpers;
 public class Issue7SlideTests
 {
 	int done;
+	static readonly Color Blue = new Color(0, 0, 1);
 
 	static BallMovingPuzzle Balls()
 	{
@@ -21,12 +22,12 @@ public class Issue7SlideTests
 		return Seal(p);
 	}
 
-	static void Flick(BallMovingPuzzle p, Transform ball, float dx, float dy)
+	static void Flick(BallMovingPuzzle p, Component ball, float dx, float dy)
 	{
-		Mouse(ball.position);
+		Mouse(ball.transform.position);
 		Send(p, "OnDragStart");
 		Host.RunFrames(1);
-		Mouse(ball.position + new Vector3(dx, dy));
+		Mouse(ball.transform.position + new Vector3(dx, dy));
 		Host.RunFrames(1);
 		Send(p, "OnDragEnd");
 		Host.RunFrames(30);
@@ -38,6 +39,7 @@ public class Issue7SlideTests
 		Scene.Level();
 		var p = Scene.Open<BallMovingPuzzle>(Show(Balls(), () => done++));
 		Transform b1 = p.balls[0].transform, b2 = p.balls[1].transform;
+		Flick(p, p.transform.Find("wall"), 3, 0);
 		Flick(p, b1, 0.3f, 0.1f);
 		Assert.Equal(new Vector3(-3, 0, 0), b1.localPosition);
 		Flick(p, b1, 2, 0.6f);
@@ -181,7 +183,7 @@ public class Issue7SlideTests
 		p.checkedGlass = Add<BoxCollider2D>(p, "checked", 0, -2, typeof(SpriteRenderer)).transform;
 		p.checkedGlass.localScale = new Vector3(2, 2, 1);
 		Glass(p, "a", -3, Color.red);
-		Glass(p, "b", 0, Color.blue);
+		Glass(p, "b", 0, Blue);
 		Glass(p, "erase", 3, Color.white);
 		return Seal(p);
 	}
@@ -228,13 +230,13 @@ public class Issue7SlideTests
 		ShowPuzzle show = Show(Seal(p), () => done++);
 		p = Scene.Open<ChemistryBoard>(show);
 		p.OnGlassDragUp(Color.red, "a");
-		p.OnGlassDragUp(Color.blue, "b");
+		p.OnGlassDragUp(Blue, "b");
 		p.OnGlassDragUp(Color.white, "erase");
-		p.OnGlassDragUp(Color.blue, "b");
+		p.OnGlassDragUp(Blue, "b");
 		Scene.Close();
 		p = Scene.Open<ChemistryBoard>(show);
 		Host.RunFrames(1);
-		Assert.Equal(Color.blue * 0.5f + Color.white * 0.5f, p.checkedGlass.GetComponent<SpriteRenderer>().color);
+		Assert.Equal(new Color(0.5f, 0.5f, 1), p.checkedGlass.GetComponent<SpriteRenderer>().color);
 		Assert.Equal(0, done);
 		p.OnGlassDragUp(Color.red, "a");
 		World.NoErrors();

@@ -2,85 +2,179 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using static Issue8Helpers;
+using static World;
+using static Xunit.Assert;
 
 public class Issue8LevelFlowTests
 {
 	[Fact]
-	public void HudOpensAndClosesZoomPauseRefillAndTaskPopups()
+	public void HudOpensAndClosesZoomTaskRefillAndPauseWhichResumesOrGoesToTheMenu()
 	{
 		Level();
-		CameraZoomOnTouch zoom = Scene.MainCamera.gameObject.AddComponent<CameraZoomOnTouch>();
-		HudController hud = Hud();
-		Host.RunFrames(1);
-		TaskPopup task = hud.taskPopup.GetComponent<TaskPopup>();
+		Add<GameController>();
+		var zoom = Scene.MainCamera.gameObject.AddComponent<CameraZoomOnTouch>();
+		var hud = Hud();
+		Frame();
+		var task = hud.taskPopup.GetComponent<TaskPopup>();
 		int closed = 0;
 		task.OnPopupClosed += () => closed++;
-		Assert.True(task.gameObject.activeSelf);
+		True(task.gameObject.activeSelf);
 		Click(task);
-		Assert.Equal(1, closed);
-		Assert.False(task.gameObject.activeSelf || task.coll.activeSelf);
-
+		True(closed == 1 && Hidden(task.gameObject, task.coll));
 		Click(hud.cameraZoomBtn);
-		Assert.Equal(CameraState.ZOOMED, zoom.state);
+		Equal(CameraState.ZOOMED, zoom.state);
 		Scene.Open<WaterPuzzle>(Scene.Shower(Puzzle()));
-		Assert.True(hud.closeZoomedBtn.gameObject.activeSelf && hud.hintBtn.activeSelf);
-		Assert.False(hud.cameraZoomBtn.gameObject.activeSelf);
+		True(Shown(hud.closeZoomedBtn.gameObject, hud.hintBtn) && Hidden(hud.cameraZoomBtn.gameObject));
 		Click(hud.closeZoomedBtn);
-		Assert.Null(ZoomObjectContainer.instance.zoomedObject);
-		Assert.False(hud.closeZoomedBtn.gameObject.activeSelf || hud.hintBtn.activeSelf);
+		True(ZoomObjectContainer.instance.zoomedObject == null && Hidden(hud.closeZoomedBtn.gameObject, hud.hintBtn));
 		Click(hud.cameraZoomBtn);
-		Assert.Equal(CameraState.FREE, zoom.state);
-
-		List<bool> paused = new List<bool>();
-		hud.pausePopup.OnPouseButtonClick += paused.Add;
-		Click(hud.transform, "PauseBtn");
-		Assert.True(hud.pausePopup.gameObject.activeSelf);
-		Assert.Equal(new[] { true }, paused);
-		Click(hud.transform, "RefillBtn");
-		Assert.True(hud.refillPopup.activeSelf);
-		World.NoErrors();
+		Equal(CameraState.FREE, zoom.state);
+		Click(hud, "RefillBtn");
+		True(hud.refillPopup.activeSelf);
+		var pause = hud.pausePopup;
+		var tween = pause.GetComponent<TweenScale>();
+		tween.duration = 0.2f;
+		tween.AddOnFinished(new EventDelegate(pause, "disableSelf"));
+		var paused = new List<bool>();
+		pause.OnPouseButtonClick += paused.Add;
+		var resume = Btn("ResumeBtn", pause, "OnButtonDown", pause);
+		resume.onClick.Add(new EventDelegate(tween, "PlayReverse"));
+		Click(hud, "PauseBtn");
+		Seconds(0.3f);
+		Click(resume);
+		True(pause.gameObject.activeSelf);
+		Seconds(0.3f);
+		False(pause.gameObject.activeSelf);
+		Click(hud, "PauseBtn");
+		Click(Btn("MenuBtn", pause, "OnButtonDown", pause));
+		Equal(("LevelsScene", "True False True"), (Application.loadedLevelName, string.Join(" ", paused)));
+		NoErrors();
 	}
-	static HudController EndLevel(int chapter = 2, int level = 1)
+
+	static HudController EndLevel(string level = "Level2-1", string next = "Level2-2")
 	{
-		Level("Level" + chapter + "-" + level);
-		Host.SetScenes(StartUp.Scenes());
-		World.Add<ReadSceneNames>().scenes = StartUp.Scenes();
-		Application.LoadLevel("Level" + chapter + "-" + level);
-		World.Add<GameController>();
+		Level(level);
+		string[] scenes = { "StartScene", "LevelsScene", level, next };
+		Host.SetScenes(scenes);
+		Add<ReadSceneNames>().scenes = scenes;
+		Add<GameController>();
 		return Hud();
 	}
 
 	[Fact]
 	public void FinalLockEndsTheLevelWithTheEndPopupAndTheTargetItem()
 	{
-		HudController hud = EndLevel();
-		GameObject key = Scene.Prefab("doorkey", "Inventory/doorkey", typeof(UI2DSprite), typeof(BoxCollider), typeof(InteractWith));
-		key.GetComponent<UI2DSprite>().sprite2D = Sprite.Create(null, new Rect(0, 0, 8, 8), Vector2.zero);
+		var hud = EndLevel();
+		var key = Scene.Prefab("doorkey", "Inventory/doorkey", typeof(UI2DSprite), typeof(BoxCollider), typeof(InteractWith)).GetComponent<UI2DSprite>();
+		key.sprite2D = Sprite.Create(null, new Rect(0, 0, 8, 8), Vector2.zero);
 		Inventory.instance.addToInventory("doorkey");
-		InteractiveObject door = Off<InteractiveObject>("ExitDoor");
+		var door = Off<InteractiveObject>("ExitDoor");
 		door.tag = "Interactive";
 		door.gameObject.layer = LayerMask.NameToLayer("Interactive");
 		door.gameObject.AddComponent<FinalLock>().OneTime = false;
 		door.gameObject.SetActive(true);
 		int completed = 0;
-		System.Action onComplete = () => completed++;
-		GameEvents.onLevelComplete += onComplete;
+		GameEvents.onLevelComplete += () => completed++;
 		door.InteractWith("Player");
 		Seconds(1.5f);
-		GameEvents.onLevelComplete -= onComplete;
-		Assert.Equal(1, completed);
-		Assert.Equal(LevelState.Completed, UserData.instance.GetLevelState("Level2-1"));
-		Assert.True(hud.energyPanel.activeSelf);
-		Assert.False(hud.winPopup.activeSelf);
+		Equal((1, LevelState.Completed), (completed, UserData.instance.GetLevelState("Level2-1")));
+		True(hud.energyPanel.activeSelf && !hud.winPopup.activeSelf);
 		Seconds(1);
-		Transform flying = hud.winPopup.transform.Find("ItemSprite");
-		Assert.True(hud.winPopup.activeSelf);
-		Assert.Same(key.GetComponent<UI2DSprite>().sprite2D, flying.GetComponent<UI2DSprite>().sprite2D);
+		var flying = hud.winPopup.transform.Find("ItemSprite");
+		True(hud.winPopup.activeSelf);
+		Same(key.sprite2D, flying.GetComponent<UI2DSprite>().sprite2D);
 		Seconds(1);
-		Assert.True(flying.gameObject.activeSelf);
-		Assert.True(Inventory.instance.getItemById("doorkey") == null);
-		Click(hud.transform, "MenuBtn");
-		Assert.Equal("LevelsScene", Application.loadedLevelName);
-		World.NoErrors();
+		True(flying.gameObject.activeSelf && Inventory.instance.getItemById("doorkey") == null);
+		Click(hud, "MenuBtn");
+		Equal("LevelsScene", Application.loadedLevelName);
+		NoErrors();
+	}
+
+	static void UnlockPopupPrefab()
+	{
+		var p = Off<Popup>("UnlockLevelPopup");
+		var use = Btn("UseBtn", p, "OnBtnClick", p);
+		Add<UI2DSprite>("keysprite", use.transform);
+		var title = Label("TitleLabel", p);
+		title.text = "Unlock level {0}?";
+		title.gameObject.AddComponent<UILocalize>();
+		p.buttons = new[] { use, Btn("CancelBtn", p, "OnBtnClick", p) };
+		p.labels = new[] { title, Label("KeyLabel", p) };
+		Host.RegisterPrefab("UnlockLevelPopup", p.gameObject);
+		p.gameObject.SetActive(true);
+	}
+
+	[Fact]
+	public void NextToALockedLevelSpendsAKeyThroughTheUnlockPopup()
+	{
+		var hud = EndLevel();
+		hud.winPopup.GetComponent<GameEndPopup>().keyPrefab = Scene.Prefab("FlyingKey", null, typeof(UI2DSprite), typeof(TweenWidth), typeof(TweenHeight));
+		UnlockPopupPrefab();
+		Energy();
+		Frame();
+		Click(hud, "NextBtn");
+		var popup = Object.FindObjectOfType<Popup>();
+		Equal(("Unlock level 2-2?", "1"), (popup.getLabel("TitleLabel").text, popup.getLabel("KeyLabel").text));
+		GameEnergy.instance.UseMana(5);
+		Click(popup.getButton("UseBtn"));
+		True(hud.refillPopup.activeSelf);
+		Equal(LevelState.Locked, UserData.instance.GetLevelState("Level2-2"));
+		GameEnergy.instance.AddMana(5);
+		Click(popup.getButton("UseBtn"));
+		Equal(("Level2-2", 4, LevelState.Unlocked), (Application.loadedLevelName, GameEnergy.instance.Manas, UserData.instance.GetLevelState("Level2-2")));
+		NoErrors();
+	}
+
+	[Fact]
+	public void NextLoadsAnOpenLevelAndSendsPaidLevelsAndChapterEndsToTheMenu()
+	{
+		var hud = EndLevel();
+		UserData.instance.LevelUnlocked("Level2-2");
+		Click(hud, "NextBtn");
+		Equal(("Level2-2", 2, 2), (Application.loadedLevelName, UserData.instance.lastPlayedChapter, UserData.instance.lastPlayedLevel));
+		NoErrors();
+		hud = EndLevel();
+		UnlockPopupPrefab();
+		Click(hud, "NextBtn");
+		Click(Object.FindObjectOfType<Popup>().getButton("CancelBtn"));
+		True(Object.FindObjectOfType<Popup>() == null && Application.loadedLevelName == "Level2-1");
+		NoErrors();
+		foreach (var levels in new[] { new[] { "Level2-9", "Level2-10" }, new[] { "Level2-10", "Level3-1" } })
+		{
+			Click(EndLevel(levels[0], levels[1]), "NextBtn");
+			Equal("LevelsScene", Application.loadedLevelName);
+			NoErrors();
+		}
+		Equal(-1, UserData.instance.lastPlayedChapter);
+	}
+
+	[Fact]
+	public void RatingAtTheConfiguredLevelSavesTheAnswerThenShowsTheEndPopup()
+	{
+		Scene.Level("Level1-5");
+		Device();
+		var services = Off<BaseInitializer>("Services");
+		services.storeType = StoreType.Amazon;
+		services.gameObject.SetActive(true);
+		Add<GameController>();
+		var hud = Hud();
+		Frame();
+		UserData.instance.lastPlayedChapter = 1;
+		UserData.instance.lastPlayedLevel = 5;
+		var end = hud.winPopup.GetComponent<GameEndPopup>();
+		var rating = hud.ratingPopup.transform;
+		foreach (string name in new[] { "RateButton", "RemindLaterButton" }) Btn(name, rating.GetComponent<RatingDialog>(), "OnButtonDown", rating);
+		foreach (string answer in new[] { "RemindLaterButton", "RateButton", null })
+		{
+			hud.ratingPopup.SetActive(false);
+			Singleton<GameController>.instance.levelFinished();
+			Equal((answer != null, answer == null), (hud.ratingPopup.activeSelf, end.IsInvoking("showPopup")));
+			if (answer != null) Click(rating, answer);
+			True(end.IsInvoking("showPopup"));
+			end.CancelInvoke();
+			Equal(answer == "RemindLaterButton" ? 0 : 1, PlayerPrefs.GetInt("rating"));
+		}
+		Contains("OpenURL: amzn://apps/android?p=com.TalladexGames.Playroom", Host.Logs);
+		NoErrors();
 	}
 }

@@ -5,79 +5,126 @@ using static Issue9Helpers;
 
 public class Issue9CharacterTests
 {
-	static ApplyTrigger Trigger(GameObject go, string id, bool on = false, bool oneTime = true)
+	// Triggers: tap (one time), chatter (on), one per wanted item.
+	static GameObject Npc<T>(float x, params string[] wanted) where T : Component
 	{
-		ApplyTrigger t = go.AddComponent<ApplyTrigger>();
-		t.interactWith = id;
-		t.enabled = on;
-		t.OneTime = oneTime;
-		return t;
+		foreach (string id in new[] { "apple", "cup", "pie", "soup" }) Item(id, typeof(InteractWith));
+		GameObject g = Thing(typeof(T).Name, x);
+		new GameObject("Model", typeof(Animator)).transform.parent = g.transform;
+		int i = 0;
+		foreach (string id in new[] { "Player", "Player" }.Concat(wanted))
+		{
+			ApplyTrigger t = g.AddComponent<ApplyTrigger>();
+			t.interactWith = id;
+			t.enabled = i++ == 1;
+			t.OneTime = !t.enabled;
+		}
+		K<UILabel>(Pref = Root("NpcBubble", typeof(BubbleWindow)).GetComponent<BubbleWindow>(), "Text");
+		Prefab(Pref.gameObject);
+		return g;
 	}
 
-	static BubbleWindow BubblePrefab()
-	{
-		GameObject b = new GameObject("NpcBubble");
-		b.SetActive(false);
-		World.Add<UILabel>("Text", b.transform);
-		b.AddComponent<BubbleWindow>();
-		Host.RegisterPrefab("prefabs/NpcBubble", b);
-		b.SetActive(true);
-		return b.GetComponent<BubbleWindow>();
-	}
+	static BubbleWindow Pref;
 
-	static BubbleWindow NpcBubble() { return Scene.GuiCamera.transform.Find("NpcBubble(Clone)").GetComponent<BubbleWindow>(); }
+	static string NpcSaid() { return Said(Scene.GuiCamera.transform.Find("NpcBubble(Clone)").GetComponent<BubbleWindow>()); }
 
 	static TaskBar Bar() { return TaskBarManager.instance.tasks.Single(); }
 
-	[Fact]
-	public void GrannyWalksInAsksTakesTheItemsGivesHersAndLeaves()
+	static void Give(string id, GameObject to)
 	{
-		Level();
+		Inventory.instance.addToInventory(id);
+		Host.RunFrames(1);
+		DropOn(id, to.transform);
+	}
+
+	static bool WalkIn(GameObject g)
+	{
+		g.SendMessage("DoorOpenned");
+		return Host.RunUntil(() => g.transform.position.x == 4, 300);
+	}
+
+	static GameObject Granny(params string[] wanted)
+	{
 		Pictures();
-		foreach (string id in new[] { "apple", "cup", "pie" }) Item(id, typeof(InteractWith));
 		World.Add<Transform>("ItemGivePoint", Scene.GuiCamera.transform);
-		GameObject g = Thing("Granny", 9);
-		new GameObject("Model", typeof(Animator)).transform.parent = g.transform;
-		WalkBehaviour walk = g.AddComponent<WalkBehaviour>();
-		walk.destination = World.Add<Transform>("In");
-		walk.destination.position = new Vector3(4, 0, 0);
-		Trigger(g, "Player");
+		GameObject g = Npc<GrannyLogic>(9, wanted);
+		(g.AddComponent<WalkBehaviour>().destination = World.Add<Transform>("In")).position = new Vector3(4, 0, 0);
 		GrannyLogic granny = g.AddComponent<GrannyLogic>();
-		granny.tapTrigger = Trigger(g, "Player", true, false);
-		Trigger(g, "apple");
-		Trigger(g, "cup");
-		granny.itemsMustGet.AddRange(new[] { "apple", "cup" });
+		granny.tapTrigger = g.GetComponents<ApplyTrigger>()[1];
+		granny.itemsMustGet.AddRange(wanted);
 		granny.itemsToGive = new[] { "pie" };
 		granny.defaultMessages = new[] { "Chatter" };
-		granny.exitPoint = World.Add<Transform>("Out");
-		granny.exitPoint.position = new Vector3(12, 0, 0);
-		granny.bubblePref = BubblePrefab();
-		granny.inventoryTweenItem = Scene.Prefab("Fly", null, typeof(UI2DSprite), typeof(CTweenPosition)).GetComponent<CTweenPosition>();
+		(granny.exitPoint = World.Add<Transform>("Out")).position = new Vector3(12, 0, 0);
+		granny.bubblePref = Pref;
+		granny.inventoryTweenItem = Prefab(Root("Fly", typeof(UI2DSprite), typeof(CTweenPosition))).GetComponent<CTweenPosition>();
 		g.SetActive(true);
 		Host.RunFrames(1);
+		return g;
+	}
 
+	[Fact]
+	public void GrannyAsksTakesItemsGivesHersAndLeaves()
+	{
+		Level();
+		GameObject g = Granny("apple", "cup");
 		g.SendMessage("showInfoPopup");
-		Assert.True(PicturePopup.current.container.activeSelf);
 		Assert.Equal("Knock Knock", Bar().info);
-		g.SendMessage("DoorOpenned");
-		Host.RunUntil(() => g.transform.position.x == 4, 300);
-		Assert.Equal("CanYouHelpMe", Said(NpcBubble()));
+		Assert.True(WalkIn(g));
+		Assert.Equal("CanYouHelpMe", NpcSaid());
 		Tap(g);
-		Assert.Equal("LookForThisItems", Said(NpcBubble()));
-		Assert.Equal("HelpGranny", Bar().info);
+		Assert.Equal("LookForThisItems", NpcSaid());
 		Assert.Equal(new[] { "apple", "cup" }, Bar().items.Keys);
-		Inventory.instance.addToInventory("apple");
-		Inventory.instance.addToInventory("cup");
-		DropOn("apple", g);
-		foreach (var l in Host.Logs) System.Console.WriteLine("LOG " + l); System.Console.WriteLine("POS " + Scene.Player.transform.position + " icon " + Inventory.instance.getItemById("apple")?.transform.position + " g " + g.transform.position);
+		Tap(g);
+		Assert.Equal("Chatter", NpcSaid());
+		Give("apple", g);
 		Assert.True(Bar().items["apple"]);
-		Assert.Equal(1, Bar().grid.transform.Find("1-apple(Clone)").childCount);
-		Assert.Null(Inventory.instance.getItemById("apple"));
-		DropOn("cup", g);
-		Host.RunFrames(200);
-		Assert.NotNull(Inventory.instance.getItemById("pie"));
+		Give("cup", g);
+		Assert.True(Host.RunUntil(() => Icon("pie") != null, 120));
+		Assert.Equal("ThankYou", NpcSaid());
+		Assert.True(Host.RunUntil(() => g == null, 600));
 		Assert.Empty(TaskBarManager.instance.tasks);
-		Assert.True(g == null);
+		World.NoErrors();
+	}
+
+	[Fact]
+	public void GrannyRefusesItemsUnaskedOrUnwanted()
+	{
+		Level();
+		GameObject g = Granny("apple");
+		WalkIn(g);
+		Give("apple", g);
+		Assert.NotNull(Icon("apple"));
+		Assert.Equal("CantDoThat", Said());
+		Tap(g);
+		Give("cup", g);
+		Assert.NotNull(Icon("cup"));
+		Assert.False(Bar().items["apple"]);
+		World.NoErrors();
+	}
+
+	[Fact]
+	public void LunchLadyAsksTakesItemsAndGivesRewards()
+	{
+		Level();
+		GameObject g = Npc<LunchLadyLogic>(3, "cup");
+		LunchLadyLogic lady = g.AddComponent<LunchLadyLogic>();
+		lady.tapTrigger = g.GetComponents<ApplyTrigger>()[1];
+		lady.itemsMustGet.Add("cup");
+		lady.itemsToGive = new[] { "soup", "pie" };
+		lady.iconSprite = Pic();
+		lady.bubblePref = Pref;
+		g.SetActive(true);
+		Host.RunFrames(40);
+		Assert.Equal("CanYouHelpMe", NpcSaid());
+		Tap(g);
+		Assert.Equal("LookForThisItems", NpcSaid());
+		Assert.Same(lady.iconSprite, Bar().ownerSprite.sprite2D);
+		Give("cup", g);
+		Assert.NotNull(Icon("soup"));
+		Assert.NotNull(Icon("pie"));
+		Assert.Equal("ThankYou", NpcSaid());
+		Host.RunFrames(70);
+		Assert.Empty(TaskBarManager.instance.tasks);
 		World.NoErrors();
 	}
 }

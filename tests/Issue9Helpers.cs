@@ -1,4 +1,4 @@
-// Issue 9 helpers: a walkable level with its HUD, task bars, world taps and inventory drags as the player makes them.
+// Issue 9 helpers: a walkable level with HUD and task bars, prefabs, taps and drags as a player makes them.
 using System;
 using UnityEngine;
 
@@ -7,8 +7,9 @@ public static class Issue9Helpers
 	public static HudController Hud;
 	public static TaskPopup Task;
 
-	/// <summary>A level the player walks in (floor "1F", ground check, camera zoom), with HUD, task popup and task bars.</summary>
-	public static void Level(string name = "Level1-1", GameObject hintBtn = null)
+	public static T K<T>(Component parent, string name) where T : Component { return World.Add<T>(name, parent.transform); }
+
+	public static void Level(string name = "Level1-1")
 	{
 		Scene.Level(name);
 		BoxCollider2D floor = World.Add<BoxCollider2D>("1F");
@@ -18,79 +19,104 @@ public static class Issue9Helpers
 		Scene.Player.groundCheck = Scene.Player.transform;
 		Scene.Player.touchMask = (1 << 9) | (1 << 10);
 		Scene.MainCamera.gameObject.AddComponent<CameraZoomOnTouch>();
-		GameObject hud = new GameObject("Hud");
-		hud.SetActive(false);
-		hud.transform.parent = Scene.GuiCamera.transform;
-		Hud = hud.AddComponent<HudController>();
-		Hud.closeZoomedBtn = World.Add<UIButton>("CloseBtn", hud.transform);
-		Hud.closeZoomedBtn.gameObject.AddComponent<BoxCollider>();
-		Hud.closeZoomedBtn.onClick.Add(new EventDelegate(Hud, "OnZoomOutBtnPressed"));
-		Hud.cameraZoomBtn = World.Add<UIButton>("ZoomBtn", hud.transform);
-		Hud.pausePopup = World.Add<GamePausePopup>("Pause", hud.transform);
-		Hud.hintBtn = hintBtn ?? new GameObject("HintBtn");
-		Task = World.Add<TaskPopup>("TaskPopup", hud.transform);
-		Task.coll = new GameObject("coll");
-		Task.gameObject.SetActive(false);
-		Hud.taskPopup = Task.gameObject;
-
-		GameObject bar = new GameObject("TaskBar");
-		bar.SetActive(false);
-		TaskBar tb = bar.AddComponent<TaskBar>();
-		tb.grid = World.Add<UIGrid>("Grid", bar.transform);
-		tb.gridBack = World.Add<UISprite>("Back", bar.transform);
-		tb.ownerSprite = World.Add<UI2DSprite>("Owner", bar.transform);
-		tb.infoLbl = World.Add<UILabel>("Label", World.Add<Transform>("Info", bar.transform));
-		tb.crossPref = Scene.Prefab("Cross", null, typeof(UI2DSprite)).GetComponent<UI2DSprite>();
-		Host.RegisterPrefab("prefabs/TaskBar", bar);
-		bar.SetActive(true);
-		TaskBarManager bars = World.Add<TaskBarManager>("TaskBars", Scene.GuiCamera.transform);
-		bars.grid = World.Add<UIGrid>("Grid", bars.transform);
-		bars.taskPref = tb;
-		hud.SetActive(true);
+		Inventory.instance.grid.gameObject.layer = 8;
 		BubbleWindow b = Scene.Player.messageBubble;
-		b.label = World.Add<UILabel>("Text", b.transform);
-		b.window = b.label.gameObject;
+		b.window = (b.label = K<UILabel>(b, "Text")).gameObject;
+		Hud = Root("Hud", typeof(HudController)).GetComponent<HudController>();
+		Hud.closeZoomedBtn = Btn(Hud, "CloseBtn", Hud, "OnZoomOutBtnPressed");
+		Hud.pausePopup = K<GamePausePopup>(Hud, "Pause");
+		Hud.hintBtn = new GameObject("HintBtn");
+		(Task = K<TaskPopup>(Hud, "TaskPopup")).coll = new GameObject("coll");
+		(Hud.taskPopup = Task.gameObject).SetActive(false);
+		TaskBar tb = Root("TaskBar", typeof(TaskBar)).GetComponent<TaskBar>();
+		tb.grid = K<UIGrid>(tb, "Grid");
+		tb.gridBack = K<UISprite>(tb, "Back");
+		tb.ownerSprite = K<UI2DSprite>(tb, "Owner");
+		tb.infoLbl = K<UILabel>(K<Transform>(tb, "Info"), "Label");
+		tb.crossPref = Prefab(Root("Cross", typeof(UI2DSprite))).GetComponent<UI2DSprite>();
+		TaskBarManager bars = World.Add<TaskBarManager>("TaskBars", Scene.GuiCamera.transform);
+		bars.grid = K<UIGrid>(bars, "Grid");
+		bars.taskPref = Prefab(tb.gameObject).GetComponent<TaskBar>();
+		Hud.gameObject.SetActive(true);
 		Host.RunFrames(1);
 	}
 
-	/// <summary>The scene's picture popup (PicturePopup.current).</summary>
-	public static PicturePopup Pictures()
-	{
-		GameObject go = new GameObject("PicturePopup");
-		go.SetActive(false);
-		go.transform.parent = Scene.GuiCamera.transform;
-		PicturePopup p = go.AddComponent<PicturePopup>();
-		p.container = World.Add<Transform>("Container", go.transform).gameObject;
-		p.panelTween = World.Add<TweenScale>("Panel", p.container.transform);
-		p.ui2DSprite = World.Add<UI2DSprite>("Sprite", p.panelTween.transform);
-		go.SetActive(true);
-		return p;
-	}
-
-	/// <summary>An inventory item prefab "Inventory/id" (icon sprite and collider) of the given use.</summary>
-	public static GameObject Item(string id, Type use)
-	{
-		GameObject go = Scene.Prefab(id, "Inventory/" + id, typeof(UI2DSprite), typeof(BoxCollider), use);
-		go.tag = "InventoryItem";
-		return go;
-	}
-
-	/// <summary>A world object the player can tap or drop items on, at x; configure its logics, then activate it.</summary>
-	public static GameObject Thing(string name, float x, params Type[] logics)
+	// Inactive: Prefab(root) keeps it out of the world; SetActive starts it.
+	public static GameObject Root(string name, params Type[] types)
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
+		foreach (Type t in types) go.AddComponent(t);
+		return go;
+	}
+
+	public static T New<T>() where T : Component { return Root(typeof(T).Name, typeof(T)).GetComponent<T>(); }
+
+	public static GameObject Prefab(GameObject root, string path = null)
+	{
+		Host.RegisterPrefab(path ?? "prefabs/" + root.name, root);
+		root.SetActive(true);
+		return root;
+	}
+
+	public static PicturePopup Pictures()
+	{
+		PicturePopup p = Root("PicturePopup", typeof(PicturePopup)).GetComponent<PicturePopup>();
+		p.container = K<Transform>(p, "Container").gameObject;
+		p.ui2DSprite = K<UI2DSprite>(p.panelTween = K<TweenScale>(p.container.transform, "Panel"), "Sprite");
+		p.gameObject.SetActive(true);
+		return p;
+	}
+
+	public static GameObject Hand() { return Prefab(Root("Hand")); }
+
+	public static Sprite Pic() { return Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero); }
+
+	public static GameObject Item(string id, Type use)
+	{
+		GameObject go = Root(id, typeof(UI2DSprite), typeof(BoxCollider), use);
+		go.tag = "InventoryItem";
+		return Prefab(go, "Inventory/" + id);
+	}
+
+	public static UIButton Btn(Component parent, string name, MonoBehaviour target = null, string method = null)
+	{
+		UIButton b = K<UIButton>(parent, name);
+		b.gameObject.AddComponent<BoxCollider>();
+		if (target != null) b.onClick.Add(new EventDelegate(target, method));
+		return b;
+	}
+
+	public static GameObject Thing(string name, float x, params Type[] logics)
+	{
+		GameObject go = Root(name, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(InteractiveObject));
 		go.tag = "Interactive";
 		go.layer = 9;
 		go.transform.position = new Vector3(x, 0, 0);
-		go.AddComponent<SpriteRenderer>();
-		go.AddComponent<BoxCollider2D>();
-		go.AddComponent<InteractiveObject>();
 		foreach (Type t in logics) go.AddComponent(t);
 		return go;
 	}
 
-	/// <summary>Runs a player action, then the frames of the walk it starts until the walk and its interaction end.</summary>
+	public static T Logic<T>(string name, float x) where T : Component { return Thing(name, x, typeof(T)).GetComponent<T>(); }
+
+	public static GameObject Adder(string name, float x, string item)
+	{
+		GameObject go = Thing(name, x, typeof(AddToInventoryLogic));
+		go.GetComponent<AddToInventoryLogic>().objectToAdd = item;
+		go.SetActive(true);
+		return go;
+	}
+
+	public static void Begin(Component tutorial, bool popup = true)
+	{
+		tutorial.gameObject.SetActive(true);
+		Host.RunFrames(62);
+		if (!popup) return;
+		Task.SendMessage("OnClick");
+		Host.RunFrames(45);
+	}
+
+	// An action and the walk it starts.
 	static void Act(Action act)
 	{
 		bool started = false, done = false;
@@ -100,11 +126,11 @@ public static class Issue9Helpers
 		act();
 		Host.RunFrames(1);
 		Host.RunUntil(() => !started || done, 600);
+		Host.RunFrames(1);
 		Scene.Player.MoveStart -= s;
 		Scene.Player.MoveComplete -= d;
 	}
 
-	/// <summary>A tap on a world object: the player walks there and interacts.</summary>
 	public static void Tap(GameObject target)
 	{
 		Host.MousePosition = Scene.MainCamera.WorldToScreenPoint(target.transform.position);
@@ -112,7 +138,6 @@ public static class Issue9Helpers
 		Host.SetMouseButton(0, false);
 	}
 
-	/// <summary>Drags an inventory icon to a GUI point (NGUI drag messages) and drops it there.</summary>
 	public static void Drop(string itemId, Vector3 guiPoint)
 	{
 		GameObject icon = Inventory.instance.getItemById(itemId);
@@ -125,9 +150,30 @@ public static class Issue9Helpers
 		});
 	}
 
-	public static void DropOn(string itemId, GameObject worldTarget) { Drop(itemId, Utils.MainToGui(worldTarget.transform.position)); }
+	public static void DropOn(string itemId, Transform world) { Drop(itemId, Utils.MainToGui(world.position)); }
+
+	public static GameObject Girl()
+	{
+		GameObject girl = Root("Girl");
+		K<UILabel>(girl.transform, "Text").gameObject.AddComponent<TweenScale>();
+		return Prefab(girl);
+	}
+
+	public static string GirlSays() { return Scene.GuiCamera.transform.Find("Girl(Clone)").GetComponentInChildren<UILabel>().text; }
+
+	public static MessageBubble Speech(GameObject root)
+	{
+		GameObject bubble = World.Add<Transform>("Bubble", root.transform).gameObject;
+		MessageBubble m = root.AddComponent<MessageBubble>();
+		m.bubble = bubble;
+		(m.edge = K<Transform>(bubble.transform, "Edge")).localPosition = new Vector3(2, 0, 0);
+		(m.textMesh = K<TextMesh>(bubble.transform, "Text")).gameObject.AddComponent<Renderer>();
+		return m;
+	}
 
 	public static string Said(BubbleWindow bubble) { return bubble.window.activeSelf ? bubble.label.text : ""; }
 
 	public static string Said() { return Said(Scene.Player.messageBubble); }
+
+	public static GameObject Icon(string id) { return Inventory.instance.getItemById(id); }
 }

@@ -46,6 +46,7 @@ public static class Scene
 		Inventory inventory = World.Add<Inventory>("Inventory", bar.transform);
 		inventory.scrollView = scroll;
 		inventory.grid = World.Add<UIGrid>("Grid", scroll.transform);
+		foreach (Transform t in GuiCamera.GetComponentsInChildren<Transform>()) t.gameObject.layer = GuiCamera.gameObject.layer;
 		Host.RunFrames(1);
 	}
 

@@ -17,6 +17,8 @@ public static class World
 		Host.Reset();
 		typeof(UserData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Soomla.Store.SoomlaStandIn.ResetForTests();
+		foreach (FieldInfo field in typeof(GameEvents).GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static))
+			if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
 		return persistentDir;
 	}
 

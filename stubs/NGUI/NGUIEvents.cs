@@ -284,7 +284,7 @@ public class UIPopupList : MonoBehaviour
     /// <summary>The list whose onChange is running.</summary>
     public static UIPopupList current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    string mSelectedItem;
+    [SerializeField] string mSelectedItem;   // serialized as in NGUI: a prefab keeps its selection
 
     /// <summary>Selected item; setting a non-null value runs onChange.</summary>
     public string value

@@ -23,7 +23,7 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-    string mText = "";
+    [SerializeField] string mText = "";
     public int fontSize = 16;
     /// <summary>Null reads back as "", as in NGUI.</summary>
     public string text { get { return mText; } set { mText = value ?? ""; } }
