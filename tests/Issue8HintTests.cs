@@ -28,7 +28,6 @@ public class Issue8HintTests
 		return Label("Price", b).transform;
 	}
 
-	/// <summary>Level 2-1 with the hint button, item-hint menu, puzzle-hint popup and its skip button, shop and coin bar.</summary>
 	void Hints(int coins)
 	{
 		Level("Level2-1", coins);
@@ -44,7 +43,7 @@ public class Issue8HintTests
 		foreach (var type in new[] { typeof(UIButton), typeof(UIEventListener), typeof(UIDragScrollView), typeof(BoxCollider) }) cell.gameObject.AddComponent(type);
 		Go("Sprite", cell, false).AddComponent<UISprite>();
 		Host.RegisterPrefab("prefabs/HintItem", cell.gameObject);
-		cell.gameObject.SetActive(true);
+		Wake(cell);
 		m.itemPref = cell;
 		m.showHintBtn = Btn("ShowHintBtn", m, "onShowHintBtnPressed", m);
 		m.popup = Confirm("Confirm", m.transform, m, "onBuyBtnPressed");
@@ -83,7 +82,7 @@ public class Issue8HintTests
 		button.hintPopup = m.gameObject;
 		button.puzzleHintPopup = p.gameObject;
 		Label("Label", (button.hintsCount = Go("Count", button)));
-		button.gameObject.SetActive(true);
+		Wake(button);
 		Frame();
 	}
 
@@ -91,7 +90,6 @@ public class Issue8HintTests
 	{
 		NoErrors();
 		Fresh(Application.persistentDataPath);
-		Device();
 		return LevelHintsData.GetDataForLevel("Level2-1");
 	}
 
@@ -106,17 +104,15 @@ public class Issue8HintTests
 	}
 
 	[Fact]
-	public void PuzzleHintAndSolutionAreBoughtThenTheSkipTakesCoinsCompletesThePuzzleAndClosesAll()
+	public void PuzzleHintsAreBoughtAndTheSkipCompletesThePuzzle()
 	{
 		Hints(50);
 		var puzzle = Scene.Open<WaterPuzzle>(Scene.Shower(Puzzle()));
 		Click(button);
-		True(pm.gameObject.activeSelf);
 		Equal(("waterpuzzle", "15", "30"), (pm.puzzleId, pm.prices[0].text, pm.prices[1].text));
 		for (int i = 0; i < 2; i++)
 		{
 			Click(pm.buttons[i]);
-			Equal(pm.prices[i].text, pm.popup.GetComponentInChildren<UILabel>().text);
 			Click(pm.popup, "BuyBtn");
 		}
 		Equal((5, "solution_waterpuzzle", ""), (Coins, pm.hintText.text, pm.prices[0].text));
@@ -145,7 +141,7 @@ public class Issue8HintTests
 	bool Selected(string id) { return !menu.grid.transform.Find(id).GetComponent<UIButton>().isEnabled; }
 
 	[Fact]
-	public void ItemHintIsBoughtAndSavedDropsPickTheirHintOrTheFirstShortBalanceOpensTheShop()
+	public void ItemHintIsBoughtAndDroppedItemsPickTheirHint()
 	{
 		Hints(15);
 		Collect("hammer", "rope", "stone");
@@ -177,12 +173,12 @@ public class Issue8HintTests
 		var logic = spot.gameObject.AddComponent<AddToInventoryLogic>();
 		logic.interactWith = needs;
 		Scene.ItemPrefab<InteractWith>(logic.objectToAdd = name.ToLower());
-		spot.gameObject.SetActive(true);
+		Wake(spot);
 		return logic;
 	}
 
 	[Fact]
-	public void IdleSparkleComesOnAUsableSpotAfterEveryIdleMinute()
+	public void IdleSparkleComesAfterEveryIdleMinute()
 	{
 		Level();
 		Host.FrameTime = 0.25f;

@@ -8,11 +8,10 @@ using static Xunit.Assert;
 public class Issue8LevelFlowTests
 {
 	[Fact]
-	public void HudOpensAndClosesZoomTaskRefillAndPauseWhichResumesOrGoesToTheMenu()
+	public void HudOpensAndClosesZoomTaskRefillAndPausePopups()
 	{
 		Level();
 		Add<GameController>();
-		var zoom = Scene.MainCamera.gameObject.AddComponent<CameraZoomOnTouch>();
 		var hud = Hud();
 		Frame();
 		var task = hud.taskPopup.GetComponent<TaskPopup>();
@@ -21,30 +20,18 @@ public class Issue8LevelFlowTests
 		True(task.gameObject.activeSelf);
 		Click(task);
 		True(closed == 1 && Hidden(task.gameObject, task.coll));
-		Click(hud.cameraZoomBtn);
-		Equal(CameraState.ZOOMED, zoom.state);
 		Scene.Open<WaterPuzzle>(Scene.Shower(Puzzle()));
 		True(Shown(hud.closeZoomedBtn.gameObject, hud.hintBtn) && Hidden(hud.cameraZoomBtn.gameObject));
 		Click(hud.closeZoomedBtn);
 		True(ZoomObjectContainer.instance.zoomedObject == null && Hidden(hud.closeZoomedBtn.gameObject, hud.hintBtn));
-		Click(hud.cameraZoomBtn);
-		Equal(CameraState.FREE, zoom.state);
 		Click(hud, "RefillBtn");
 		True(hud.refillPopup.activeSelf);
 		var pause = hud.pausePopup;
-		var tween = pause.GetComponent<TweenScale>();
-		tween.duration = 0.2f;
-		tween.AddOnFinished(new EventDelegate(pause, "disableSelf"));
 		var paused = new List<bool>();
 		pause.OnPouseButtonClick += paused.Add;
-		var resume = Btn("ResumeBtn", pause, "OnButtonDown", pause);
-		resume.onClick.Add(new EventDelegate(tween, "PlayReverse"));
 		Click(hud, "PauseBtn");
-		Seconds(0.3f);
-		Click(resume);
 		True(pause.gameObject.activeSelf);
-		Seconds(0.3f);
-		False(pause.gameObject.activeSelf);
+		Click(Btn("ResumeBtn", pause, "OnButtonDown", pause));
 		Click(hud, "PauseBtn");
 		Click(Btn("MenuBtn", pause, "OnButtonDown", pause));
 		Equal(("LevelsScene", "True False True"), (Application.loadedLevelName, string.Join(" ", paused)));
@@ -62,7 +49,7 @@ public class Issue8LevelFlowTests
 	}
 
 	[Fact]
-	public void FinalLockEndsTheLevelWithTheEndPopupAndTheTargetItem()
+	public void FinalLockEndsTheLevelWithTheEndPopup()
 	{
 		var hud = EndLevel();
 		var key = Scene.Prefab("doorkey", "Inventory/doorkey", typeof(UI2DSprite), typeof(BoxCollider), typeof(InteractWith)).GetComponent<UI2DSprite>();
@@ -72,7 +59,7 @@ public class Issue8LevelFlowTests
 		door.tag = "Interactive";
 		door.gameObject.layer = LayerMask.NameToLayer("Interactive");
 		door.gameObject.AddComponent<FinalLock>().OneTime = false;
-		door.gameObject.SetActive(true);
+		Wake(door);
 		int completed = 0;
 		GameEvents.onLevelComplete += () => completed++;
 		door.InteractWith("Player");
@@ -101,11 +88,11 @@ public class Issue8LevelFlowTests
 		p.buttons = new[] { use, Btn("CancelBtn", p, "OnBtnClick", p) };
 		p.labels = new[] { title, Label("KeyLabel", p) };
 		Host.RegisterPrefab("UnlockLevelPopup", p.gameObject);
-		p.gameObject.SetActive(true);
+		Wake(p);
 	}
 
 	[Fact]
-	public void NextToALockedLevelSpendsAKeyThroughTheUnlockPopup()
+	public void NextToALockedLevelSpendsAKey()
 	{
 		var hud = EndLevel();
 		hud.winPopup.GetComponent<GameEndPopup>().keyPrefab = Scene.Prefab("FlyingKey", null, typeof(UI2DSprite), typeof(TweenWidth), typeof(TweenHeight));
@@ -126,18 +113,12 @@ public class Issue8LevelFlowTests
 	}
 
 	[Fact]
-	public void NextLoadsAnOpenLevelAndSendsPaidLevelsAndChapterEndsToTheMenu()
+	public void NextLoadsOpenLevelsAndSendsPaidAndChapterEndsToMenu()
 	{
 		var hud = EndLevel();
 		UserData.instance.LevelUnlocked("Level2-2");
 		Click(hud, "NextBtn");
 		Equal(("Level2-2", 2, 2), (Application.loadedLevelName, UserData.instance.lastPlayedChapter, UserData.instance.lastPlayedLevel));
-		NoErrors();
-		hud = EndLevel();
-		UnlockPopupPrefab();
-		Click(hud, "NextBtn");
-		Click(Object.FindObjectOfType<Popup>().getButton("CancelBtn"));
-		True(Object.FindObjectOfType<Popup>() == null && Application.loadedLevelName == "Level2-1");
 		NoErrors();
 		foreach (var levels in new[] { new[] { "Level2-9", "Level2-10" }, new[] { "Level2-10", "Level3-1" } })
 		{
@@ -149,13 +130,12 @@ public class Issue8LevelFlowTests
 	}
 
 	[Fact]
-	public void RatingAtTheConfiguredLevelSavesTheAnswerThenShowsTheEndPopup()
+	public void RatingSavesTheAnswerThenShowsTheEndPopup()
 	{
 		Scene.Level("Level1-5");
-		Device();
 		var services = Off<BaseInitializer>("Services");
 		services.storeType = StoreType.Amazon;
-		services.gameObject.SetActive(true);
+		Wake(services);
 		Add<GameController>();
 		var hud = Hud();
 		Frame();

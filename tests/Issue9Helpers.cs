@@ -163,11 +163,11 @@ public static class Issue9Helpers
 
 	public static MessageBubble Speech(GameObject root)
 	{
-		GameObject bubble = World.Add<Transform>("Bubble", root.transform).gameObject;
 		MessageBubble m = root.AddComponent<MessageBubble>();
-		m.bubble = bubble;
-		(m.edge = K<Transform>(bubble.transform, "Edge")).localPosition = new Vector3(2, 0, 0);
-		(m.textMesh = K<TextMesh>(bubble.transform, "Text")).gameObject.AddComponent<Renderer>();
+		Transform bubble = K<Transform>(m, "Bubble");
+		m.bubble = bubble.gameObject;
+		(m.edge = K<Transform>(bubble, "Edge")).localPosition = new Vector3(2, 0, 0);
+		(m.textMesh = K<TextMesh>(bubble, "Text")).gameObject.AddComponent<Renderer>();
 		return m;
 	}
 

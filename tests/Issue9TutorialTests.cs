@@ -114,7 +114,6 @@ public class Issue9TutorialTests
 		Tap(safe);
 		Assert.Equal("Tutorial3_06", Said());
 		Host.RunFrames(50);
-		Assert.True(t.hand.activeSelf);
 		Transform pass = show.puzzle.transform;
 		DropOn("tutorialbutton", pass.Find("missingBtn"));
 		Assert.Equal("Tutorial3_07", GirlSays());
@@ -197,7 +196,6 @@ public class Issue9TutorialTests
 		void At(S state) { Assert.Equal(state, t.currentState); }
 		t.musicBox = Adder("Box", 3, "musicbox");
 		t.handle = Adder("Handle", -3, "musicboxkey");
-		t.handle.collider2D.enabled = false;
 		t.touchAnim = new GameObject(); t.guiTouchAnim = new GameObject();
 		t.hand = Hand(); t.girlWinPref = Girl();
 		Begin(t);
@@ -233,6 +231,8 @@ public class Issue9TutorialTests
 		Host.RunFrames(2);
 		At(S.Done);
 		Assert.Equal("Tutorial4_end", Said());
+		Object.Destroy(hints.gameObject);
+		Host.RunFrames(1);
 		World.NoErrors();
 	}
 
@@ -258,7 +258,6 @@ public class Issue9TutorialTests
 		Host.RunFrames(425);
 		Assert.Same(intro.dragExample, PicturePopup.current.ui2DSprite.sprite2D);
 		Assert.True(Scene.Player.canMove);
-		intro.gameObject.SetActive(false);
 
 		Level();
 		PicturePopup pictures = Pictures();

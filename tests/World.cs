@@ -14,8 +14,13 @@ public static class World
 		persistentDir = persistentDir ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(persistentDir);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDir);
+		// Downloads go to a closed loopback port unless a test serves them: the remote config fails as offline.
+		Environment.SetEnvironmentVariable("UNITY_WWW_REDIRECT", "http://127.0.0.1:9");
 		Host.Reset();
-		typeof(UserData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(UserData).GetField("_instance", statics).SetValue(null, null);
+		typeof(UserData).GetField("_userDataFolder", statics).SetValue(null, null);
+		typeof(LevelHintsData).GetField("dataFolder", statics).SetValue(null, Path.Combine(persistentDir, "hintsData"));
 		Soomla.Store.SoomlaStandIn.ResetForTests();
 		foreach (FieldInfo field in typeof(GameEvents).GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static))
 			if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
