@@ -99,12 +99,6 @@ public class EventDelegate
         }
     }
 
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list != null) foreach (EventDelegate d in list) if (d != null && d.isValid) return true;
-        return false;
-    }
-
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)
     {
         if (list == null) return null;
@@ -154,61 +148,12 @@ public class EventDelegate
     }
 }
 
-/// <summary>Put on an event camera: turns left-mouse presses on 3D colliders it sees into NGUI OnPress/OnClick messages.</summary>
+/// <summary>NGUI's event camera: the object under the pointer, as scripts read it.</summary>
 public class UICamera : MonoBehaviour
 {
-    static readonly List<UICamera> list = new List<UICamera>();
-    public static UICamera current;
     public static GameObject hoveredObject;
-    static GameObject mPressed;
-    static bool mWasDown;
 
-    internal static void Clear() { list.Clear(); current = null; hoveredObject = mPressed = null; mWasDown = false; }
-
-    protected void OnEnable() { list.Add(this); }
-    protected void OnDisable() { list.Remove(this); }
-
-    /// <summary>The collider under the screen point on the event cameras; the highest widget depth wins.</summary>
-    static GameObject Raycast(Vector3 screenPos)
-    {
-        GameObject best = null;
-        int bestDepth = int.MinValue;
-        foreach (UICamera uc in list)
-        {
-            Camera cam = uc.GetComponent<Camera>();
-            if (cam == null) continue;
-            foreach (RaycastHit hit in Physics.RaycastAll(cam.ScreenPointToRay(screenPos), Mathf.Infinity, cam.cullingMask))
-            {
-                if (hit.collider == null) continue;
-                UIWidget w = hit.collider.GetComponent<UIWidget>();
-                int depth = w != null ? w.depth : 0;
-                if (depth > bestDepth) { bestDepth = depth; best = hit.collider.gameObject; }
-            }
-            if (best != null) { current = uc; return best; }
-        }
-        return null;
-    }
-
-    protected void Update()
-    {
-        if (list.Count == 0 || list[0] != this) return;   // the first event camera handles input for all
-        bool down = Input.GetMouseButton(0);
-        if (down && !mWasDown)
-        {
-            mPressed = hoveredObject = Raycast(Input.mousePosition);
-            if (mPressed != null) mPressed.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-        }
-        else if (!down && mWasDown && mPressed != null)
-        {
-            GameObject pressed = mPressed;
-            mPressed = null;
-            hoveredObject = Raycast(Input.mousePosition);
-            if (pressed != null) pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            if (pressed != null && hoveredObject == pressed) pressed.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-        }
-        mWasDown = down;
-        current = null;
-    }
+    internal static void Clear() { hoveredObject = null; }
 }
 
 /// <summary>Forwards NGUI messages of its object to delegates.</summary>

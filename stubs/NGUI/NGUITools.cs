@@ -116,8 +116,6 @@ public class ByteReader
         if (mText.Length > 0 && mText[0] == '\uFEFF') mPos = 1;
     }
 
-    public bool canRead { get { return mPos < mText.Length; } }
-
     /// <summary>The next non-empty row's fields (a literal \n in a field becomes a line break, as in NGUI); null at the end.</summary>
     public BetterList<string> ReadCSV()
     {

@@ -19,7 +19,6 @@ namespace UnityEngine
         internal static string pendingLoad;
 
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static int loadedLevel { get { return level; } }
         public static string loadedLevelName { get { return levelName; } }
         public static int targetFrameRate { get; set; } = -1;
@@ -66,7 +65,6 @@ namespace UnityEngine
         {
             Messages.SendToAll("OnApplicationQuit", null);
             PlayerPrefs.Save();
-            Host.QuitRequested = true;
         }
     }
 
@@ -108,8 +106,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Prefs[key] = value; }
         public static void SetString(string key, string value) { Prefs[key] = value ?? ""; }
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { Prefs.Remove(key); }
-        public static void DeleteAll() { Prefs.Clear(); }
         public static void Save()
         {
             var root = new JsonObject();

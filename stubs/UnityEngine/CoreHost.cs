@@ -11,7 +11,6 @@ namespace UnityEngine
         public static int ScreenWidth = 1280, ScreenHeight = 720;
         public static Action<string> OnSceneLoaded;
         public static readonly List<string> Logs = new List<string>();
-        public static bool QuitRequested { get; internal set; }
         internal static event Action Resetting;   // other stand-ins clear their static state here
         internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 
@@ -21,7 +20,7 @@ namespace UnityEngine
         {
             if (Input.held[button] == down) return;
             Input.held[button] = down;
-            if (down) Input.down[button] = true; else Input.up[button] = true;
+            if (down) Input.down[button] = true;
         }
 
         public static void RunFrames(int n = 1) { for (int i = 0; i < n; i++) Loop.Frame(); }
@@ -64,7 +63,7 @@ namespace UnityEngine
             Application.targetFrameRate = -1;
             Loop.Reset(); Input.Reset();
             FrameTime = 1f / 60f; ScreenWidth = 1280; ScreenHeight = 720; Screen.sleepTimeout = SleepTimeout.SystemSetting;
-            OnSceneLoaded = null; QuitRequested = false;
+            OnSceneLoaded = null;
             Logs.Clear();
             if (Resetting != null) Resetting();
         }
@@ -116,27 +115,24 @@ namespace UnityEngine
     public static class Input
     {
         internal static Vector3 mouse;
-        internal static HashSet<KeyCode> pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
-        internal static bool[] held = new bool[3], down = new bool[3], up = new bool[3];
+        internal static HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+        internal static bool[] held = new bool[3], down = new bool[3];
 
         internal static void Reset()
         {
-            mouse = Vector3.zero; pressed.Clear(); released.Clear();
-            held = new bool[3]; down = new bool[3]; up = new bool[3];
+            mouse = Vector3.zero; pressed.Clear();
+            held = new bool[3]; down = new bool[3];
         }
         internal static void EndFrame()
         {
-            released = pressed; pressed = new HashSet<KeyCode>();
-            down = new bool[3]; up = new bool[3];
+            pressed = new HashSet<KeyCode>();
+            down = new bool[3];
         }
 
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool GetMouseButton(int button) { return held[button]; }
         public static bool GetMouseButtonDown(int button) { return down[button]; }
-        public static bool GetMouseButtonUp(int button) { return up[button]; }
-        public static bool GetKey(KeyCode key) { return pressed.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
         public static int touchCount { get { return 0; } }
     }
 

@@ -211,7 +211,6 @@ namespace UnityEngine
         {
             ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore;
         }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
 
         /// <summary>Enabled colliders of active objects within the layer mask and the z range.</summary>
         static IEnumerable<Collider2D> Colliders(int layerMask, float minDepth, float maxDepth)
