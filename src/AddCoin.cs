@@ -8,13 +8,10 @@ using Soomla.Store;
 public class AddCoin : MonoBehaviour {
 	public int coins = 1;
 
-	private bool collected;
-
 	private void OnMouseDown() {
-		if (this.collected || !TouchCollider.inFreePoint(Input.mousePosition)) {
+		if (!TouchCollider.inFreePoint(Input.mousePosition)) {
 			return;
 		}
-		this.collected = true;
 
 		StoreInventory.GiveItem("currency_coin", this.coins);
 		Singleton<CoinSpawner>.instance.OnCoinCollected(this);

@@ -13,19 +13,15 @@ public class AddToInventoryLogic : InteractiveObjectLogic {
 	public bool enableHint = true;
 
 	public override bool CanApply(string objectId) {
-		return base.CanApply(objectId) && !isHeldAlready();
+		return base.CanApply(objectId) && !(this.keepOne && Singleton<Inventory>.instance.getItemById(this.objectToAdd) != null);
 	}
 
 	public override bool Apply(string objectId) {
-		if (objectId != this.interactWith || isHeldAlready()) {
+		if (!CanApply(objectId)) {
 			return false;
 		}
 
 		Singleton<Inventory>.instance.addToInventory(this.objectToAdd, this.valuesToPass);
 		return base.Apply(objectId);
-	}
-
-	private bool isHeldAlready() {
-		return this.keepOne && Singleton<Inventory>.instance.getItemById(this.objectToAdd) != null;
 	}
 }

@@ -1,16 +1,11 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
-/// Plays named sound effects (inspector clips, else Resources "Sounds/name") unless muted; the mute
-/// flag is kept in PlayerPrefs "muted".
+/// Plays named sound effects (Resources "Sounds/name") unless muted; the mute flag is kept in
+/// PlayerPrefs "muted".
 /// </summary>
 public class AudioManager : Singleton<AudioManager>
 {
-	public List<AudioClip> clips = new List<AudioClip>();
-
-	Dictionary<string, AudioClip> loaded = new Dictionary<string, AudioClip>();
-
 	public bool muted
 	{
 		get { return PlayerPrefs.GetInt("muted", 0) == 1; }
@@ -24,14 +19,8 @@ public class AudioManager : Singleton<AudioManager>
 
 	public void playSound(string name, float volume = 1f)
 	{
-		if (muted || string.IsNullOrEmpty(name)) return;
-		AudioClip clip;
-		if (!loaded.TryGetValue(name, out clip))
-		{
-			clip = clips.Find(c => c != null && c.name == name);
-			if (clip == null) clip = Resources.Load<AudioClip>("Sounds/" + name);
-			loaded[name] = clip;
-		}
+		if (muted) return;
+		AudioClip clip = Resources.Load<AudioClip>("Sounds/" + name);
 		if (clip == null)
 		{
 			Debug.LogWarning("Sound not found: " + name);

@@ -23,11 +23,10 @@ public class BlinkObject : MonoBehaviour {
 			return;
 		}
 		// A new blink restarts from the resting alpha instead of stacking.
-		if (this.blinking) {
-			StopCoroutine("blinkRoutine");
-			setAlpha(this.restAlpha);
+		if (!this.blinking) {
+			this.restAlpha = this.spriteRenderer.color.a;
 		}
-		this.restAlpha = this.spriteRenderer.color.a;
+		StopCoroutine("blinkRoutine");
 		StartCoroutine("blinkRoutine", times);
 	}
 
@@ -44,10 +43,8 @@ public class BlinkObject : MonoBehaviour {
 
 	// Only the alpha is touched, so colour changes made meanwhile survive the blink.
 	private void setAlpha(float alpha) {
-		if (this.spriteRenderer != null) {
-			Color c = this.spriteRenderer.color;
-			c.a = alpha;
-			this.spriteRenderer.color = c;
-		}
+		Color c = this.spriteRenderer.color;
+		c.a = alpha;
+		this.spriteRenderer.color = c;
 	}
 }

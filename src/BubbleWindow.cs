@@ -9,7 +9,6 @@ public class BubbleWindow : MonoBehaviour {
 	// The visible bubble; the root stays active so the component keeps running and can be found.
 	public GameObject window;
 	public UILabel label;
-	public Vector2 offset;
 
 	private Transform target;
 	// Pending messages with their durations; the head is the one on screen.
@@ -30,10 +29,10 @@ public class BubbleWindow : MonoBehaviour {
 	}
 
 	private void LateUpdate() {
-		if (this.target == null || Camera.main == null) {
+		if (this.target == null) {
 			return;
 		}
-		Vector3 pos = Utils.MainToGui(this.target.position + (Vector3)this.offset);
+		Vector3 pos = Utils.MainToGui(this.target.position);
 		pos.z = transform.position.z;
 		transform.position = pos;
 	}

@@ -29,13 +29,7 @@ public class CameraZoomOnTouch : MonoBehaviour {
 	}
 
 	private void tellPlayer() {
-		CharacterController player = CharacterController.instance;
-		if (player == null) {
-			player = FindObjectOfType<CharacterController>();
-		}
-		if (player != null) {
-			player.OnCameraStateChanged(_state);
-		}
+		FindObjectOfType<CharacterController>().OnCameraStateChanged(_state);
 	}
 
 	private void Awake() {

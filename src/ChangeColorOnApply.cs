@@ -5,32 +5,17 @@ using UnityEngine;
 /// of the colour shown.
 /// </summary>
 public class ChangeColorOnApply : InteractiveObjectLogic {
-	public Color[] colors = new Color[0];
+	public Color[] colors;
 	public int colorNumber;
-	public SpriteRenderer spriteRenderer;
-
-	protected override void Start() {
-		base.Start();
-		showColor();
-	}
 
 	public override bool Apply(string objectId) {
 		if (objectId != this.interactWith) {
 			return false;
 		}
 
-		if (this.colors.Length > 0) {
-			this.colorNumber = (this.colorNumber + 1) % this.colors.Length;
-		}
-		showColor();
+		this.colorNumber = (this.colorNumber + 1) % this.colors.Length;
+		GetComponent<SpriteRenderer>().color = this.colors[this.colorNumber];
 
 		return base.Apply(objectId);
-	}
-
-	private void showColor() {
-		SpriteRenderer target = this.spriteRenderer != null ? this.spriteRenderer : GetComponent<SpriteRenderer>();
-		if (target != null && this.colorNumber < this.colors.Length) {
-			target.color = this.colors[this.colorNumber];
-		}
 	}
 }

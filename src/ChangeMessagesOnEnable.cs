@@ -8,8 +8,6 @@ public class ChangeMessagesOnEnable : MonoBehaviour {
 	public string[] messages;
 
 	void OnEnable () {
-		InteractiveObject io = GetComponent<InteractiveObject>();
-		if(io != null)
-			io.defaultMessages = messages;
+		GetComponent<InteractiveObject>().defaultMessages = messages;
 	}
 }

@@ -6,14 +6,13 @@ using UnityEngine;
 /// </summary>
 public class ChangeSprite : InteractiveObjectLogic {
 	public Sprite sprite;
-	public SpriteRenderer spriteRenderer;
 
 	public override bool Apply(string objectId) {
 		if (objectId != this.interactWith) {
 			return false;
 		}
 
-		SpriteRenderer target = this.spriteRenderer != null ? this.spriteRenderer : GetComponent<SpriteRenderer>();
+		SpriteRenderer target = GetComponent<SpriteRenderer>();
 		Sprite previous = target.sprite;
 		target.sprite = this.sprite;
 		this.sprite = previous;

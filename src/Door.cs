@@ -25,14 +25,7 @@ public class Door : InteractiveObjectLogic {
 			return false;
 		}
 
-		CharacterController player = CharacterController.instance;
-		if (player == null) {
-			player = FindObjectOfType<CharacterController>();
-		}
-		if (player == null) {
-			return true;
-		}
-
+		CharacterController player = FindObjectOfType<CharacterController>();
 		if (objectId == "Door") {
 			player.currentFloor = this.floor;
 		}

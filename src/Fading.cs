@@ -9,8 +9,7 @@ public class Fading : MonoBehaviour
 {
 	public UI2DSprite fadeSprite;
 	public float fadeSpeed = 2f;
-	public float alpha;
-
+	float alpha;
 	int direction;
 
 	void Awake()

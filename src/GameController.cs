@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class GameController : Singleton<GameController>
 {
-	public const string menuScene = "LevelsScene";
+	const string menuScene = "LevelsScene";
 
 	public void levelFinished()
 	{

@@ -17,7 +17,6 @@ public class GameEnergy : Singleton<GameEnergy>
 	public event Action<GameEnergy, int> OnManaUsed;
 	public event Action<int> OnManaFilled;
 
-	bool started;
 	int manas;
 	double now, lastRefill;
 	float tickTime;
@@ -46,33 +45,19 @@ public class GameEnergy : Singleton<GameEnergy>
 		if (d != null) descriptor = d;
 		now = nowSeconds;
 		manas = descriptor.Manas < 0 ? TotalManas : Mathf.Min(descriptor.Manas, TotalManas);
-		lastRefill = descriptor.LastRefillTime > 0 ? Math.Min(descriptor.LastRefillTime, now) : now;
-		started = true;
+		lastRefill = descriptor.LastRefillTime > 0 ? descriptor.LastRefillTime : now;
 		refill();
 		save();
 	}
 
 	public void BeginFromPrefs(double nowSeconds)
 	{
-		GameEnergyDescriptor saved = null;
 		string xml = PlayerPrefs.GetString(pref_key, string.Empty);
-		try
-		{
-			if (xml != string.Empty) saved = GameEnergyDescriptor.CreateFromXml(xml);
-		}
-		catch (InvalidOperationException e)
-		{
-			Debug.LogWarning("Saved energy state is unreadable, starting fresh: " + e.Message);
-		}
-		Begin(nowSeconds, saved);
+		Begin(nowSeconds, xml == string.Empty ? null : GameEnergyDescriptor.CreateFromXml(xml));
 	}
 
-	/// <summary>
-	/// Current settings and state; starts from prefs first if Begin was not called yet.
-	/// </summary>
 	public GameEnergyDescriptor getDescriptor()
 	{
-		if (!started) BeginFromPrefs(DateTime.Now.Ticks * 1E-7);
 		return saveState(now);
 	}
 
@@ -83,9 +68,9 @@ public class GameEnergy : Singleton<GameEnergy>
 	{
 		GameEnergyDescriptor d = new GameEnergyDescriptor();
 		d.TotalManas = TotalManas;
-		d.RefillTimePerMana = descriptor.RefillTimePerMana == null ? null : (int[])descriptor.RefillTimePerMana.Clone();
-		d.Manas = started ? manas : descriptor.Manas;
-		d.LastRefillTime = started ? nowSeconds - (now - lastRefill) : descriptor.LastRefillTime;
+		d.RefillTimePerMana = descriptor.RefillTimePerMana;
+		d.Manas = manas;
+		d.LastRefillTime = nowSeconds - (now - lastRefill);
 		return d;
 	}
 
@@ -113,23 +98,20 @@ public class GameEnergy : Singleton<GameEnergy>
 	}
 
 	/// <summary>
-	/// Time to the next key as "mm:ss" ("h:mm:ss" from an hour); empty when all keys are there.
+	/// Time to the next key as "mm:ss"; empty when all keys are there.
 	/// </summary>
 	public string TimeLeftPretty
 	{
 		get
 		{
-			if (!started || manas >= TotalManas) return string.Empty;
-			TimeSpan left = TimeSpan.FromSeconds(Math.Max(0, Math.Ceiling(lastRefill + refillTime() - now)));
-			if (left.TotalHours >= 1)
-				return string.Format("{0}:{1:00}:{2:00}", (int)left.TotalHours, left.Minutes, left.Seconds);
-			return string.Format("{0:00}:{1:00}", left.Minutes, left.Seconds);
+			if (manas >= TotalManas) return string.Empty;
+			int left = (int)Math.Ceiling(lastRefill + refillTime() - now);
+			return string.Format("{0:00}:{1:00}", left / 60, left % 60);
 		}
 	}
 
 	void Update()
 	{
-		if (!started) return;
 		now += Time.deltaTime;
 		refill();
 		tickTime += Time.deltaTime;
@@ -143,8 +125,7 @@ public class GameEnergy : Singleton<GameEnergy>
 	int refillTime()
 	{
 		int[] times = descriptor.RefillTimePerMana;
-		if (times == null || times.Length == 0) return 1800;
-		return Mathf.Max(1, times[Mathf.Clamp(manas, 0, times.Length - 1)]);
+		return times[Mathf.Min(manas, times.Length - 1)];
 	}
 
 	void refill()

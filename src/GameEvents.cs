@@ -7,7 +7,6 @@ public static class GameEvents
 {
 	public static event Action<string> onItemCollected;
 	public static event Action<string, ItemUsedType> onItemUsed;
-	public static event Action<string> onPuzzleOpened;
 	public static event Action<string> onPuzzleSolved;
 	public static event Action onLevelComplete;
 
@@ -21,9 +20,9 @@ public static class GameEvents
 		if (onItemUsed != null) onItemUsed(itemId, type);
 	}
 
+	// Raised by ShowPuzzle; nothing in the game listens for it.
 	public static void PuzzleOpened(string objectId)
 	{
-		if (onPuzzleOpened != null) onPuzzleOpened(objectId);
 	}
 
 	public static void PuzzleSolved(string objectId)

@@ -17,10 +17,7 @@ public class Pin : MonoBehaviour {
 			pinStart.parent = transform.parent;
 			pinStart.position = transform.position;
 		}
-		Drag drag = GetComponent<Drag>();
-		if(drag == null)
-			drag = gameObject.AddComponent<Drag>();
-		drag.OnDragEnd += onDragEnd;
+		GetComponent<Drag>().OnDragEnd += onDragEnd;
 	}
 
 	void onDragEnd(Drag drag) {

@@ -10,13 +10,14 @@ using Soomla.Store;
 /// </summary>
 public class PlayroomStoreAssets : IStoreAssets
 {
-	public const string REFILL_KEYS_ITEM_ID = "pr_refill_keys";
+	const string REFILL_KEYS_ITEM_ID = "pr_refill_keys";
 
 	public static VirtualCurrency SOFT_CURRENCY = new VirtualCurrency("Coins", "Soft currency", "currency_coin");
-	public static VirtualCurrencyPack[] COIN_PACKS;
-	public static VirtualGood REFILL_KEYS;
-	public static VirtualGood[] LEVELS;
 	public static VirtualCategory LEVELS_CATEGORY;
+
+	static VirtualCurrencyPack[] COIN_PACKS;
+	static VirtualGood REFILL_KEYS;
+	static VirtualGood[] LEVELS;
 
 	static int[] packAmounts = { 100, 500, 1200 };
 	static double[] packPrices = { 0.99, 3.99, 7.99 };
@@ -61,13 +62,11 @@ public class PlayroomStoreAssets : IStoreAssets
 			new PurchaseWithMarket(REFILL_KEYS_ITEM_ID, refillPrice));
 
 		List<string> levelIds = new List<string>();
-		LevelsData levelsData = Resources.Load<LevelsData>("Data/LevelsData");
-		string[][] chapters = levelsData != null ? levelsData.AllChapters : new string[0][];
+		string[][] chapters = Resources.Load<LevelsData>("Data/LevelsData").AllChapters;
 		// Chapter 0 is the tutorial and stays free.
 		for (int c = 1; c < chapters.Length; c++)
 		{
-			if (chapters[c] == null) continue;
-			for (int l = Mathf.Max(0, chapters[c].Length - paidLevelsPerChapter); l < chapters[c].Length; l++)
+			for (int l = chapters[c].Length - paidLevelsPerChapter; l < chapters[c].Length; l++)
 			{
 				// "Level2-10" is sold as "pr_l2_10".
 				levelIds.Add("pr_l" + chapters[c][l].Substring("Level".Length).Replace("-", "_"));

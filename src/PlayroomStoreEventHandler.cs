@@ -18,32 +18,32 @@ public class PlayroomStoreEventHandler
 		StoreEvents.OnUnexpectedErrorInStore += onUnexpectedErrorInStore;
 	}
 
-	public void onSoomlaStoreInitialized()
+	void onSoomlaStoreInitialized()
 	{
 		Debug.Log("Store initialized");
 	}
 
-	public void onMarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra)
+	void onMarketPurchase(PurchasableVirtualItem pvi, string payload, Dictionary<string, string> extra)
 	{
 		Debug.Log("Market purchase: " + pvi.ItemId);
 	}
 
-	public void onItemPurchased(PurchasableVirtualItem pvi, string payload)
+	void onItemPurchased(PurchasableVirtualItem pvi, string payload)
 	{
 		Debug.Log("Item purchased: " + pvi.ItemId);
 	}
 
-	public void onMarketPurchaseCancelled(PurchasableVirtualItem pvi)
+	void onMarketPurchaseCancelled(PurchasableVirtualItem pvi)
 	{
 		Debug.Log("Market purchase cancelled: " + pvi.ItemId);
 	}
 
-	public void onRestoreTransactionsFinished(bool success)
+	void onRestoreTransactionsFinished(bool success)
 	{
 		Debug.Log("Restore transactions finished: " + success);
 	}
 
-	public void onUnexpectedErrorInStore(string message)
+	void onUnexpectedErrorInStore(string message)
 	{
 		Debug.LogError("Store error: " + message);
 	}

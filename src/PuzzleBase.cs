@@ -19,7 +19,6 @@ public abstract class PuzzleBase : MonoBehaviour {
 
 	// Exists from construction, so Awake code may save state before init runs.
 	private Dictionary<string, object> states = new Dictionary<string, object>();
-	private bool completionRaised;
 
 	public abstract bool IsComplete { get; }
 
@@ -71,40 +70,31 @@ public abstract class PuzzleBase : MonoBehaviour {
 	/// Safe to call every frame: completion is raised only once.
 	/// </summary>
 	protected void checkComplete() {
-		if (!this.alreadyComplete && this.IsComplete) {
+		if (!getState("isComplete") && this.IsComplete) {
 			puzzleComplete();
 		}
 	}
 
 	/// <summary>
-	/// Completes the puzzle without solving it (paid skip). Overrides of puzzleComplete still show
-	/// their solved look; the base completion runs even if an override leaves it out.
+	/// Completes the puzzle without solving it (paid skip); overrides of puzzleComplete still show
+	/// their solved look.
 	/// </summary>
 	public void skip() {
 		puzzleComplete();
-		if (!this.alreadyComplete) {
-			raiseCompletion();
-		}
 	}
 
+	/// <summary>
+	/// Overrides call this base. A store already marked complete (reopened solved puzzle) does not
+	/// complete again.
+	/// </summary>
 	protected virtual void puzzleComplete() {
-		raiseCompletion();
-	}
-
-	// A store already marked complete (reopened solved puzzle) does not complete again.
-	private bool alreadyComplete {
-		get { return this.completionRaised || getState("isComplete"); }
-	}
-
-	private void raiseCompletion() {
-		if (this.alreadyComplete) {
+		if (getState("isComplete")) {
 			return;
 		}
-		this.completionRaised = true;
 		saveState("isComplete", true);
 
 		// Logics that were applied (and destroyed as OneTime) on an earlier completion are skipped.
-		foreach (InteractiveObjectLogic logic in this.applyOnComplete ?? new InteractiveObjectLogic[0]) {
+		foreach (InteractiveObjectLogic logic in this.applyOnComplete) {
 			if (logic != null) {
 				logic.enabled = true;
 				logic.Apply(this.objectId);
@@ -134,7 +124,7 @@ public abstract class PuzzleBase : MonoBehaviour {
 		ZoomObjectContainer container = Singleton<ZoomObjectContainer>.instance;
 		GameObject zoomed = container.zoomedObject;
 		UIPuzzleBase uiPuzzle = this as UIPuzzleBase;
-		if (zoomed != null && (zoomed == this.gameObject || (uiPuzzle != null && uiPuzzle.bridge != null && zoomed == uiPuzzle.bridge.gameObject))) {
+		if (zoomed == this.gameObject || (uiPuzzle != null && uiPuzzle.bridge != null && zoomed == uiPuzzle.bridge.gameObject)) {
 			container.DestroyContainedObject();
 		}
 	}

@@ -4,9 +4,6 @@ using UnityEngine;
 /// Shows a string field as a dropdown of the chosen list (editor drawer); no effect at run time.
 /// </summary>
 public class SelectFromListAttribute : PropertyAttribute {
-	public SelectFromListOptions options;
-
 	public SelectFromListAttribute(SelectFromListOptions options) {
-		this.options = options;
 	}
 }

@@ -8,11 +8,11 @@ public class StateLogic
 
 	public StateLogic(int[] initial)
 	{
-		states = (int[])initial.Clone();
+		states = initial;
 	}
 
 	/// <summary>
-	/// States run 0 to count - 1; a count of 0 means no wrap.
+	/// States run 0 to count - 1.
 	/// </summary>
 	public void setCyclic(int count)
 	{
@@ -26,14 +26,12 @@ public class StateLogic
 
 	public void increment(int i)
 	{
-		states[i]++;
-		if (cyclic > 0)
-			states[i] %= cyclic;
+		states[i] = (states[i] + 1) % cyclic;
 	}
 
 	public bool compareStates(int[] target)
 	{
-		if (target == null || target.Length != states.Length)
+		if (target.Length != states.Length)
 			return false;
 		for (int i = 0; i < states.Length; i++)
 			if (states[i] != target[i])

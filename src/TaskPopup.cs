@@ -11,13 +11,8 @@ public class TaskPopup : MonoBehaviour {
 	public GameObject coll;
 
 	void OnClick () {
-		close();
-	}
-
-	public void close() {
 		gameObject.SetActive(false);
-		if(coll != null)
-			coll.SetActive(false);
+		coll.SetActive(false);
 		if(OnPopupClosed != null)
 			OnPopupClosed();
 	}

@@ -7,7 +7,7 @@ using System;
 /// </summary>
 public class UIDragDropEventTrigger : MonoBehaviour {
 	/// <summary>
-	/// The icon being dragged, set while its events run.
+	/// The dropped icon, set while DragDropRelease runs.
 	/// </summary>
 	public static UIDragDropEventTrigger current;
 
@@ -16,22 +16,15 @@ public class UIDragDropEventTrigger : MonoBehaviour {
 	public event Action<GameObject> DragDropRelease;
 
 	private bool dragging;
-	private Collider hiddenCollider;
 
 	private void OnDragStart() {
 		// A disabled trigger (e.g. task bar icons) cannot be dragged.
-		if (!this.enabled || this.dragging) {
+		if (!this.enabled) {
 			return;
 		}
 		this.dragging = true;
-		current = this;
-
-		// The icon's own collider is off while dragged so the pointer hovers what lies beneath it.
-		Collider col = GetComponent<Collider>();
-		if (col != null && col.enabled) {
-			col.enabled = false;
-			this.hiddenCollider = col;
-		}
+		// The icon's collider is off while dragged so the pointer hovers what lies beneath it.
+		collider.enabled = false;
 
 		if (DragDropStart != null) {
 			DragDropStart();
@@ -42,17 +35,14 @@ public class UIDragDropEventTrigger : MonoBehaviour {
 	/// The icon follows the pointer: NGUI's screen delta is turned into a GUI world offset.
 	/// </summary>
 	private void OnDrag(Vector2 delta) {
-		if (!this.dragging || !this.enabled) {
+		if (!this.dragging) {
 			return;
 		}
 		Camera cam = NGUITools.FindCameraForLayer(gameObject.layer);
-		if (cam != null) {
-			Vector3 move = cam.ScreenToWorldPoint(delta) - cam.ScreenToWorldPoint(Vector3.zero);
-			move.z = 0f;
-			transform.position += move;
-		}
+		Vector3 move = cam.ScreenToWorldPoint(delta) - cam.ScreenToWorldPoint(Vector3.zero);
+		move.z = 0f;
+		transform.position += move;
 
-		current = this;
 		if (DragDropMove != null) {
 			DragDropMove(transform.position);
 		}
@@ -79,10 +69,7 @@ public class UIDragDropEventTrigger : MonoBehaviour {
 
 		GameObject surface = UICamera.hoveredObject;
 		// Back on before the handlers, which look for the dropped icon itself (Combine).
-		if (this.hiddenCollider != null) {
-			this.hiddenCollider.enabled = true;
-			this.hiddenCollider = null;
-		}
+		collider.enabled = true;
 
 		current = this;
 		if (DragDropRelease != null) {

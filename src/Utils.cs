@@ -7,8 +7,8 @@ using System.Collections.Generic;
 /// </summary>
 public static class Utils {
 	public class Pair<K, V> {
-		public K Key { get; set; }
-		public V Value { get; set; }
+		public K Key;
+		public V Value;
 
 		public Pair(K key, V value) {
 			this.Key = key;
@@ -55,15 +55,10 @@ public static class Utils {
 	/// </summary>
 	public static List<Vector3> curve(Vector3 start, Vector3 dest, Vector3 control, float step) {
 		List<Vector3> points = new List<Vector3>();
-		if (step > 0f) {
-			for (int i = 0; i * step < 1f - 0.0001f; i++) {
-				float t = i * step;
-				float u = 1f - t;
-				points.Add(start * (u * u) + control * (2f * u * t) + dest * (t * t));
-			}
-		}
-		else {
-			points.Add(start);
+		for (int i = 0; i * step < 1f - 0.0001f; i++) {
+			float t = i * step;
+			float u = 1f - t;
+			points.Add(start * (u * u) + control * (2f * u * t) + dest * (t * t));
 		}
 		points.Add(dest);
 		return points;

@@ -17,7 +17,7 @@ public class WalkBehaviour : MonoBehaviour {
 	}
 
 	void Update () {
-		if(!walking || destination == null)
+		if(!walking)
 			return;
 
 		Vector3 pos = transform.position;

@@ -12,7 +12,7 @@ public class ZoomObjectContainer : Singleton<ZoomObjectContainer> {
 	private GameObject _zoomedObject;
 
 	/// <summary>
-	/// Null when nothing is zoomed. Setting an object raises OnObjectZoomed at once.
+	/// Null when nothing is zoomed. Setting it raises OnObjectZoomed at once.
 	/// </summary>
 	public GameObject zoomedObject {
 		get {
@@ -20,7 +20,7 @@ public class ZoomObjectContainer : Singleton<ZoomObjectContainer> {
 		}
 		set {
 			_zoomedObject = value;
-			if (value != null && OnObjectZoomed != null) {
+			if (OnObjectZoomed != null) {
 				OnObjectZoomed(value);
 			}
 		}

@@ -4,24 +4,24 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>Linear is the only ease the scripts ask for, and the one every tween plays with.</summary>
 public enum CTEaseType { Linear }
 
 /// <summary>Once replays from the start on each repeat; PingPong plays forward and back in turn.</summary>
 public enum CTweenType { Once, PingPong }
 
-/// <summary>Chainable tween settings. repeatCount is the number of plays (each of the tween's duration); 0 or less
-/// repeats for ever.</summary>
+/// <summary>Chainable tween settings. repeatCount is the number of plays (each of the tween's duration); local
+/// moves localPosition instead of position.</summary>
 public class CTweenConfig
 {
 	internal bool local;
-	internal CTEaseType easeType = CTEaseType.Linear;
 	internal CTweenType tweenType = CTweenType.Once;
 	internal int repeatCount = 1;
 	internal Action completeCallback;
 	internal float delay;
 
 	public CTweenConfig setLocal(bool local) { this.local = local; return this; }
-	public CTweenConfig setEaseType(CTEaseType easeType) { this.easeType = easeType; return this; }
+	public CTweenConfig setEaseType(CTEaseType easeType) { return this; }
 	public CTweenConfig setTweenType(CTweenType tweenType) { this.tweenType = tweenType; return this; }
 	public CTweenConfig setRepeatCount(int repeatCount) { this.repeatCount = repeatCount; return this; }
 	public CTweenConfig setCompleteCallback(Action completeCallback) { this.completeCallback = completeCallback; return this; }
@@ -54,7 +54,7 @@ public class CTween
 		{
 			case Kind.Move: return config.local ? target.localPosition : target.position;
 			case Kind.Scale: return target.localScale;
-			default: return config.local ? target.localEulerAngles : target.eulerAngles;
+			default: return target.eulerAngles;
 		}
 	}
 
@@ -64,7 +64,7 @@ public class CTween
 		{
 			case Kind.Move: if (config.local) target.localPosition = v; else target.position = v; break;
 			case Kind.Scale: target.localScale = v; break;
-			default: if (config.local) target.localEulerAngles = v; else target.eulerAngles = v; break;
+			default: target.eulerAngles = v; break;
 		}
 	}
 
@@ -80,10 +80,9 @@ public class CTween
 			if (kind == Kind.RotateZ) to = new Vector3(from.x, from.y, to.z);
 		}
 		float plays = duration > 0f ? (time - config.delay) / duration : float.MaxValue;
-		int play = (int)Math.Min(plays, int.MaxValue - 1);
-		bool finished = config.repeatCount > 0 && plays >= config.repeatCount;
-		float f = plays - play;
-		if (finished) { play = config.repeatCount - 1; f = 1f; }
+		bool finished = plays >= config.repeatCount;
+		int play = finished ? config.repeatCount - 1 : (int)plays;
+		float f = finished ? 1f : plays - play;
 		if (config.tweenType == CTweenType.PingPong && play % 2 == 1) f = 1f - f;
 		set(from + (to - from) * f);
 		return finished;

@@ -5,13 +5,8 @@ namespace GA
 {
 	public static class SettingsGA
 	{
-		internal static string GameKey, SecretKey;
-
-		public static void SetKeys(string gameKey, string secretKey)
-		{
-			GameKey = gameKey;
-			SecretKey = secretKey;
-		}
+		/// <summary>The keys only sign uploads, and nothing is uploaded here.</summary>
+		public static void SetKeys(string gameKey, string secretKey) { }
 	}
 
 	public static class API

@@ -1,13 +1,7 @@
 // Stand-in for the Google Mobile Ads kit (namespaces GoogleMobileAds, GoogleMobileAds.Api). There is no ad network
 // here: every load fails with "No fill" and nothing is ever shown.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
-
-namespace GoogleMobileAds
-{
-	internal static class NamespaceMarker { }
-}
 
 namespace GoogleMobileAds.Api
 {
@@ -18,28 +12,20 @@ namespace GoogleMobileAds.Api
 		public string Message { get; set; }
 	}
 
-	/// <summary>Targeting for one ad request, made with AdRequest.Builder.</summary>
+	/// <summary>One ad request, made with AdRequest.Builder. Its targeting only matters to an ad network, and there
+	/// is none here, so the builder keeps none of it.</summary>
 	public class AdRequest
 	{
-		public List<string> TestDevices = new List<string>();
-		public List<string> Keywords = new List<string>();
-		public Dictionary<string, string> Extras = new Dictionary<string, string>();
-		public Gender? Gender;
-		public DateTime? Birthday;
-		public bool? TagForChildDirectedTreatment;
-
 		public class Builder
 		{
-			readonly AdRequest request = new AdRequest();
+			public Builder AddTestDevice(string deviceId) { return this; }
+			public Builder AddKeyword(string keyword) { return this; }
+			public Builder AddExtra(string key, string value) { return this; }
+			public Builder SetGender(Gender gender) { return this; }
+			public Builder SetBirthday(DateTime birthday) { return this; }
+			public Builder TagForChildDirectedTreatment(bool tag) { return this; }
 
-			public Builder AddTestDevice(string deviceId) { request.TestDevices.Add(deviceId); return this; }
-			public Builder AddKeyword(string keyword) { request.Keywords.Add(keyword); return this; }
-			public Builder AddExtra(string key, string value) { request.Extras[key] = value; return this; }
-			public Builder SetGender(Gender gender) { request.Gender = gender; return this; }
-			public Builder SetBirthday(DateTime birthday) { request.Birthday = birthday; return this; }
-			public Builder TagForChildDirectedTreatment(bool tag) { request.TagForChildDirectedTreatment = tag; return this; }
-
-			public AdRequest Build() { return request; }
+			public AdRequest Build() { return new AdRequest(); }
 		}
 	}
 

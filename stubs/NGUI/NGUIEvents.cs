@@ -14,31 +14,18 @@ public class EventDelegate
 
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
-    /// <summary>Removed from its list after running once (static Execute).</summary>
-    public bool oneShot;
 
     [NonSerialized] Callback mCallback;
     [NonSerialized] MethodInfo mMethod;
 
-    public EventDelegate() { }
-    public EventDelegate(Callback call) { Set(call); }
-    public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
-
-    public MonoBehaviour target { get { return mTarget; } set { Set(value, mMethodName); } }
-    public string methodName { get { return mMethodName; } set { Set(mTarget, value); } }
-    public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
-
-    void Set(Callback call)
+    /// <summary>A MonoBehaviour's method is also kept as target + name, so a copy (Instantiate) calls the copy's.</summary>
+    public EventDelegate(Callback call)
     {
-        mCallback = call; mMethod = null;
-        mTarget = call == null ? null : call.Target as MonoBehaviour;
-        mMethodName = mTarget == null || call == null ? null : call.Method.Name;
+        mCallback = call;
+        mTarget = call.Target as MonoBehaviour;
+        if (mTarget != null) mMethodName = call.Method.Name;
     }
-
-    void Set(MonoBehaviour target, string methodName)
-    {
-        mTarget = target; mMethodName = methodName; mCallback = null; mMethod = null;
-    }
+    public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
     /// <summary>Finds the method on the target's type, most-derived first, private ones included.</summary>
     void Cache()
@@ -53,35 +40,20 @@ public class EventDelegate
             mCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), mTarget, mMethod);
     }
 
-    public bool Execute()
+    public void Execute()
     {
         Cache();
-        if (mCallback != null) { mCallback(); return true; }
-        if (mMethod == null) return false;
+        if (mCallback != null) { mCallback(); return; }
+        if (mMethod == null) return;
         ParameterInfo[] ps = mMethod.GetParameters();
         var args = new object[ps.Length];
         for (int i = 0; i < ps.Length; i++)
             args[i] = ps[i].ParameterType.IsValueType ? Activator.CreateInstance(ps[i].ParameterType) : null;
         try { mMethod.Invoke(mTarget, args); }
         catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
-        return true;
     }
 
-    public override bool Equals(object obj)
-    {
-        if (obj == null) return !isValid;
-        var cb = obj as Callback;
-        if (cb != null)
-            return cb.Equals(mCallback) || (mTarget != null && ReferenceEquals(cb.Target, mTarget) && cb.Method.Name == mMethodName);
-        var ed = obj as EventDelegate;
-        if (ed == null) return false;
-        if (mTarget == null && ed.mTarget == null) return mCallback != null && mCallback.Equals(ed.mCallback);
-        return ReferenceEquals(mTarget, ed.mTarget) && mMethodName == ed.mMethodName;
-    }
-
-    public override int GetHashCode() { return 0; }
-
-    /// <summary>Runs each delegate in order; one-shot ones are removed after running.</summary>
+    /// <summary>Runs each delegate in order (a delegate may change the list while it runs).</summary>
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null) return;
@@ -93,67 +65,25 @@ public class EventDelegate
                 del.Execute();
                 if (i >= list.Count) break;
                 if (list[i] != del) continue;
-                if (del.oneShot) { list.RemoveAt(i); continue; }
             }
             ++i;
         }
     }
 
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    /// <summary>Adds the callback unless it is already there (as a callback, or as its target and method name).</summary>
+    public static void Add(List<EventDelegate> list, Callback callback)
     {
-        if (list == null) return null;
-        list.Clear();
-        var ed = new EventDelegate(callback);
-        list.Add(ed);
-        return ed;
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
-
-    /// <summary>Adds the callback unless an equal one is already there (then returns that one).</summary>
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
-    {
-        if (list == null) return null;
-        foreach (EventDelegate d in list) if (d != null && d.Equals(callback)) return d;
-        var ed = new EventDelegate(callback) { oneShot = oneShot };
-        list.Add(ed);
-        return ed;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-    {
-        if (list == null || ev == null) return;
-        foreach (EventDelegate d in list) if (d != null && d.Equals(ev)) return;
-        var copy = ev.mCallback != null && ev.mTarget == null ? new EventDelegate(ev.mCallback) : new EventDelegate(ev.mTarget, ev.mMethodName);
-        copy.oneShot = oneShot;
-        list.Add(copy);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list != null)
-            for (int i = 0; i < list.Count; i++)
-                if (list[i] != null && list[i].Equals(callback)) { list.RemoveAt(i); return true; }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list != null)
-            for (int i = 0; i < list.Count; i++)
-                if (list[i] != null && list[i].Equals(ev)) { list.RemoveAt(i); return true; }
-        return false;
+        if (list == null) return;
+        foreach (EventDelegate d in list)
+            if (d != null && (callback.Equals(d.mCallback) || d.mTarget != null && ReferenceEquals(callback.Target, d.mTarget) && callback.Method.Name == d.mMethodName)) return;
+        list.Add(new EventDelegate(callback));
     }
 }
 
-/// <summary>NGUI's event camera: the object under the pointer, as scripts read it.</summary>
+/// <summary>NGUI's event camera: the object under the pointer, as scripts read it (none: there is no pointer here).</summary>
 public class UICamera : MonoBehaviour
 {
     public static GameObject hoveredObject;
-
-    internal static void Clear() { hoveredObject = null; }
 }
 
 /// <summary>Forwards NGUI messages of its object to delegates.</summary>
@@ -163,12 +93,6 @@ public class UIEventListener : MonoBehaviour
     public VoidDelegate onClick;
 
     protected void OnClick() { if (onClick != null) onClick(gameObject); }
-
-    public static UIEventListener Get(GameObject go)
-    {
-        UIEventListener listener = go.GetComponent<UIEventListener>();
-        return listener != null ? listener : go.AddComponent<UIEventListener>();
-    }
 }
 
 public class UIButton : MonoBehaviour
@@ -176,7 +100,6 @@ public class UIButton : MonoBehaviour
     /// <summary>The button whose onClick is running.</summary>
     public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    string mNormalSprite;
 
     /// <summary>False when the component or its collider is off; setting it switches the collider (or the component when there is none).</summary>
     public bool isEnabled
@@ -199,17 +122,11 @@ public class UIButton : MonoBehaviour
         }
     }
 
-    /// <summary>Sprite shown in the normal state (the UISprite on the button).</summary>
+    /// <summary>Sprite shown in the normal state: sets the UISprite on the button.</summary>
     public string normalSprite
     {
-        get
-        {
-            if (mNormalSprite == null) { UISprite sp = GetComponent<UISprite>(); if (sp != null) mNormalSprite = sp.spriteName; }
-            return mNormalSprite;
-        }
         set
         {
-            mNormalSprite = value;
             UISprite sp = GetComponent<UISprite>();
             if (sp != null) sp.spriteName = value;
         }
@@ -226,8 +143,7 @@ public class UIButton : MonoBehaviour
 
 public class UIPopupList : MonoBehaviour
 {
-    /// <summary>The list whose onChange is running.</summary>
-    public static UIPopupList current;
+    static UIPopupList current;   // the list whose onChange is running
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] string mSelectedItem;   // serialized as in NGUI: a prefab keeps its selection
 
@@ -249,6 +165,5 @@ public class UIPopupList : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    string mValue = "";
-    public string value { get { return mValue; } set { mValue = value ?? ""; } }
+    public string value { get; set; }
 }

@@ -1,7 +1,5 @@
 // Stand-in for NGUI's helpers (NGUITools, BetterList, ByteReader); NGUI is not available on .NET.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
@@ -56,52 +54,21 @@ public static class NGUITools
 
     /// <summary>Marks the object dirty for the editor; nothing to do at run time.</summary>
     public static void SetDirty(UnityEngine.Object obj) { }
-
-    /// <summary>Clears NGUI's static state whenever the host resets the world.</summary>
-    [System.Runtime.CompilerServices.ModuleInitializer]
-    internal static void HookReset()
-    {
-        Host.Resetting += () =>
-        {
-            UIButton.current = null; UIPopupList.current = null; UITweener.current = null;
-            UICamera.Clear(); Localization.Clear();
-        };
-    }
 }
 
 /// <summary>NGUI's growable list: `buffer` holds `size` items.</summary>
-public class BetterList<T> : IEnumerable<T>
+public class BetterList<T>
 {
     public T[] buffer = new T[0];
     public int size;
 
-    public T this[int i] { get { return buffer[i]; } set { buffer[i] = value; } }
+    public T this[int i] { get { return buffer[i]; } }
 
     public void Add(T item)
     {
         if (size == buffer.Length) Array.Resize(ref buffer, Math.Max(8, buffer.Length * 2));
         buffer[size++] = item;
     }
-
-    public void RemoveAt(int index)
-    {
-        if (index < 0 || index >= size) return;
-        --size;
-        Array.Copy(buffer, index + 1, buffer, index, size - index);
-        buffer[size] = default(T);
-    }
-
-    public void Clear() { size = 0; buffer = new T[0]; }
-
-    public T[] ToArray()
-    {
-        var a = new T[size];
-        Array.Copy(buffer, a, size);
-        return a;
-    }
-
-    public IEnumerator<T> GetEnumerator() { for (int i = 0; i < size; i++) yield return buffer[i]; }
-    IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 }
 
 /// <summary>Reads UTF-8 text rows; ReadCSV splits one CSV row (quoted fields may hold commas, line breaks and "" quotes).</summary>

@@ -6,27 +6,24 @@ using UnityEngine;
 
 namespace AnimationOrTween
 {
-    public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
+    public enum Direction { Reverse = -1, Forward = 1 }
 }
 
 /// <summary>
-/// Runs while enabled: after `delay`, moves the factor by deltaTime/duration in the current direction and applies it.
-/// At an end: Once stops, sets current = this and runs onFinished (forward and reverse); Loop wraps; PingPong turns back.
+/// Runs while enabled: moves the factor by deltaTime/duration in the current direction and applies it.
+/// At an end: Once stops, sets current = this and runs onFinished (forward and reverse); PingPong turns back.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
+    public enum Style { Once, PingPong }
 
     /// <summary>The tween whose onFinished is running.</summary>
     public static UITweener current;
 
     public Style style = Style.Once;
-    public float delay;
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-    bool mStarted;
-    float mStartTime;
     float mDuration;
     float mAmountPerDelta = 1000f;
     float mFactor;
@@ -45,27 +42,17 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-
     public AnimationOrTween.Direction direction
     {
         get { return amountPerDelta < 0f ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; }
     }
 
     protected virtual void Start() { Update(); }
-    protected void OnDisable() { mStarted = false; }
 
     protected void Update()
     {
-        float time = Time.time;
-        if (!mStarted) { mStarted = true; mStartTime = time + delay; }
-        if (time < mStartTime) return;
-
         mFactor += amountPerDelta * Time.deltaTime;
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f) mFactor -= (float)Math.Floor(mFactor);
-        }
-        else if (style == Style.PingPong)
+        if (style == Style.PingPong)
         {
             if (mFactor > 1f) { mFactor = 1f - (mFactor - (float)Math.Floor(mFactor)); mAmountPerDelta = -mAmountPerDelta; }
             else if (mFactor < 0f) { mFactor = -mFactor; mFactor -= (float)Math.Floor(mFactor); mAmountPerDelta = -mAmountPerDelta; }
@@ -91,7 +78,6 @@ public abstract class UITweener : MonoBehaviour
     protected abstract void OnUpdate(float factor, bool isFinished);
 
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 
     public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }
@@ -107,7 +93,6 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>Back to the start of the current direction (factor 0 forward, 1 reverse), applied at once.</summary>
     public void ResetToBeginning()
     {
-        mStarted = false;
         mFactor = amountPerDelta < 0f ? 1f : 0f;
         Sample(mFactor, false);
     }
@@ -117,7 +102,6 @@ public abstract class UITweener : MonoBehaviour
     {
         T comp = go.GetComponent<T>();
         if (comp == null) comp = go.AddComponent<T>();
-        comp.mStarted = false;
         comp.duration = duration;
         comp.mFactor = 0f;
         comp.mAmountPerDelta = Math.Abs(comp.amountPerDelta);

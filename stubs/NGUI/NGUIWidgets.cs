@@ -83,23 +83,19 @@ public class UIDragScrollView : MonoBehaviour
     public UIScrollView scrollView;
 }
 
-/// <summary>Lays its active children out in cells, row by row (or column by column), in local positions.</summary>
+/// <summary>Lays its active children out in one row of cellWidth-wide cells, in local positions.</summary>
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+    public enum Sorting { None, Custom }
 
-    public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
-    public int maxPerLine;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
     public Comparison<Transform> onCustomSort;
 
     /// <summary>Setting true repositions on the next Update.</summary>
     public bool repositionNow { set { if (value) enabled = true; } }
 
-    /// <summary>The active children, sorted by `sorting` (None keeps sibling order).</summary>
+    /// <summary>The active children, sorted by onCustomSort when sorting is Custom (else in sibling order).</summary>
     public List<Transform> GetChildList()
     {
         var list = new List<Transform>();
@@ -108,13 +104,7 @@ public class UIGrid : MonoBehaviour
             Transform t = transform.GetChild(i);
             if (t != null && t.gameObject.activeSelf) list.Add(t);
         }
-        switch (sorting)
-        {
-            case Sorting.Alphabetic: list.Sort((a, b) => string.CompareOrdinal(a.name, b.name)); break;
-            case Sorting.Horizontal: list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x)); break;
-            case Sorting.Vertical: list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y)); break;
-            case Sorting.Custom: if (onCustomSort != null) list.Sort(onCustomSort); break;
-        }
+        if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
         return list;
     }
 
@@ -129,15 +119,7 @@ public class UIGrid : MonoBehaviour
 
     void ResetPosition(List<Transform> list)
     {
-        int x = 0, y = 0;
-        foreach (Transform t in list)
-        {
-            float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
-            if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
-        }
+        for (int x = 0; x < list.Count; x++) list[x].localPosition = new Vector3(cellWidth * x, 0f, list[x].localPosition.z);
     }
 
     protected void Start() { Reposition(); enabled = false; }

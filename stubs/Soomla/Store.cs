@@ -84,35 +84,25 @@ namespace Soomla.Store
 
 		public static void TakeItem(string itemId, int amount) { change(StoreInfo.GetItemByItemId(itemId), -amount); }
 
-		public static void BuyItem(string itemId) { BuyItem(itemId, ""); }
-
-		/// <summary>Soomla order: OnItemPurchaseStarted, then the purchase type's own flow.</summary>
-		public static void BuyItem(string itemId, string payload)
+		/// <summary>Soomla order for a market item: OnItemPurchaseStarted, OnMarketPurchaseStarted, then billing's answer
+		/// (the catalogue has only market-priced items).</summary>
+		public static void BuyItem(string itemId)
 		{
 			PurchasableVirtualItem pvi = StoreInfo.GetItemByItemId(itemId) as PurchasableVirtualItem;
 			if (pvi == null) throw new VirtualItemNotFoundException("itemId", itemId);
 			StoreEvents.Raise(StoreEvents.OnItemPurchaseStarted, pvi);
-			PurchaseWithMarket market = pvi.PurchaseType as PurchaseWithMarket;
-			if (market != null)
+			PurchaseWithMarket market = (PurchaseWithMarket)pvi.PurchaseType;
+			StoreEvents.Raise(StoreEvents.OnMarketPurchaseStarted, pvi);
+			if (!SoomlaStandIn.NextMarketPurchaseSucceeds)
 			{
-				StoreEvents.Raise(StoreEvents.OnMarketPurchaseStarted, pvi);
-				if (!SoomlaStandIn.NextMarketPurchaseSucceeds)
-				{
-					Debug.Log("SOOMLA billing answered UNPAID for " + market.MarketItem.ProductId);
-					StoreEvents.Raise(StoreEvents.OnMarketPurchaseCancelled, pvi);
-					return;
-				}
-				SoomlaStandIn.NextMarketPurchaseSucceeds = false;
-				if (StoreEvents.OnMarketPurchase != null) StoreEvents.OnMarketPurchase(pvi, payload, new Dictionary<string, string>());
+				Debug.Log("SOOMLA billing answered UNPAID for " + market.MarketItem.ProductId);
+				StoreEvents.Raise(StoreEvents.OnMarketPurchaseCancelled, pvi);
+				return;
 			}
-			else
-			{
-				PurchaseWithVirtualItem virt = (PurchaseWithVirtualItem)pvi.PurchaseType;
-				if (GetItemBalance(virt.TargetItemId) < virt.Amount) throw new InsufficientFundsException(virt.TargetItemId);
-				TakeItem(virt.TargetItemId, virt.Amount);
-			}
+			SoomlaStandIn.NextMarketPurchaseSucceeds = false;
+			if (StoreEvents.OnMarketPurchase != null) StoreEvents.OnMarketPurchase(pvi, "", new Dictionary<string, string>());
 			change(pvi, 1);
-			if (StoreEvents.OnItemPurchased != null) StoreEvents.OnItemPurchased(pvi, payload);
+			if (StoreEvents.OnItemPurchased != null) StoreEvents.OnItemPurchased(pvi, "");
 		}
 
 		/// <summary>Balances never go below 0; a lifetime good holds at most 1; a pack changes its currency.</summary>

@@ -8,25 +8,19 @@ namespace Soomla.Store
 	/// <summary>The game's store catalogue, handed to SoomlaStore.Initialize.</summary>
 	public interface IStoreAssets
 	{
-		int GetVersion();
 		VirtualCurrency[] GetCurrencies();
 		VirtualGood[] GetGoods();
 		VirtualCurrencyPack[] GetCurrencyPacks();
-		VirtualCategory[] GetCategories();
 	}
 
+	/// <summary>Names and descriptions are only shown by a store UI, which there is none of here.</summary>
 	public abstract class VirtualItem
 	{
-		public string Name;
-		public string Description;
-		public string ItemId { get; set; }
+		public string ItemId { get; }
 		/// <summary>Soomla's entity id; the same value as ItemId.</summary>
 		public string ID { get { return ItemId; } }
 
-		protected VirtualItem(string name, string description, string itemId)
-		{
-			Name = name; Description = description; ItemId = itemId;
-		}
+		protected VirtualItem(string name, string description, string itemId) { ItemId = itemId; }
 	}
 
 	public abstract class PurchasableVirtualItem : VirtualItem
@@ -78,32 +72,15 @@ namespace Soomla.Store
 			: base(name, description, itemId, purchaseType) { }
 	}
 
-	public class EquippableVG : LifetimeVG
-	{
-		public EquippableVG(string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType) { }
-	}
-
-	public class UpgradeVG : LifetimeVG
-	{
-		public string GoodItemId;
-
-		public UpgradeVG(string goodItemId, string name, string description, string itemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType)
-		{
-			GoodItemId = goodItemId;
-		}
-	}
+	// Only named by store event signatures: the game's catalogue has none of them.
+	public class EquippableVG : LifetimeVG { EquippableVG() : base(null, null, null, null) { } }
+	public class UpgradeVG : LifetimeVG { UpgradeVG() : base(null, null, null, null) { } }
 
 	public class VirtualCategory
 	{
-		public string Name;
 		public List<string> GoodItemIds;
 
-		public VirtualCategory(string name, List<string> goodItemIds)
-		{
-			Name = name; GoodItemIds = goodItemIds;
-		}
+		public VirtualCategory(string name, List<string> goodItemIds) { GoodItemIds = goodItemIds; }
 	}
 
 	public abstract class PurchaseType { }
@@ -113,20 +90,7 @@ namespace Soomla.Store
 	{
 		public MarketItem MarketItem;
 
-		public PurchaseWithMarket(string productId, double price) : this(new MarketItem(productId, price)) { }
-		public PurchaseWithMarket(MarketItem marketItem) { MarketItem = marketItem; }
-	}
-
-	/// <summary>Bought by paying Amount of the item TargetItemId (usually a currency).</summary>
-	public class PurchaseWithVirtualItem : PurchaseType
-	{
-		public string TargetItemId;
-		public int Amount;
-
-		public PurchaseWithVirtualItem(string targetItemId, int amount)
-		{
-			TargetItemId = targetItemId; Amount = amount;
-		}
+		public PurchaseWithMarket(string productId, double price) { MarketItem = new MarketItem(productId, price); }
 	}
 
 	/// <summary>A billing product. The Market* values come from the market's product details, which the
@@ -135,28 +99,15 @@ namespace Soomla.Store
 	{
 		public string ProductId;
 		public double Price;
-		public string MarketPriceAndCurrency;
-		public string MarketCurrencyCode;
-		public string MarketTitle;
-		public string MarketDescription;
+		public string MarketPriceAndCurrency = "";
+		public string MarketCurrencyCode = "";
 
-		public MarketItem(string productId, double price)
-		{
-			ProductId = productId;
-			Price = price;
-			MarketPriceAndCurrency = MarketCurrencyCode = MarketTitle = MarketDescription = "";
-		}
+		public MarketItem(string productId, double price) { ProductId = productId; Price = price; }
 	}
 
 	public class VirtualItemNotFoundException : Exception
 	{
 		public VirtualItemNotFoundException(string lookupBy, string lookupVal)
 			: base("Virtual item was not found when searching with " + lookupBy + "=" + lookupVal) { }
-	}
-
-	public class InsufficientFundsException : Exception
-	{
-		public InsufficientFundsException(string itemId)
-			: base("You tried to buy with itemId: " + itemId + " but you don't have enough funds to buy it.") { }
 	}
 }

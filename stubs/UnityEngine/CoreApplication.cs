@@ -21,7 +21,7 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static int loadedLevel { get { return level; } }
         public static string loadedLevelName { get { return levelName; } }
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { get; set; }
         public static string persistentDataPath
         {
             get
@@ -61,11 +61,6 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-        public static void Quit()
-        {
-            Messages.SendToAll("OnApplicationQuit", null);
-            PlayerPrefs.Save();
-        }
     }
 
     public static class PlayerPrefs
@@ -84,12 +79,11 @@ namespace UnityEngine
                 if (!File.Exists(FilePath)) return prefs;
                 try
                 {
-                    // { "key": { "int": 1 } | { "float": 0.5 } | { "string": "text" } }
+                    // { "key": { "int": 1 } | { "string": "text" } }
                     foreach (var kv in JsonNode.Parse(File.ReadAllText(FilePath)).AsObject())
                     {
                         var v = kv.Value.AsObject();
                         if (v.ContainsKey("int")) prefs[kv.Key] = v["int"].GetValue<int>();
-                        else if (v.ContainsKey("float")) prefs[kv.Key] = v["float"].GetValue<float>();
                         else if (v.ContainsKey("string")) prefs[kv.Key] = v["string"].GetValue<string>();
                     }
                 }
@@ -100,10 +94,8 @@ namespace UnityEngine
 
         static T Get<T>(string key, T def) { object v; return Prefs.TryGetValue(key, out v) && v is T ? (T)v : def; }
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Prefs[key] = value; }
-        public static void SetFloat(string key, float value) { Prefs[key] = value; }
         public static void SetString(string key, string value) { Prefs[key] = value ?? ""; }
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
         public static void Save()
@@ -113,7 +105,6 @@ namespace UnityEngine
             {
                 var v = new JsonObject();
                 if (kv.Value is int) v["int"] = (int)kv.Value;
-                else if (kv.Value is float) v["float"] = (float)kv.Value;
                 else v["string"] = (string)kv.Value;
                 root[kv.Key] = v;
             }
@@ -121,7 +112,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { }   // only named by a log handler's signature; nothing delivers log callbacks here
 
     public static class Debug
     {
@@ -176,7 +167,6 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return task.IsCompleted; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public string error { get { return isDone ? err : null; } }
         public byte[] bytes { get { return isDone && data != null ? data : new byte[0]; } }
         public string text

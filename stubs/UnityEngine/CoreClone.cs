@@ -16,8 +16,7 @@ namespace UnityEngine
 
         // Serialized fields: public or [SerializeField], not static, not [NonSerialized], of a type Unity serializes.
         // Fields of the stand-ins themselves (engine-side state) are all copied, as the engine keeps its native state.
-        internal static FieldInfo[] Fields(Type type) { return Fields(type, true); }
-        internal static FieldInfo[] Fields(Type type, bool engineState)
+        internal static FieldInfo[] Fields(Type type, bool engineState = true)
         {
             FieldInfo[] r;
             var key = new KeyValuePair<Type, bool>(type, engineState);
@@ -63,8 +62,7 @@ namespace UnityEngine
         }
 
         // What the inspector does for a new component: null arrays, lists and [Serializable] classes are created.
-        internal static void InitFields(object o) { InitFields(o, 0); }
-        static void InitFields(object o, int depth)
+        internal static void InitFields(object o, int depth = 0)
         {
             if (depth > 7) return;
             foreach (var f in Fields(o.GetType(), false))

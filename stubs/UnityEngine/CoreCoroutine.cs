@@ -28,7 +28,6 @@ namespace UnityEngine
         internal WWW www;
         internal readonly List<Coroutine> waiters = new List<Coroutine>();
         internal Coroutine() { }
-        internal bool Runs(IEnumerator r) { return ReferenceEquals(routine, r); }
     }
 
     internal static class Coroutines

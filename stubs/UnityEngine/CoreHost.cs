@@ -60,9 +60,8 @@ namespace UnityEngine
             Lifecycle.Reset(); Coroutines.Reset(); Invokes.Reset(); Messages.Reset(); Resources.Reset(); PlayerPrefs.Reset();
             Application.scenes = new List<string>();
             Application.level = -1; Application.levelName = ""; Application.pendingLoad = null;
-            Application.targetFrameRate = -1;
             Loop.Reset(); Input.Reset();
-            FrameTime = 1f / 60f; ScreenWidth = 1280; ScreenHeight = 720; Screen.sleepTimeout = SleepTimeout.SystemSetting;
+            FrameTime = 1f / 60f; ScreenWidth = 1280; ScreenHeight = 720;
             OnSceneLoaded = null;
             Logs.Clear();
             if (Resetting != null) Resetting();
@@ -71,19 +70,18 @@ namespace UnityEngine
 
     internal static class Loop
     {
-        internal static double time, realtime, levelTime;
+        internal static double time, levelTime;
         internal static int frameCount;
-        internal static float timeScale = 1f;
         internal static bool inFrame, endOfFrame;
 
-        internal static void Reset() { time = realtime = levelTime = 0; frameCount = 0; timeScale = 1f; inFrame = endOfFrame = false; }
+        internal static void Reset() { time = levelTime = 0; frameCount = 0; inFrame = endOfFrame = false; }
 
         internal static void Frame()
         {
             WWW.Pace();
             inFrame = true; endOfFrame = false;
             frameCount++;
-            time += Time.deltaTime; levelTime += Time.deltaTime; realtime += Host.FrameTime;
+            time += Host.FrameTime; levelTime += Host.FrameTime;
             try
             {
                 Lifecycle.RunStarts();
@@ -104,12 +102,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get { return (float)Loop.time; } }
-        public static float deltaTime { get { return Host.FrameTime * Loop.timeScale; } }
-        public static float realtimeSinceStartup { get { return (float)Loop.realtime; } }
+        public static float deltaTime { get { return Host.FrameTime; } }
+        public static float realtimeSinceStartup { get { return (float)Loop.time; } }   // time never scales here
         public static float timeSinceLevelLoad { get { return (float)Loop.levelTime; } }
-        public static int frameCount { get { return Loop.frameCount; } }
-        public static float timeScale { get { return Loop.timeScale; } set { Loop.timeScale = value; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
     }
 
     public static class Input
@@ -140,22 +135,13 @@ namespace UnityEngine
     {
         public static int width { get { return Host.ScreenWidth; } }
         public static int height { get { return Host.ScreenHeight; } }
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static int sleepTimeout { get; set; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        LeftShift = 304, RightShift = 303, LeftControl = 306, RightControl = 305,
-        Mouse0 = 323, Mouse1, Mouse2
-    }
+    public enum KeyCode { A = 97, C = 99, E = 101, G = 103, J = 106, K = 107, L = 108, R = 114, S = 115, T = 116 }
 }

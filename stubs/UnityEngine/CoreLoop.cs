@@ -13,7 +13,6 @@ namespace UnityEngine
 
         internal static void Add(GameObject g) { g.inWorld = true; all.Add(g); }
         internal static void Remove(GameObject g) { g.inWorld = false; all.Remove(g); }
-        internal static List<GameObject> Live() { return all.FindAll(g => g.Live); }
 
         internal static List<Object> FindAll(Type type, bool first)
         {
@@ -63,8 +62,7 @@ namespace UnityEngine
             }
             if (type == typeof(Transform)) return go.transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && !req.IsAbstract && go.GetComponent(req) == null) AddComponent(go, req);
+                if (!rc.m_Type0.IsAbstract && go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
             var c = Create(type);
             c.go = go;
             Serial.InitFields(c);
@@ -108,8 +106,6 @@ namespace UnityEngine
             if (!go.Live) foreach (var c in go.components) if (c is MonoBehaviour) Coroutines.StopOwner((MonoBehaviour)c);
             foreach (var ch in go.transform.children.ToArray()) Refresh(ch.gameObject);
         }
-
-        internal static void Reparented(GameObject go) { Refresh(go); }
 
         internal static void RunStarts()
         {
@@ -310,16 +306,16 @@ namespace UnityEngine
         }
     }
 
-    // Invoke / InvokeRepeating.
+    // Invoke.
     internal static class Invokes
     {
-        class Entry { public MonoBehaviour owner; public string name; public double due; public float rate; public bool dead; }
+        class Entry { public MonoBehaviour owner; public string name; public double due; public bool dead; }
         static readonly List<Entry> entries = new List<Entry>();
 
         internal static void Reset() { entries.Clear(); }
-        internal static void Add(MonoBehaviour mb, string name, float time, float rate)
+        internal static void Add(MonoBehaviour mb, string name, float time)
         {
-            entries.Add(new Entry { owner = mb, name = name, due = Loop.time + time, rate = rate });
+            entries.Add(new Entry { owner = mb, name = name, due = Loop.time + time });
         }
         internal static void Cancel(MonoBehaviour mb, string name)
         {
@@ -328,15 +324,15 @@ namespace UnityEngine
         }
         internal static bool Any(MonoBehaviour mb, string name)
         {
-            return entries.Exists(e => !e.dead && ReferenceEquals(e.owner, mb) && (name == null || e.name == name));
+            return entries.Exists(e => !e.dead && ReferenceEquals(e.owner, mb) && e.name == name);
         }
         internal static void Run()
         {
             foreach (var e in entries.ToArray())
             {
                 if (e.dead || e.due > Loop.time + 1e-6) continue;
-                if (!e.owner.IsAlive) { e.dead = true; continue; }
-                if (e.rate >= 0f) e.due = Math.Max(e.due + e.rate, Loop.time + 1e-5); else e.dead = true;
+                e.dead = true;
+                if (!e.owner.IsAlive) continue;
                 var m = Messages.Find(e.owner.GetType(), e.name, 0, null);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
                 else Messages.Invoke(e.owner, m, null);

@@ -1,5 +1,4 @@
-// Stand-in for Unity's inspector attributes, LayerMask, GUIText, GUISkin and UnityEngine.CharacterController
-// (engine not available on .NET).
+// Stand-in for Unity's inspector attributes, LayerMask, GUIText and GUISkin (engine not available on .NET).
 using System;
 
 namespace UnityEngine
@@ -7,10 +6,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class SelectionBase : Attribute { }
@@ -20,12 +17,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public abstract class PropertyAttribute : Attribute { public int order { get; set; } }
-    public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+    public abstract class PropertyAttribute : Attribute { }
+    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
+    public sealed class MultilineAttribute : PropertyAttribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
+    public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
+    public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
 
     public struct LayerMask
     {
@@ -35,7 +32,7 @@ namespace UnityEngine
             "GUI", "Interactive", "FloorTouch", "Ground", "Obstacle" };
 
         int mask;
-        public int value { get { return mask; } set { mask = value; } }
+        public int value { get { return mask; } }
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int v) { return new LayerMask { mask = v }; }
 
@@ -55,12 +52,8 @@ namespace UnityEngine
 
     public class GUIText : Behaviour
     {
-        string content = "";
-        public string text { get { return content; } set { content = value ?? ""; } }
+        public string text { get; set; }
     }
 
     public sealed class GUISkin : ScriptableObject { }
-
-    // UnityEngine's own character controller; the game's global CharacterController hides it in scripts.
-    public class CharacterController : Component { }
 }

@@ -36,6 +36,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object { return World.FindAll(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
         public static Object[] FindObjectsOfType(Type type) { return World.FindAll(type, false).ToArray(); }
 
-        internal Object ShallowCopy() { var c = (Object)MemberwiseClone(); return c; }
+        internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
     }
 }

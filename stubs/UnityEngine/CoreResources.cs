@@ -29,10 +29,9 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-        public static ScriptableObject CreateInstance(Type type)
+        public static T CreateInstance<T>() where T : ScriptableObject
         {
-            var o = (ScriptableObject)Activator.CreateInstance(type, true);
+            var o = (T)Activator.CreateInstance(typeof(T), true);
             Serial.InitFields(o);
             return o;
         }
@@ -48,10 +47,8 @@ namespace UnityEngine
         static string LastPart(string path) { return path.Substring(path.LastIndexOf('/') + 1); }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static Object Load(string path, Type type)
+        static Object Load(string path, Type type)
         {
-            type = type ?? typeof(Object);
             Object prefab;
             if (Host.prefabs.TryGetValue(path, out prefab)) return Pick(prefab, type);
             Object o;
@@ -68,7 +65,7 @@ namespace UnityEngine
                 if (!cache.TryGetValue("text:" + path, out o)) cache["text:" + path] = o = new TextAsset(File.ReadAllBytes(found), LastPart(path));
                 return o;
             }
-            if (found == null && (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+            if (found == null && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
             {
                 if (!cache.TryGetValue("prefab:" + path, out o)) cache["prefab:" + path] = o = new GameObject(LastPart(path), false);
                 var go = (GameObject)o;

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform parentTr;
@@ -36,7 +34,6 @@ namespace UnityEngine
 
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -52,41 +49,35 @@ namespace UnityEngine
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-        public void Translate(Vector3 t) { Translate(t, Space.Self); }
-        public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.World ? t : TransformDirection(t); }
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { Apply(Quaternion.Euler(eulers), relativeTo); }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Apply(Quaternion.Euler(x, y, z), relativeTo); }
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Apply(Quaternion.AngleAxis(angle, axis), relativeTo); }
-        void Apply(Quaternion q, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) lr = lr * q;
-            else rotation = q * rotation;
-        }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+        // Translate and Rotate act in the transform's own space (Unity's default, Space.Self).
+        public void Translate(Vector3 t) { position += TransformDirection(t); }
+        public void Rotate(float x, float y, float z) { lr = lr * Quaternion.Euler(x, y, z); }
+        public void Rotate(Vector3 axis, float angle) { lr = lr * Quaternion.AngleAxis(angle, axis); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             var d = worldPosition - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
         }
 
-        public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
-        public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays)
+        /// <summary>Setting it keeps the world position, rotation and scale.</summary>
+        public Transform parent
         {
-            if (ReferenceEquals(p, parentTr)) return;
-            for (var t = p; t != null; t = t.parentTr) if (t == this) return;
-            Vector3 wp = position, wsc = lossyScale;
-            Quaternion wr = rotation;
-            if (parentTr != null) parentTr.children.Remove(this);
-            parentTr = p;
-            if (p != null) p.children.Add(this);
-            if (worldPositionStays)
+            get { return parentTr; }
+            set
             {
+                var p = value;
+                if (ReferenceEquals(p, parentTr)) return;
+                for (var t = p; t != null; t = t.parentTr) if (t == this) return;
+                Vector3 wp = position, wsc = lossyScale;
+                Quaternion wr = rotation;
+                if (parentTr != null) parentTr.children.Remove(this);
+                parentTr = p;
+                if (p != null) p.children.Add(this);
                 position = wp; rotation = wr;
                 if (p == null) ls = wsc;
                 else { var ps = p.lossyScale; ls = new Vector3(Div(wsc.x, ps.x), Div(wsc.y, ps.y), Div(wsc.z, ps.z)); }
+                if (go != null) Lifecycle.Refresh(go);
             }
-            if (go != null) Lifecycle.Reparented(go);
         }
         public Transform root { get { var t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
         public int childCount { get { return children.Count; } }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public static readonly float Epsilon = float.Epsilon;
@@ -19,7 +18,6 @@ namespace UnityEngine
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
-        public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
@@ -75,11 +73,11 @@ namespace UnityEngine
 
         public Bounds(Vector3 center, Vector3 size) { m_center = center; m_extents = size * 0.5f; }
 
-        public Vector3 center { get { return m_center; } set { m_center = value; } }
-        public Vector3 extents { get { return m_extents; } set { m_extents = value; } }
-        public Vector3 size { get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
-        public Vector3 min { get { return m_center - m_extents; } set { SetMinMax(value, max); } }
-        public Vector3 max { get { return m_center + m_extents; } set { SetMinMax(min, value); } }
+        public Vector3 center { get { return m_center; } }
+        public Vector3 extents { get { return m_extents; } }
+        public Vector3 size { get { return m_extents * 2f; } }
+        public Vector3 min { get { return m_center - m_extents; } }
+        public Vector3 max { get { return m_center + m_extents; } }
 
         public void SetMinMax(Vector3 min, Vector3 max) { m_extents = (max - min) * 0.5f; m_center = min + m_extents; }
         public float SqrDistance(Vector3 p)
@@ -95,11 +93,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random();
-        static int seedValue;
+        static readonly System.Random rng = new System.Random();
 
-        /// <summary>Reseeds the generator (Unity 4's Random.seed), so runs can be repeated.</summary>
-        public static int seed { get { return seedValue; } set { seedValue = value; rng = new System.Random(value); } }
         /// <summary>Integer in [min, max): max is exclusive, as in Unity.</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         /// <summary>Float in [min, max].</summary>

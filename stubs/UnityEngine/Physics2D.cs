@@ -1,7 +1,7 @@
 // Stand-in for Unity's 2D physics: UnityEngine.Physics2D, Collider2D, BoxCollider2D, CircleCollider2D, Rigidbody2D,
 // HingeJoint2D, Collision2D, RaycastHit2D (engine not available on .NET).
-// Queries do real geometry on the enabled colliders of active objects; bodies are not simulated and
-// collision/trigger messages are not generated (the tests send them).
+// Queries do real geometry on the enabled colliders of active objects; bodies only drift by their velocity
+// (no gravity, no collisions) and collision/trigger messages are not generated (the tests send them).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,7 +89,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         internal abstract Shape2D WorldShape();
 
@@ -117,10 +116,10 @@ namespace UnityEngine
         {
             Vector2 h = size * 0.5f;
             var pts = new Vector2[4];
-            pts[0] = transform.TransformPoint(offset + new Vector2(-h.x, -h.y));
-            pts[1] = transform.TransformPoint(offset + new Vector2(h.x, -h.y));
-            pts[2] = transform.TransformPoint(offset + new Vector2(h.x, h.y));
-            pts[3] = transform.TransformPoint(offset + new Vector2(-h.x, h.y));
+            pts[0] = transform.TransformPoint(new Vector2(-h.x, -h.y));
+            pts[1] = transform.TransformPoint(new Vector2(h.x, -h.y));
+            pts[2] = transform.TransformPoint(new Vector2(h.x, h.y));
+            pts[3] = transform.TransformPoint(new Vector2(-h.x, h.y));
             return new Shape2D { pts = pts };
         }
     }
@@ -133,21 +132,22 @@ namespace UnityEngine
         internal override Shape2D WorldShape()
         {
             Vector3 s = transform.lossyScale;
-            return new Shape2D { c = transform.TransformPoint(offset), r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)) };
+            return new Shape2D { c = transform.position, r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)) };
         }
     }
 
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
-    public enum CollisionDetectionMode2D { None = 0, Continuous = 1 }
+    public enum ForceMode2D { Force = 0 }
+    public enum CollisionDetectionMode2D { Continuous = 1 }
 
-    /// <summary>Body state only: nothing moves by itself. AddForce/AddTorque change the velocities by what one
-    /// physics step (Time.fixedDeltaTime) would (Impulse at once), so the effect of a push can be read back.</summary>
+    /// <summary>Body state, unit mass. AddForce/AddTorque change the velocities by what one physics step (0.02 s)
+    /// would, so the effect of a push can be read back.</summary>
     public class Rigidbody2D : Component
     {
+        const float Step = 0.02f;
         public Vector2 velocity;
         public float angularVelocity;
         public bool isKinematic, fixedAngle;
-        public float gravityScale = 1f, mass = 1f;
+        public float gravityScale = 1f;
         public CollisionDetectionMode2D collisionDetectionMode;
 
         // Plain kinematic step: the body moves by its velocity each frame (no gravity, no collisions).
@@ -156,16 +156,10 @@ namespace UnityEngine
             if (!isKinematic) transform.position += (Vector3)(velocity * Time.deltaTime);
         }
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (!isKinematic) velocity += force * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime) / mass;
-        }
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { if (!isKinematic) velocity += force * Step; }
 
-        /// <summary>Angular velocity in degrees per second; the inertia is taken as the mass.</summary>
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (!isKinematic && !fixedAngle) angularVelocity += torque * (mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime) / mass * Mathf.Rad2Deg;
-        }
+        /// <summary>Angular velocity in degrees per second; unit inertia.</summary>
+        public void AddTorque(float torque) { if (!isKinematic && !fixedAngle) angularVelocity += torque * Step * Mathf.Rad2Deg; }
     }
 
     public struct JointAngleLimits2D
@@ -183,7 +177,7 @@ namespace UnityEngine
     {
         public Collision2D(Collider2D collider) { this.collider = collider; }
 
-        public Collider2D collider { get; private set; }
+        public Collider2D collider { get; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
@@ -195,48 +189,34 @@ namespace UnityEngine
         public float distance;
 
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
+        public const int DefaultRaycastLayers = ~(1 << 2);   // all but Ignore Raycast
 
-        static readonly bool[,] ignoredLayers = new bool[32, 32];
+        /// <summary>Affects only simulated collisions, which don't happen here; queries ignore it, as in Unity.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
 
-        /// <summary>Stored only (no simulation); queries are not affected, as in Unity.</summary>
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore;
-        }
-
-        /// <summary>Enabled colliders of active objects within the layer mask and the z range.</summary>
-        static IEnumerable<Collider2D> Colliders(int layerMask, float minDepth, float maxDepth)
+        /// <summary>Enabled colliders of active objects within the layer mask.</summary>
+        static IEnumerable<Collider2D> Colliders(int layerMask)
         {
             foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
-            {
-                if (c == null || !c.enabled || !c.gameObject.activeInHierarchy || ((1 << c.gameObject.layer) & layerMask) == 0) continue;
-                float z = c.transform.position.z;
-                if (z >= minDepth && z <= maxDepth) yield return c;
-            }
+                if (c != null && c.enabled && c.gameObject.activeInHierarchy && ((1 << c.gameObject.layer) & layerMask) != 0) yield return c;
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask, minDepth, maxDepth);
+            RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
             return hits.Length > 0 ? hits[0] : default(RaycastHit2D);
         }
 
         /// <summary>All hits ordered by distance; a ray starting inside a collider hits it at distance 0.</summary>
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             Vector2 d = direction.normalized;
             var hits = new List<RaycastHit2D>();
-            foreach (Collider2D c in Colliders(layerMask, minDepth, maxDepth))
+            foreach (Collider2D c in Colliders(layerMask))
             {
                 float t; Vector2 n;
                 if (!c.WorldShape().Ray(origin, d, out t, out n) || t > distance) continue;
@@ -245,32 +225,26 @@ namespace UnityEngine
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
         {
-            return OverlapPointAll(point, layerMask, minDepth, maxDepth).FirstOrDefault();
+            return OverlapPointAll(point, layerMask).FirstOrDefault();
         }
 
         /// <summary>Colliders containing the point, ordered by increasing z.</summary>
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
+        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers)
         {
-            return Colliders(layerMask, minDepth, maxDepth).Where(c => c.WorldShape().Contains(point))
-                .OrderBy(c => c.transform.position.z).ToArray();
+            return Colliders(layerMask).Where(c => c.WorldShape().Contains(point)).OrderBy(c => c.transform.position.z).ToArray();
         }
 
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
         {
-            return OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth).FirstOrDefault();
+            return OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
         }
 
         /// <summary>Colliders touching the circle, ordered by increasing z.</summary>
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers,
-            float minDepth = Mathf.NegativeInfinity, float maxDepth = Mathf.Infinity)
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
         {
-            return Colliders(layerMask, minDepth, maxDepth).Where(c => c.WorldShape().OverlapsCircle(point, radius))
-                .OrderBy(c => c.transform.position.z).ToArray();
+            return Colliders(layerMask).Where(c => c.WorldShape().OverlapsCircle(point, radius)).OrderBy(c => c.transform.position.z).ToArray();
         }
     }
 }

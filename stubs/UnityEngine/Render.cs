@@ -1,5 +1,5 @@
 // Stand-in for Unity's rendering components and assets: UnityEngine.Renderer, SpriteRenderer, LineRenderer,
-// Material, Shader, Sprite, Texture, Texture2D, TextMesh, ParticleSystem, Animator
+// Material, Sprite, Texture, Texture2D, TextMesh, ParticleSystem, Animator
 // (engine not available on .NET). Nothing is drawn; the state the scripts set is kept so it can be read back.
 // Material property tables are replaced rather than changed in place, so a shallow copy (Instantiate) stays independent.
 using System;
@@ -18,48 +18,28 @@ namespace UnityEngine
 
         Material[] Shared
         {
-            get { return mats != null && mats.Length > 0 ? mats : (mats = new[] { new Material((Shader)null) { name = "Default-Material" } }); }
+            get { return mats ?? (mats = new[] { new Material { name = "Default-Material" } }); }
         }
 
         /// <summary>World box at the transform position, without size unless the renderer knows its shape.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
-        public Material sharedMaterial
-        {
-            get { return Shared[0]; }
-            set { mats = Replace(Shared, value); matsOwner = null; }
-        }
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])Shared.Clone(); }
-            set { mats = (Material[])value.Clone(); matsOwner = null; }
-        }
+        public Material sharedMaterial { get { return Shared[0]; } }
+        public Material[] sharedMaterials { get { return (Material[])Shared.Clone(); } }
 
         /// <summary>As in Unity, reading material(s) first replaces the shared materials with copies owned by this renderer.</summary>
-        public Material material
-        {
-            get { return materials.FirstOrDefault(); }
-            set { mats = Replace(Shared, value); matsOwner = this; }
-        }
+        public Material material { get { return materials[0]; } }
         public Material[] materials
         {
             get
             {
                 if (matsOwner != this)
                 {
-                    mats = Shared.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray();
+                    mats = Shared.Select(m => new Material(m) { name = m.name + " (Instance)" }).ToArray();
                     matsOwner = this;
                 }
                 return (Material[])mats.Clone();
             }
-            set { mats = (Material[])value.Clone(); matsOwner = this; }
-        }
-
-        static Material[] Replace(Material[] a, Material first)
-        {
-            var r = (Material[])a.Clone();
-            r[0] = first;
-            return r;
         }
     }
 
@@ -110,22 +90,15 @@ namespace UnityEngine
         public Vector3 GetPosition(int index) { return positions[index]; }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
-
     /// <summary>Shader properties stored by name.</summary>
     public class Material : Object
     {
         Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        public Shader shader;
 
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
+        internal Material() { }
+        internal Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             floats = new Dictionary<string, float>(source.floats);
             colors = new Dictionary<string, Color>(source.colors);
@@ -137,16 +110,12 @@ namespace UnityEngine
         public Color GetColor(string propertyName) { Color v; return colors.TryGetValue(propertyName, out v) ? v : new Color(0, 0, 0, 0); }
     }
 
-    public class Texture : Object
-    {
-        protected int w, h;
-        public virtual int width { get { return w; } }
-        public virtual int height { get { return h; } }
-    }
+    public class Texture : Object { }
 
+    /// <summary>No pixels are kept: sprites take their size from their rect.</summary>
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { w = width; h = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Sprite : Object
@@ -193,14 +162,10 @@ namespace UnityEngine
         public void Play() { playing = true; }
     }
 
-    /// <summary>Stores the parameters the scripts set; no state machine runs.</summary>
+    /// <summary>No state machine runs here, so parameters change nothing.</summary>
     public class Animator : Behaviour
     {
-        Dictionary<string, float> floats = new Dictionary<string, float>();
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void SetFloat(string name, float value) { }
+        public void SetBool(string name, bool value) { }
     }
 }

@@ -6,9 +6,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
-        public float depth;
         public int cullingMask = -1;
         /// <summary>Normalized viewport rectangle on the screen.</summary>
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
@@ -18,15 +16,9 @@ namespace UnityEngine
         {
             get
             {
-                Camera[] all = allCameras;
+                Camera[] all = Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
                 return all.FirstOrDefault(c => c.gameObject.tag == "MainCamera") ?? all.FirstOrDefault();
             }
-        }
-
-        /// <summary>Enabled cameras of active objects, by depth.</summary>
-        public static Camera[] allCameras
-        {
-            get { return Object.FindObjectsOfType<Camera>().Where(c => c != null && c.enabled).OrderBy(c => c.depth).ToArray(); }
         }
 
         public Rect pixelRect
