@@ -19,13 +19,8 @@ public class FinalLock : InteractiveObjectLogic {
 
 		base.Apply(objectId);
 
-		// Invoke runs on this component, so base.Apply must not destroy it; with OneTime true the
-		// invoke is dropped along with it.
-		base.Invoke("gotomenu", 1.5f);
+		// The level controller finishes the level: with OneTime, base.Apply destroys this component.
+		Singleton<GameController>.instance.Invoke("levelFinished", 1.5f);
 		return true;
-	}
-
-	private void gotomenu() {
-		Singleton<GameController>.instance.levelFinished();
 	}
 }

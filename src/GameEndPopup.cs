@@ -69,7 +69,7 @@ public class GameEndPopup : MonoBehaviour
     /// chapter 2 and level 5. Without enough keys, only the refill popup opens and the unlock popup
     /// stays up.
     /// </summary>
-    private void OnEnergyPopupUse(Popup popup)
+    private static void OnEnergyPopupUse(Popup popup, GameObject keyPrefab, GameObject refillPopup)
     {
         string level = popup.getValue<string>("level");
         if (GameEnergy.instance.HasMana(LevelHintsData.GetLevelCost(level)))
@@ -130,11 +130,59 @@ public class GameEndPopup : MonoBehaviour
         }
     }
 
-    private void OnEnergyPopupCanceled(Popup popup)
+    private static void OnEnergyPopupCanceled(Popup popup)
     {
         
         NGUITools.Destroy(popup.gameObject);
         GA.API.Design.NewEvent("DialogClose:UnlockPopup:Cancel");
+    }
+
+    /// <summary>
+    /// Loads an open level "chapter-number" (free, completed or unlocked) with no fade delay and
+    /// remembers it as the last played one.
+    /// </summary>
+    public static void LoadLevel(string newLevelName)
+    {
+        UserData.instance.lastPlayedChapter = int.Parse(newLevelName[0].ToString());
+        int lastPlayedLevel = int.Parse(newLevelName.Substring(newLevelName.IndexOf("-") + 1));
+        UserData.instance.lastPlayedLevel = lastPlayedLevel;
+        Fading fd = FindObjectOfType<Fading>();
+        if (fd != null)
+        {
+            fd.loadLevel("Level" + newLevelName,0.0f);
+        }
+        else
+        {
+            Application.LoadLevel("Level" + newLevelName);
+        }
+    }
+
+    /// <summary>
+    /// Opens the unlock popup of a locked level "chapter-number" that costs levelCost keys.
+    /// </summary>
+    public static void ShowUnlockPopup(string newLevelName, int levelCost, GameObject keyPrefab, GameObject refillPopup)
+    {
+        // The popup opens under the GUI camera. The level name is saved on it for
+        // OnEnergyPopupUse.
+        GameObject unlockLevelPopup = Resources.Load<GameObject>("UnlockLevelPopup");
+        Camera guiCamera = NGUITools.FindCameraForLayer(LayerMask.NameToLayer("GUI"));
+        GameObject window = NGUITools.AddChild(guiCamera.gameObject, unlockLevelPopup);
+        Popup popup = window.GetComponent<Popup>();
+
+        popup.RegisterButtonCallback("UseBtn", p => OnEnergyPopupUse(p, keyPrefab, refillPopup));
+        popup.RegisterButtonCallback("CancelBtn", OnEnergyPopupCanceled);
+        popup.saveValue("level", newLevelName);
+
+        UILabel titleLbl = popup.getLabel("TitleLabel");
+        // Localize once, then switch UILocalize off so a later localization
+        // pass cannot overwrite the text formatted with the level name.
+        titleLbl.GetComponent<UILocalize>().BroadcastMessage("OnLocalize");
+        titleLbl.GetComponent<UILocalize>().enabled = false;
+        titleLbl.text = string.Format(titleLbl.text, newLevelName);
+
+        // The popup shows the key cost of the level.
+        popup.getLabel("KeyLabel").text = levelCost.ToString();
+        GA.API.Design.NewEvent("DialogOpen:UnlockPopup");
     }
 
     /// <summary>
@@ -181,43 +229,12 @@ public class GameEndPopup : MonoBehaviour
                         // Free, completed or already unlocked levels load with no fade delay.
                         if (levelData.levelCost == 0 || levelState == LevelState.Completed || levelState == LevelState.Unlocked)
                         {
-                            UserData.instance.lastPlayedChapter = int.Parse(newLevelName[0].ToString());
-                            int lastPlayedLevel = int.Parse(newLevelName.Substring(newLevelName.IndexOf("-") + 1));
-                            UserData.instance.lastPlayedLevel = lastPlayedLevel;
-                            Fading fd = FindObjectOfType<Fading>();
-                            if (fd != null)
-                            {
-                                fd.loadLevel("Level" + newLevelName,0.0f);
-                            }
-                            else
-                            {
-                                Application.LoadLevel("Level" + newLevelName);
-                            }
+                            LoadLevel(newLevelName);
                             API.Design.NewEvent("DialogClose:GameEndPopup:Next");
                         }
                         else
                         {
-                            // Otherwise the unlock popup opens under the GUI camera. The level
-                            // name is saved on it for OnEnergyPopupUse.
-                            GameObject unlockLevelPopup = Resources.Load<GameObject>("UnlockLevelPopup");
-                            Camera guiCamera = NGUITools.FindCameraForLayer(LayerMask.NameToLayer("GUI"));
-                            GameObject window = NGUITools.AddChild(guiCamera.gameObject, unlockLevelPopup);
-                            Popup popup = window.GetComponent<Popup>();
-
-                            popup.RegisterButtonCallback("UseBtn", this.OnEnergyPopupUse);
-                            popup.RegisterButtonCallback("CancelBtn", this.OnEnergyPopupCanceled);
-                            popup.saveValue("level", newLevelName);
-
-                            UILabel titleLbl = popup.getLabel("TitleLabel");
-                            // Localize once, then switch UILocalize off so a later localization
-                            // pass cannot overwrite the text formatted with the level name.
-                            titleLbl.GetComponent<UILocalize>().BroadcastMessage("OnLocalize");
-                            titleLbl.GetComponent<UILocalize>().enabled = false;
-                            titleLbl.text = string.Format(titleLbl.text, newLevelName);
-
-                            // The popup shows the key cost of the level.
-                            popup.getLabel("KeyLabel").text = levelData.levelCost.ToString();
-                            GA.API.Design.NewEvent("DialogOpen:UnlockPopup");
+                            ShowUnlockPopup(newLevelName, levelData.levelCost, keyPrefab, refillPopup);
 
                         }
                         return;

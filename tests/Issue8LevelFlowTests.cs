@@ -58,7 +58,7 @@ public class Issue8LevelFlowTests
 		var door = Off<InteractiveObject>("ExitDoor");
 		door.tag = "Interactive";
 		door.gameObject.layer = LayerMask.NameToLayer("Interactive");
-		door.gameObject.AddComponent<FinalLock>().OneTime = false;
+		door.gameObject.AddComponent<FinalLock>();
 		Wake(door);
 		int completed = 0;
 		GameEvents.onLevelComplete += () => completed++;
@@ -109,6 +109,75 @@ public class Issue8LevelFlowTests
 		GameEnergy.instance.AddMana(5);
 		Click(popup.getButton("UseBtn"));
 		Equal(("Level2-2", 4, LevelState.Unlocked), (Application.loadedLevelName, GameEnergy.instance.Manas, UserData.instance.GetLevelState("Level2-2")));
+		NoErrors();
+	}
+
+	/// <summary>The level-select scene: "L<c>-<n>" buttons in chapter containers, each with its completed mark, lock, key and price.</summary>
+	static LevelsUIManager LevelSelect(params string[] completed)
+	{
+		Fresh();
+		PlayerPrefs.SetInt("firstTime", 1);
+		True(StartUp.Run());
+		Scene.GuiCamera = Add<Camera>("UICamera");
+		Scene.GuiCamera.gameObject.layer = LayerMask.NameToLayer("GUI");
+		Energy();
+		foreach (string name in completed) UserData.instance.LevelCompleted(name);
+		foreach (string name in new[] { "L1-10", "L2-2", "L2-3" })
+		{
+			var button = Add<UIButton>(name, Go("Chapter" + name[1], Scene.GuiCamera).transform);
+			button.gameObject.AddComponent<BoxCollider>();
+			var level = Off<LevelCompleted>("Done", button);
+			level.gameObject.AddComponent<UISprite>();
+			level.levelLock = Add<UISprite>("Lock", button.transform);
+			level.key = Add<UISprite>("Key", button.transform);
+			level.paid = Add<UISprite>("Paid", button.transform);
+			Label("Price", level.paid);
+			level.levelNumberLable = Label("Number", button);
+			level.levelNumberLable.gameObject.AddComponent<TweenColor>();
+			Wake(level);
+		}
+		var manager = Add<LevelsUIManager>();
+		manager.refillPopup = Go("RefillPopup", Scene.GuiCamera, false);
+		manager.keyPrefab = Scene.Prefab("FlyingKey", null, typeof(UI2DSprite), typeof(TweenWidth), typeof(TweenHeight));
+		UnlockPopupPrefab();
+		Frame();
+		return manager;
+	}
+
+	[Fact]
+	public void LevelSelectUnlocksALockedLevelWithKeys()
+	{
+		var manager = LevelSelect("Level2-1");
+		Click(GameObject.Find("L2-3").transform);
+		Null(Object.FindObjectOfType<Popup>());
+		Click(GameObject.Find("L2-2").transform);
+		var popup = Object.FindObjectOfType<Popup>();
+		Equal("1", popup.getLabel("KeyLabel").text);
+		GameEnergy.instance.UseMana(5);
+		Click(popup.getButton("UseBtn"));
+		True(manager.refillPopup.activeSelf);
+		GameEnergy.instance.AddMana(5);
+		Click(popup.getButton("UseBtn"));
+		Seconds(3);
+		Equal(("Level2-2", 2, 2, LevelState.Unlocked), (Application.loadedLevelName, UserData.instance.lastPlayedChapter, UserData.instance.lastPlayedLevel, UserData.instance.GetLevelState("Level2-2")));
+		NoErrors();
+	}
+
+	[Fact]
+	public void LevelSelectBuysAPaidLevelThenLoadsIt()
+	{
+		LevelSelect("Level1-1", "Level1-2", "Level1-3", "Level1-4", "Level1-5", "Level1-6", "Level1-7", "Level1-8", "Level1-9");
+		var button = GameObject.Find("L1-10").transform;
+		var level = button.gameObject.GetComponentsInChildren<LevelCompleted>(true)[0];
+		Click(button);
+		True(level.IsPaidLevel && level.paid.gameObject.activeSelf);
+		Equal("LevelsScene", Application.loadedLevelName);
+		Soomla.Store.SoomlaStandIn.NextMarketPurchaseSucceeds = true;
+		Click(button);
+		True(!level.paid.gameObject.activeSelf && Application.loadedLevelName == "LevelsScene");
+		Click(button);
+		Seconds(2);
+		Equal(("Level1-10", 1, 10), (Application.loadedLevelName, UserData.instance.lastPlayedChapter, UserData.instance.lastPlayedLevel));
 		NoErrors();
 	}
 
