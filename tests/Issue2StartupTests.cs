@@ -28,7 +28,7 @@ public class Issue2StartupTests
 		World.Fresh(device);
 		Assert.True(StartUp.Run());
 		Assert.Equal("LevelsScene", Application.loadedLevelName);
-		Assert.Equal(0, Coins);
+		Assert.Equal(200, Coins);
 		World.NoErrors();
 	}
 

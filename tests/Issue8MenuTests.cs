@@ -157,7 +157,7 @@ public class Issue8MenuTests
 		ui = Reward();
 		True(ui.popup.activeSelf && Day(ui, 0, "check") && Day(ui, 1, "today"));
 		Click(ui.collectButton);
-		Equal(30, Coins);
+		Equal(20 + 30, Coins);
 		NoErrors();
 	}
 
@@ -307,6 +307,23 @@ public class Issue8MenuTests
 		Click(Btn("Twitter", follow, "OnButtonDown"));
 		Equal(new[] { "GA design Follow:Facebook", "OpenURL: https://www.facebook.com/sample.studio.page",
 			"GA design Follow:Twitter", "OpenURL: https://twitter.com/SampleStudio" }, Host.Logs);
+		NoErrors();
+	}
+
+	[Fact]
+	public void LanguageSelectorOpensAndCyclesOffline()
+	{
+		Fresh();
+		True(StartUp.Run());
+		var language = Off<LanguageChangeController>("Language");
+		language.flag = Add<UISprite>("Flag", language.transform);
+		Btn("RightArrow", language, "ChangeLanguageOnClick", language);
+		Btn("LeftArrow", language, "ChangeLanguageOnClick", language);
+		Wake(language);
+		Frame();
+		Click(language, "RightArrow");
+		Click(language, "LeftArrow");
+		Equal("English:flag_en", Localization.language + ":" + language.flag.spriteName);
 		NoErrors();
 	}
 }

@@ -1,9 +1,12 @@
 // Stand-in for Soomla Store's runtime (Soomla.Store: SoomlaStore, StoreInfo, StoreInventory, StoreEvents) plus the
-// stand-in's own test hooks (SoomlaStandIn). Balances live in memory for the whole process, like the device's store
-// database. Billing never charges anyone: every market purchase is cancelled unless a test allows one.
+// stand-in's own test hooks (SoomlaStandIn). Balances are kept on the device like the store database: in
+// StoreBalances.json under Application.persistentDataPath, read on first use and written on each change.
+// Billing never charges anyone: every market purchase is cancelled unless a test allows one.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 
 namespace Soomla.Store
@@ -70,13 +73,24 @@ namespace Soomla.Store
 
 	public static class StoreInventory
 	{
-		internal static readonly Dictionary<string, int> balances = new Dictionary<string, int>();
+		internal static Dictionary<string, int> balances;
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "StoreBalances.json"); } }
+
+		static Dictionary<string, int> Balances
+		{
+			get
+			{
+				if (balances == null)
+					balances = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(FilePath)) : new Dictionary<string, int>();
+				return balances;
+			}
+		}
 
 		/// <summary>A currency pack has no balance of its own (0).</summary>
 		public static int GetItemBalance(string itemId)
 		{
 			int balance;
-			balances.TryGetValue(StoreInfo.GetItemByItemId(itemId).ItemId, out balance);
+			Balances.TryGetValue(StoreInfo.GetItemByItemId(itemId).ItemId, out balance);
 			return balance;
 		}
 
@@ -111,10 +125,11 @@ namespace Soomla.Store
 			VirtualCurrencyPack pack = item as VirtualCurrencyPack;
 			if (pack != null) { change(StoreInfo.GetItemByItemId(pack.CurrencyItemId), pack.CurrencyAmount * amount); return; }
 			int balance;
-			balances.TryGetValue(item.ItemId, out balance);
+			Balances.TryGetValue(item.ItemId, out balance);
 			balance = Math.Max(0, balance + amount);
 			if (item is LifetimeVG) balance = Math.Min(1, balance);
-			balances[item.ItemId] = balance;
+			Balances[item.ItemId] = balance;
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(Balances));
 			if (item is VirtualCurrency && StoreEvents.OnCurrencyBalanceChanged != null)
 				StoreEvents.OnCurrencyBalanceChanged((VirtualCurrency)item, balance, amount);
 			else if (item is VirtualGood && StoreEvents.OnGoodBalanceChanged != null)
@@ -160,10 +175,10 @@ namespace Soomla.Store
 		/// <summary>Set by a test to let the next market purchase be paid; used up by that purchase.</summary>
 		public static bool NextMarketPurchaseSucceeds;
 
-		/// <summary>Like a fresh install in a new process: no catalogue, no balances, no event handlers.</summary>
+		/// <summary>Like a new process: no catalogue, no event handlers; balances are read again from the persistent folder.</summary>
 		public static void ResetForTests()
 		{
-			StoreInventory.balances.Clear();
+			StoreInventory.balances = null;
 			StoreInfo.Clear();
 			StoreEvents.Clear();
 			SoomlaStore.initialized = false;
