@@ -1,11 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// Per-level controller: finishes the level (marked completed, HUD win popup) and returns to the level menu.
+/// Per-level controller: starts the hidden-coin spawner, finishes the level (marked completed, HUD win popup) and
+/// returns to the level menu.
 /// </summary>
 public class GameController : Singleton<GameController>
 {
 	const string menuScene = "LevelsScene";
+
+	void Start()
+	{
+		Singleton<CoinSpawner>.instance.start();
+	}
 
 	public void levelFinished()
 	{

@@ -118,6 +118,20 @@ public class Issue3SceneTests
 	}
 
 	[Fact]
+	public void ALevelLeftRunningHidesCoinsWithoutTheDebugKey()
+	{
+		Scene.Level();
+		InteractiveObject vase = Io("vase", 2, 0);
+		vase.addCoin = true;
+		World.Add<CoinSpawner>();
+		World.Add<GameController>();
+		Host.FrameTime = 1;
+		Host.RunFrames(185);
+		Assert.InRange(vase.GetComponent<ThrowCoins>().coins, 2, 8);
+		World.NoErrors();
+	}
+
+	[Fact]
 	public void SceneScriptsRunTheirDelegatesAndMoves()
 	{
 		World.Fresh();
