@@ -1,5 +1,5 @@
 // Stand-in for NGUI's Localization (CSV-based dictionary) and UILocalize; NGUI is not available on .NET.
-// Starts empty: text is only there once a CSV is loaded with LoadCSV.
+// Like NGUI, loads the bundled "Localization" text asset (Resources) on first use when no CSV is loaded yet.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,10 +19,17 @@ public static class Localization
     }
 
     /// <summary>Key → one value per known language (column order of the CSV header).</summary>
-    public static Dictionary<string, string[]> dictionary { get { return mDictionary; } }
+    public static Dictionary<string, string[]> dictionary { get { LoadBundled(); return mDictionary; } }
 
     /// <summary>Language names from the CSV header (after the "KEY" column).</summary>
-    public static string[] knownLanguages { get { return mLanguages; } }
+    public static string[] knownLanguages { get { LoadBundled(); return mLanguages; } }
+
+    static void LoadBundled()
+    {
+        if (mLanguages != null) return;
+        TextAsset asset = Resources.Load<TextAsset>("Localization");
+        if (asset != null) LoadCSV(asset.bytes);
+    }
 
     /// <summary>
     /// Current language. Setting a known one selects its column, saves PlayerPrefs "Language" and broadcasts "OnLocalize";
@@ -74,6 +81,7 @@ public static class Localization
     public static string Get(string key)
     {
         string[] vals;
+        LoadBundled();
         if (key == null || mLanguages == null || !mDictionary.TryGetValue(key, out vals)) return key;
         if (mLanguageIndex < 0) mLanguageIndex = Math.Max(0, Array.IndexOf(mLanguages, language));
         string s = mLanguageIndex < vals.Length ? vals[mLanguageIndex] : null;
