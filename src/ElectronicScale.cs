@@ -51,8 +51,7 @@ public class ElectronicScale : PuzzleBase {
         InventoryItemValues iv = Singleton<Inventory>.instance.getItemById(obj.interactWith).GetComponent<InventoryItemValues>();
         values = iv.values;
         massText.text = values.GetItem<int>("weight").ToString();
-        // Only coin receives the weight values; realCoin is not given valuesToPass here.
-        coin.valuesToPass = values;
+        coin.valuesToPass = realCoin.valuesToPass = values;
     }
 
     void Update() {
@@ -74,7 +73,7 @@ public class ElectronicScale : PuzzleBase {
                 coin.gameObject.SetActive(true);
                 transform.FindChild("scale").collider2D.enabled = false;
             }
-            coin.valuesToPass = d;
+            coin.valuesToPass = realCoin.valuesToPass = d;
             massText.text = d.GetItem<int>("weight").ToString();
         }
     }

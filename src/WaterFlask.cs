@@ -42,7 +42,7 @@ public class WaterFlask : PuzzleBase
 	// Update is called once per frame
 	void Update ()
 	{
-	
+		checkComplete();
 	}
 	
 	public override void init(object data)

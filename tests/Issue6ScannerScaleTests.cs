@@ -80,10 +80,8 @@ public class Issue6ScannerScaleTests
 		World.NoErrors();
 	}
 
-	[Fact]
-	public void ElectronicScaleShowsTheCoinWeightAndGivesTheCoinBack()
+	static ShowPuzzle EScale()
 	{
-		Scene.Level();
 		ElectronicScale e = Root<ElectronicScale>("EScale");
 		e.massText = Part<TextMesh>(e, "mass");
 		Transform scale = Zone(e, "scale");
@@ -99,7 +97,14 @@ public class Issue6ScannerScaleTests
 			Add<EnableObject>(scale, c.name, false).target = c.gameObject;
 			c.gameObject.SetActive(false);
 		}
-		ShowPuzzle show = Done(e);
+		return Done(e);
+	}
+
+	[Fact]
+	public void ElectronicScaleShowsTheCoinWeightAndGivesTheCoinBack()
+	{
+		Scene.Level();
+		ShowPuzzle show = EScale();
 		ElectronicScale open = Open<ElectronicScale>(show);
 		Give("coin", D("weight", 5));
 		Drop("coin", open.transform.Find("scale"));
@@ -121,6 +126,24 @@ public class Issue6ScannerScaleTests
 		Scene.Tap(open.realCoin);
 		Assert.NotNull(Item("realcoin"));
 		Assert.Equal("0", open.massText.text);
+		World.NoErrors();
+	}
+
+	[Fact]
+	public void ElectronicScaleGivesTheRealCoinBackWithItsWeight()
+	{
+		Scene.Level();
+		ShowPuzzle show = EScale();
+		ElectronicScale open = Open<ElectronicScale>(show);
+		Give("realcoin", D("weight", 7));
+		Drop("realcoin", open.transform.Find("scale"));
+		Scene.Tap(open.realCoin);
+		Assert.Equal(7, Item("realcoin").GetComponent<InventoryItemValues>().values.GetItem<int>("weight"));
+		Drop("realcoin", open.transform.Find("scale"));
+		open = Reopen<ElectronicScale>(show);
+		Assert.Equal("7", open.massText.text);
+		Scene.Tap(open.realCoin);
+		Assert.Equal(7, Item("realcoin").GetComponent<InventoryItemValues>().values.GetItem<int>("weight"));
 		World.NoErrors();
 	}
 
@@ -176,10 +199,8 @@ public class Issue6ScannerScaleTests
 		World.NoErrors();
 	}
 
-	[Fact]
-	public void WaterFlaskGlassesRaiseWaterAndFloatThenTheFloatIsTaken()
+	static ShowPuzzle Flask()
 	{
-		Scene.Level();
 		Items("float");
 		WaterFlask w = Root<WaterFlask>("Flask");
 		w.water = Part<SpriteRenderer>(w, "water").gameObject;
@@ -191,7 +212,14 @@ public class Issue6ScannerScaleTests
 		w.poplavok.collider2D.enabled = false;
 		w.levels = new[] { 0.2f, 0.6f, 1f };
 		w.poplavokLevels = new[] { -1f, 0f, 1f };
-		ShowPuzzle show = Done(w);
+		return Done(w);
+	}
+
+	[Fact]
+	public void WaterFlaskGlassesRaiseWaterAndFloatThenTheFloatIsTaken()
+	{
+		Scene.Level();
+		ShowPuzzle show = Flask();
 		WaterFlask open = Open<WaterFlask>(show);
 		Give("emptyglass");
 		Give("glasswithwater");
@@ -215,6 +243,25 @@ public class Issue6ScannerScaleTests
 		open = Reopen<WaterFlask>(show);
 		Assert.True(open.poplavok == null);
 		Assert.Equal(1f, open.water.renderer.sharedMaterial.GetFloat("_Length"));
+		World.NoErrors();
+	}
+
+	[Fact]
+	public void WaterFlaskCompletesWhenTheFloatIsTaken()
+	{
+		Scene.Level();
+		ShowPuzzle show = Flask();
+		int[] done = Counter(show);
+		WaterFlask open = Open<WaterFlask>(show);
+		Give("emptyglass");
+		for (int i = 0; i < 2; i++)
+		{
+			Give("glasswithwater");
+			Drop("glasswithwater", open.dragArea.transform);
+		}
+		Scene.Tap(open.poplavok);
+		Host.RunFrames(1);
+		Assert.Equal(1, done[0]);
 		World.NoErrors();
 	}
 
