@@ -23,7 +23,7 @@ public class ChemistryBoard : PuzzleBase {
 		}
 	}
 	
-	public void OnGlassDragUp(Color glassColor, string glass)
+	public virtual void OnGlassDragUp(string glass, Color glassColor)
 	{
 		Color currentColor = checkedGlass.gameObject.GetComponent<SpriteRenderer>().color;
 		// White replaces the colour; any other colour averages with the current one. Red onto

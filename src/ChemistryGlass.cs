@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ChemistryGlass : MonoBehaviour {
 	public string value;
-	public ChemistryGlassBoard board;
+	public ChemistryBoard board;
 	public Transform checkedGlass;
 	
 	private Vector3 startPosition;

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class ChemistryGlassBoard : PuzzleBase {
-	public Transform checkedGlass;
-	public string target;
-	public Transform chemistryGlassRoot;
+public class ChemistryGlassBoard : ChemistryBoard {
 	private string dragedChemistryGlass = string.Empty;
 	private List<Color> dragedChemistryGlassColors = new List<Color>();
 	
@@ -44,7 +41,7 @@ public class ChemistryGlassBoard : PuzzleBase {
 		return null;
 	}
 	
-	public void OnGlassDragUp(string glass, Color glassColor)
+	public override void OnGlassDragUp(string glass, Color glassColor)
 	{
 		if(glass == "erase"){
 			dragedChemistryGlass = string.Empty;

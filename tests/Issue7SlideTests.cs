@@ -176,10 +176,10 @@ public class Issue7SlideTests
 		Assert.Equal(1, done);
 	}
 
-	static ChemistryGlassBoard Glasses()
+	static T Glasses<T>(string target) where T : ChemistryBoard
 	{
-		var p = Root<ChemistryGlassBoard>();
-		p.target = "ab";
+		var p = Root<T>();
+		p.target = target;
 		p.checkedGlass = Add<BoxCollider2D>(p, "checked", 0, -2, typeof(SpriteRenderer)).transform;
 		p.checkedGlass.localScale = new Vector3(2, 2, 1);
 		Glass(p, "a", -3, Color.red);
@@ -188,7 +188,7 @@ public class Issue7SlideTests
 		return Seal(p);
 	}
 
-	static void Glass(ChemistryGlassBoard p, string value, float x, Color color)
+	static void Glass(ChemistryBoard p, string value, float x, Color color)
 	{
 		var g = Add<ChemistryGlass>(p, value, x, 2, typeof(Drag), typeof(BoxCollider2D));
 		g.value = value;
@@ -201,7 +201,7 @@ public class Issue7SlideTests
 	public void GlassesPouredOnTheBoardMixAndTheTargetSetCompletes()
 	{
 		Scene.Level();
-		var p = Scene.Open<ChemistryGlassBoard>(Show(Glasses(), () => done++));
+		var p = Scene.Open<ChemistryGlassBoard>(Show(Glasses<ChemistryGlassBoard>("ab"), () => done++));
 		Transform a = p.transform.Find("a"), b = p.transform.Find("b"), erase = p.transform.Find("erase");
 		SpriteRenderer board = p.checkedGlass.GetComponent<SpriteRenderer>();
 		DragTo(a, 5, -2);
@@ -221,6 +221,18 @@ public class Issue7SlideTests
 	}
 
 	[Fact]
+	public void GlassesPouredOnTheOrderedBoardReportToIt()
+	{
+		Scene.Level();
+		var p = Scene.Open<ChemistryBoard>(Show(Glasses<ChemistryBoard>("ba"), () => done++));
+		DragTo(p.transform.Find("b"), p.checkedGlass);
+		DragTo(p.transform.Find("a"), p.checkedGlass);
+		Assert.Equal(new Color(0.75f, 0.25f, 0.5f), p.checkedGlass.GetComponent<SpriteRenderer>().color);
+		World.NoErrors();
+		Assert.Equal(1, done);
+	}
+
+	[Fact]
 	public void OrderedBoardNeedsThePourOrderAndKeepsItOnReopen()
 	{
 		Scene.Level();
@@ -229,16 +241,16 @@ public class Issue7SlideTests
 		p.checkedGlass = Add<SpriteRenderer>(p, "checked").transform;
 		ShowPuzzle show = Show(Seal(p), () => done++);
 		p = Scene.Open<ChemistryBoard>(show);
-		p.OnGlassDragUp(Color.red, "a");
-		p.OnGlassDragUp(Blue, "b");
-		p.OnGlassDragUp(Color.white, "erase");
-		p.OnGlassDragUp(Blue, "b");
+		p.OnGlassDragUp("a", Color.red);
+		p.OnGlassDragUp("b", Blue);
+		p.OnGlassDragUp("erase", Color.white);
+		p.OnGlassDragUp("b", Blue);
 		Scene.Close();
 		p = Scene.Open<ChemistryBoard>(show);
 		Host.RunFrames(1);
 		Assert.Equal(new Color(0.5f, 0.5f, 1), p.checkedGlass.GetComponent<SpriteRenderer>().color);
 		Assert.Equal(0, done);
-		p.OnGlassDragUp(Color.red, "a");
+		p.OnGlassDragUp("a", Color.red);
 		World.NoErrors();
 		Assert.Equal(1, done);
 	}
