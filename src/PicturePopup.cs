@@ -30,6 +30,9 @@ public class PicturePopup : MonoBehaviour {
 	void OnTweenFinish(){
 		if (hide) {
 			container.SetActive(false);
+			if (content!=null) {
+				Destroy(content.gameObject);
+			}
 		}
 		if (popupAction!=null) {
 			popupAction(!hide);		
@@ -39,13 +42,6 @@ public class PicturePopup : MonoBehaviour {
 	public void OnClose(){
 		hide = true;
 		panelTween.PlayReverse ();
-		// A new handler is added on every close, so content is destroyed each time the reverse
-		// tween ends.
-		panelTween.AddOnFinished (() => {
-			if (content!=null) {
-				Destroy(content.gameObject);
-			}
-		});
 	}
 
 	public void show(Sprite sprite){

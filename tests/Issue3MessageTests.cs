@@ -56,6 +56,24 @@ public class Issue3MessageTests
 	}
 
 	[Fact]
+	public void PicturePopupKeepsTheContentShownAfterAClose()
+	{
+		World.Fresh();
+		PicturePopup picture = Issue9Helpers.Pictures();
+		Transform prefab = World.Add<Transform>("content");
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.Null(picture.panelTween.transform.Find("content(Clone)"));
+			picture.show(prefab);
+			Host.RunFrames(70);
+			Assert.NotNull(picture.panelTween.transform.Find("content(Clone)"));
+			picture.OnClose();
+			Host.RunFrames(70);
+		}
+		World.NoErrors();
+	}
+
+	[Fact]
 	public void TrackerReportsEachLevelsActions()
 	{
 		Scene.Level();
