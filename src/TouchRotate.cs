@@ -37,7 +37,7 @@ public class TouchRotate : MonoBehaviour {
 		
 		//Jump Between 0-360
 		if(Mathf.Abs(rotationZ-transform.eulerAngles.z) > 300)
-			rotationZ-=360;
+			rotationZ-=360*Mathf.Sign(rotationZ-transform.eulerAngles.z);
 
 		// Sign is positive for counter-clockwise motion; cw true expects positive, false expects
 		// negative.

@@ -32,10 +32,8 @@ public class Issue5DialsTests
 		World.NoErrors();
 	}
 
-	[Fact]
-	public void SphereTurnsAfterThePieceIsAppliedAndTwoClockwiseTurnsComplete()
+	static TouchRotate Sphere()
 	{
-		Scene.Level();
 		SpherePuzzle p = Root<SpherePuzzle>();
 		p.spherepiece = Part<TouchRotate>(p, "sphere");
 		p.spherepiece.gameObject.SetActive(false);
@@ -46,8 +44,15 @@ public class Issue5DialsTests
 		Assert.False(o.spherepiece.gameObject.activeSelf);
 		Use(o.pieceLogic, "piece");
 		o = Reopen<SpherePuzzle>();
-		TouchRotate sphere = o.spherepiece;
-		Assert.True(sphere.gameObject.activeSelf);
+		Assert.True(o.spherepiece.gameObject.activeSelf);
+		return o.spherepiece;
+	}
+
+	[Fact]
+	public void SphereTurnsAfterThePieceIsAppliedAndTwoClockwiseTurnsComplete()
+	{
+		Scene.Level();
+		TouchRotate sphere = Sphere();
 		DragTo(sphere, Enumerable.Range(1, 30).Select(k => Clock(sphere, 90 - 10 * k)).ToArray());
 		Assert.Equal(0, sphere.reachedAngles);
 		DragTo(sphere, Enumerable.Range(1, 60).Select(k => Clock(sphere, 90 + 10 * k)).ToArray());
@@ -55,6 +60,18 @@ public class Issue5DialsTests
 		DragTo(sphere, Enumerable.Range(61, 15).Select(k => Clock(sphere, 90 + 10 * k)).ToArray());
 		Assert.Equal(1, Done);
 		Assert.True(sphere == null);
+		World.NoErrors();
+	}
+
+	[Fact]
+	public void SphereIgnoresAReverseDragAcrossZero()
+	{
+		Scene.Level();
+		TouchRotate sphere = Sphere();
+		DragTo(sphere, Clock(sphere, 100), Clock(sphere, 110));
+		float turned = sphere.reachedAngles;
+		DragTo(sphere, Clock(sphere, 100), Clock(sphere, 90), Clock(sphere, 80));
+		Assert.Equal(turned, sphere.reachedAngles);
 		World.NoErrors();
 	}
 
