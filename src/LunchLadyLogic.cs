@@ -65,7 +65,6 @@ public class LunchLadyLogic : MonoBehaviour
     void OnWalkComplete()
     {
         GetComponent<ApplyTrigger>().enabled = true;
-        GetComponent<ApplyTrigger>().OnApply += TappedOnGranny;
 
         bubble.showText(Localization.Get("CanYouHelpMe"), 10000f);
         GetComponent<BlinkObject>().blink(12);

@@ -102,10 +102,8 @@ public class Issue9CharacterTests
 		World.NoErrors();
 	}
 
-	[Fact]
-	public void LunchLadyAsksTakesItemsAndGivesRewards()
+	static GameObject Lady()
 	{
-		Level();
 		GameObject g = Npc<LunchLadyLogic>(3, "cup");
 		LunchLadyLogic lady = g.AddComponent<LunchLadyLogic>();
 		lady.tapTrigger = g.GetComponents<ApplyTrigger>()[1];
@@ -113,18 +111,41 @@ public class Issue9CharacterTests
 		lady.itemsToGive = new[] { "soup", "pie" };
 		lady.iconSprite = Pic();
 		lady.bubblePref = Pref;
+		return g;
+	}
+
+	[Fact]
+	public void LunchLadyAsksTakesItemsAndGivesRewards()
+	{
+		Level();
+		GameObject g = Lady();
 		g.SetActive(true);
 		Host.RunFrames(40);
 		Assert.Equal("CanYouHelpMe", NpcSaid());
 		Tap(g);
 		Assert.Equal("LookForThisItems", NpcSaid());
-		Assert.Same(lady.iconSprite, Bar().ownerSprite.sprite2D);
+		Assert.Same(g.GetComponent<LunchLadyLogic>().iconSprite, Bar().ownerSprite.sprite2D);
 		Give("cup", g);
 		Assert.NotNull(Icon("soup"));
 		Assert.NotNull(Icon("pie"));
 		Assert.Equal("ThankYou", NpcSaid());
 		Host.RunFrames(70);
 		Assert.Empty(TaskBarManager.instance.tasks);
+		World.NoErrors();
+	}
+
+	[Fact]
+	public void LunchLadyWalkedInTakesOneTap()
+	{
+		Level();
+		GameObject g = Lady();
+		(g.AddComponent<WalkBehaviour>().destination = World.Add<Transform>("In")).position = new Vector3(4, 0, 0);
+		g.SetActive(true);
+		Host.RunFrames(40);
+		g.SendMessage("DoorOpenned");
+		Host.RunFrames(60);
+		Tap(g);
+		Assert.Equal(new[] { "cup" }, Bar().items.Keys);
 		World.NoErrors();
 	}
 }
