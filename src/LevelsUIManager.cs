@@ -17,9 +17,8 @@ public class LevelsUIManager : MonoBehaviour {
 	void Start() {
 		foreach (UIButton button in FindObjectsOfType<UIButton>()) {
 			foreach (LevelCompleted level in button.gameObject.GetComponentsInChildren<LevelCompleted>(true)) {
-				LevelCompleted clicked = level;
-				levels.Add(clicked);
-				EventDelegate.Add(button.onClick, () => startLevel(clicked));
+				levels.Add(level);
+				EventDelegate.Add(button.onClick, () => startLevel(level));
 			}
 		}
 		StoreEvents.OnItemPurchased += onItemPurchased;
