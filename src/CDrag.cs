@@ -32,8 +32,9 @@ public class CDrag : MonoBehaviour {
 
 			if (dragObj){
 				// Velocity is distance times speed, capped at maxSpeed. Example: 2 units away
-				// gives 20, which is scaled down to 15.
+				// gives 20, which is scaled down to 15. The camera's depth is not a distance.
 				Vector3 temp = (point - dragObj.position) * speed;
+				temp.z = 0;
 				if (temp.magnitude > maxSpeed)
 					temp *= maxSpeed / temp.magnitude;
 

@@ -166,7 +166,7 @@ public class GameConfig : Singleton<GameConfig>
 			// The type check uses the runtime type of defaultValue, so a null default of any type
 			// always throws.
 			if (defaultValue is int) return (T)System.Convert.ChangeType(map[key], typeof (T));
-			if (defaultValue is float) return (T)System.Convert.ChangeType(map[key], typeof(T));
+			if (defaultValue is float) return (T)System.Convert.ChangeType(map[key], typeof(T), System.Globalization.CultureInfo.InvariantCulture);
 			if (defaultValue is string) return (T)System.Convert.ChangeType(map[key], typeof(T));
 			if (defaultValue is JSONObject) return (T) System.Convert.ChangeType(new JSONObject(map[key]), typeof(T));
 			throw new System.Exception("Type " + typeof(T) + " is not supported in GameConfig");

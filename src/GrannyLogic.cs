@@ -73,6 +73,7 @@ public class GrannyLogic : MonoBehaviour {
 	}
 
 	void TappedOnGranny(InteractiveObjectLogic obj) {
+		obj.OnApply -= TappedOnGranny;
 		// Reuses the task created by showInfoPopup when there is one, so only one task bar exists.
 		if (taskBar == null) {
 			taskBar = TaskBarManager.instance.AddTask(null);

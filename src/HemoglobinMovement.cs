@@ -16,12 +16,13 @@ public class HemoglobinMovement : MonoBehaviour {
 			Vector2 tarPos = new Vector2(transform.localPosition.x + targetPos.x , transform.localPosition.y + targetPos.y);
 			Vector2 center = new Vector2(0, 0);
 			
-			// A target outside radius 4 of the local origin is dropped and a new one is rolled.
+			// A target outside radius 4 of the local origin is dropped and a new one is rolled next frame.
 			// Despite its name, this method only tests the point and does not clamp it.
 			if(ClampPositionToCircle(center, 4f, tarPos))
 			{
 				yield return StartCoroutine(MoveObject(transform, transform.localPosition, tarPos, Random.Range(5f, 10f)));
 			}
+			else yield return null;
 		}
 	}
 

@@ -41,11 +41,12 @@ public class HexagonBoard : PuzzleBase {
 
     private void Update()
     {
-
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.C))
         {
             puzzleComplete();
         }
+#endif
         
     }
     public override bool IsComplete

@@ -17,6 +17,7 @@ public abstract class InteractiveObjectLogic : MonoBehaviour {
 
 	[SetLogicFromList]
 	public InteractiveObjectLogic[] enableAfterApply = new InteractiveObjectLogic[0];
+	private bool applied;
 	
 	public virtual bool CanApply(string objectId) {
 		return objectId == this.interactWith;
@@ -49,15 +50,17 @@ public abstract class InteractiveObjectLogic : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Chained logics stay off until this one applies, whatever their state in the scene.
+	/// Chained logics stay off until this one applies, whatever their state in the scene; one that
+	/// applied before its Start (on enable) keeps them on.
 	/// </summary>
 	protected virtual void Start() {
-		for (int i = 0; i < this.enableAfterApply.Length; i++ ) {
+		for (int i = 0; i < this.enableAfterApply.Length && !this.applied; i++ ) {
 			this.enableAfterApply[i].enabled = false;
 		}
 	}
 
 	protected virtual void enableOtherLogics() {
+		this.applied = true;
 		for (int i = 0; i < this.enableAfterApply.Length; i++ ) {
 			this.enableAfterApply[i].enabled = true;
 		}

@@ -25,9 +25,8 @@ public abstract class InventoryItem : MonoBehaviour
 	{
 		if(string.IsNullOrEmpty(itemName))
 		{
-			// The default name is the object name up to '('; a name without '(' makes IndexOf
-			// return -1 and Substring throw.
-			itemName = name.Substring(0,name.IndexOf('('));
+			// The default name is the object name up to '(', or the whole name without one.
+			itemName = name.IndexOf('(') < 0 ? name : name.Substring(0,name.IndexOf('('));
 		}
 		UIDragDropEventTrigger trig = GetComponent<UIDragDropEventTrigger>();
 		trig.DragDropRelease += OnDragDropRelease;

@@ -25,7 +25,7 @@ public class KeyLabirint : PuzzleBase {
         // again.
         if (getState("key"))
         {
-
+            keyRemoved = true;
             Destroy(keyHolder.gameObject);
         }
 	}

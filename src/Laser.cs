@@ -53,6 +53,13 @@ public class Laser : MonoBehaviour
                 currentCollider.enabled = true;
 
             currentCollider = hit.collider;
+            // Nothing in the mask ahead: the beam runs on out of view and the trace ends.
+            if (currentCollider == null)
+            {
+                points.Add(currentPoint);
+                points.Add(currentPoint + direction * 1000f);
+                break;
+            }
 
             lineRenderer.SetVertexCount(pointsCount);
             lineRenderer.SetPosition(currentPointIndex, currentPoint);

@@ -26,8 +26,8 @@ public class LevelCompleted : MonoBehaviour
     {
         levelButton = transform.parent.gameObject.GetComponent<UIButton>();
 
-        // The completed mark stays hidden unless the level's state is Completed.
-        gameObject.SetActive(false);
+        // The completed mark stays hidden unless the level's state is Completed; its children stay.
+        gameObject.GetComponent<UISprite>().enabled = false;
         chapter = 0;
 
 
@@ -61,7 +61,7 @@ public class LevelCompleted : MonoBehaviour
                 requirement = item.requirement;
                 if (item.levelState == LevelState.Completed)
                 {
-                    gameObject.SetActive(true);
+                    gameObject.GetComponent<UISprite>().enabled = true;
                     
                 }
                 else if (item.levelState == LevelState.Locked)

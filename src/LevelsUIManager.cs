@@ -13,7 +13,7 @@ public class LevelsUIManager : MonoBehaviour {
 	public GameObject keyPrefab;
 	List<LevelCompleted> levels = new List<LevelCompleted>();
 
-	// A level button holds its LevelCompleted on a child, which hides itself unless completed.
+	// A level button holds its LevelCompleted on a child, whose mark shows only when completed.
 	void Start() {
 		foreach (UIButton button in FindObjectsOfType<UIButton>()) {
 			foreach (LevelCompleted level in button.gameObject.GetComponentsInChildren<LevelCompleted>(true)) {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class RatioConfig
 {
@@ -23,11 +24,11 @@ public class RatioConfig
 		// tie the first column is kept.
 		for (int i = 1; i < ratios.size; i++)
 		{
-            if (Mathf.Abs(deviceRatio - float.Parse(ratios[i])) < MinRatio)
+            if (Mathf.Abs(deviceRatio - float.Parse(ratios[i], CultureInfo.InvariantCulture)) < MinRatio)
 			{
-                MinRatio = Mathf.Abs(deviceRatio - float.Parse(ratios[i]));
+                MinRatio = Mathf.Abs(deviceRatio - float.Parse(ratios[i], CultureInfo.InvariantCulture));
 				index = i;
-				ratio = float.Parse(ratios[i]);
+				ratio = float.Parse(ratios[i], CultureInfo.InvariantCulture);
 			}
 		}
 		while (true)
@@ -49,6 +50,6 @@ public class RatioConfig
 
 	public T Get<T>(string key)
 	{
-		return (T)System.Convert.ChangeType(data[key], typeof(T));
+		return (T)System.Convert.ChangeType(data[key], typeof(T), CultureInfo.InvariantCulture);
 	}
 }

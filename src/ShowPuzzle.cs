@@ -115,7 +115,7 @@ public class ShowPuzzle : InteractiveObjectLogic {
 	/// </summary>
 	private void HandlePuzzleDestroy(GameObject obj) {
 		if (this.puzzle != null) {
-			if (this.puzzle.gameObject == obj || this.uiPuzzleBridge.gameObject == obj) {
+			if (this.puzzle.gameObject == obj || (this.uiPuzzleBridge != null && this.uiPuzzleBridge.gameObject == obj)) {
 				if (Singleton<HudDialog>.HasInstance) {
 					Singleton<HudDialog>.instance.hideText();
 				}

@@ -37,6 +37,9 @@ public class ToggleActiveOnEnable : InteractiveObjectLogic {
 			if (this.activateComponent[i] is Renderer) {
 				(this.activateComponent[i] as Renderer).enabled = toggle;
 			}
+			else if (this.activateComponent[i] is Collider) {
+				(this.activateComponent[i] as Collider).enabled = toggle;
+			}
 			else {
 				(this.activateComponent[i] as Behaviour).enabled = toggle;
 			}
@@ -49,6 +52,9 @@ public class ToggleActiveOnEnable : InteractiveObjectLogic {
 
 			if (this.deactivateComponent[i] is Renderer) {
 				(this.deactivateComponent[i] as Renderer).enabled = otherValue;
+			}
+			else if (this.deactivateComponent[i] is Collider) {
+				(this.deactivateComponent[i] as Collider).enabled = otherValue;
 			}
 			else {
 				(this.deactivateComponent[i] as Behaviour).enabled = otherValue;

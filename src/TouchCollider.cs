@@ -21,9 +21,8 @@ public class TouchCollider : MonoBehaviour {
 		if(ignore.Length > 0)
 		{
 			for(int i = 0; i < hits.Length; i++)
-				for(int j = 0; j < ignore.Length; j++)
-					if(hits[i].collider != ignore[j])
-						overlap = true;
+				if(System.Array.IndexOf(ignore, hits[i].collider) < 0)
+					overlap = true;
 		}else{
 			// With no ignore list, any GUI hit at all blocks the point.
 			overlap = hits.Length > 0;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -107,7 +108,9 @@ public class Issue2StartupTests
 		GameConfig config = World.Add<GameConfig>();
 		config.map = map;
 		Assert.Equal(1, config.Get("a", 0));
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Assert.Equal(2.5f, config.Get("c", 0f));
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Assert.Equal("x,y", config.Get("b", ""));
 		Assert.Equal(9, config.Get("missing", 9));
 		Assert.Throws<Exception>(() => config.Get("a", 1.0));
@@ -119,9 +122,11 @@ public class Issue2StartupTests
 	{
 		World.Fresh();
 		Host.ScreenWidth = 1024; Host.ScreenHeight = 768;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		RatioConfig ratio = new RatioConfig(Encoding.UTF8.GetBytes(RatioCsv));
 		Assert.Equal(1.333f, ratio.ratio);
 		Assert.Equal(0.5f, ratio.Get<float>("inventory_container_stretch"));
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Assert.Throws<ArgumentException>(() => new RatioConfig(Encoding.UTF8.GetBytes(RatioCsv + "inventory_item_scale,2,2\n")));
 	}
 

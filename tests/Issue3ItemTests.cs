@@ -15,6 +15,7 @@ public class Issue3ItemTests
 		Scene.ItemPrefab<InteractWith>("hammer");
 		Scene.ItemPrefab<InteractWith>("rag");
 		GameObject hammer = Item("hammer"), rag = Item("rag");
+		Assert.Equal("nails", World.Add<InteractWith>("nails", Scene.GuiCamera.transform).itemName);
 		GameObject board = new GameObject("board");
 		board.SetActive(false);
 		InteractiveObject nail = Io("nail", 3, 0);

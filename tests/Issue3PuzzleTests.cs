@@ -35,6 +35,10 @@ public class Issue3PuzzleTests
 		TapWorld(new Vector3(3, 0, 0));
 		Host.RunFrames(10);
 		Assert.True(Scene.Player.transform.position.x > 0.5f);
+		ShowPuzzle first = Scene.Shower(Steps(1, "first")), second = Scene.Shower(Steps(1, "second"));
+		Scene.Open<InteractivePuzzle>(first);
+		Scene.Open<InteractivePuzzle>(second);
+		Zoom.DestroyContainedObject();
 		World.NoErrors();
 	}
 

@@ -34,6 +34,20 @@ public class Issue4DragTests
 		World.NoErrors();
 	}
 
+	[Fact]
+	public void CDragPullsTheBodyTowardThePointerWithTheCameraInFront()
+	{
+		Level();
+		CDrag drag = World.Add<CDrag>("crate");
+		drag.SendMessage("OnMouseDown");
+		Vector3 screen = Scene.MainCamera.WorldToScreenPoint(new Vector3(1, 0, 0));
+		Host.MousePosition = new Vector3(screen.x, screen.y, 0);
+		Host.SetMouseButton(0, true);
+		Host.RunFrames(1);
+		Assert.Equal(10, drag.rigidbody2D.velocity.x, 3);
+		World.NoErrors();
+	}
+
 	static Node Tile(HexagonBoard h, string row, string name, params int[] edges)
 	{
 		Node n = Add<Node>(h.nodeRoot.Find(row) ?? Go(h.nodeRoot, row).transform, name, 0, 0, typeof(HexagonSwap), typeof(Drag), typeof(BoxCollider2D));
@@ -62,6 +76,8 @@ public class Issue4DragTests
 		DragTo(a, .425f, .45f);
 		Assert.Same(a, p.items[0, 0]);
 		Near(new Vector3(-.425f, .45f, -1), a.transform.position);
+		Host.PressKey(KeyCode.C);
+		Host.RunFrames(1);
 		Assert.Equal(0, Done);
 		DragTo(a, .425f, 0);
 		Assert.Equal(1, Done);

@@ -144,6 +144,11 @@ public class Issue5PathsTests
 		LineRenderer line = o.lasers[0].GetComponent<LineRenderer>();
 		Assert.False(line.enabled);
 		Assert.Equal(-4.9f, line.GetPosition(line.positionCount - 1).x, 3);
+		GameObject wall = o.transform.Find("wall").gameObject;
+		wall.SetActive(false);
+		Host.RunFrames(1);
+		Assert.True(line.GetPosition(line.positionCount - 1).x < -100);
+		wall.SetActive(true);
 		Use(o.enableObjectArray[0], "mirror");
 		Assert.True(line.enabled);
 		DragTo(o.mirrors[0], new Vector3(0, 1));

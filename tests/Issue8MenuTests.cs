@@ -190,9 +190,9 @@ public class Issue8MenuTests
 		var b = Add<UIButton>("L2-" + n, grid);
 		var l = Off<LevelCompleted>("Completed", b);
 		l.gameObject.AddComponent<UISprite>();
-		l.levelLock = Go("Lock", b, false).AddComponent<UISprite>();
-		l.key = Go("Key", b, false).AddComponent<UISprite>();
-		Label("Price", (l.paid = Go("Paid", b, false).AddComponent<UISprite>()));
+		l.levelLock = Go("Lock", l, false).AddComponent<UISprite>();
+		l.key = Go("Key", l, false).AddComponent<UISprite>();
+		Label("Price", (l.paid = Go("Paid", l, false).AddComponent<UISprite>()));
 		(l.levelNumberLable = Label("Number", b)).gameObject.AddComponent<TweenColor>();
 		Wake(l);
 		return l;
@@ -201,7 +201,8 @@ public class Issue8MenuTests
 	static string State(LevelCompleted l)
 	{
 		string s = l.transform.parent.GetComponent<UIButton>().isEnabled ? "" : "off";
-		foreach (Component c in new Component[] { l, l.key, l.levelLock, l.paid }) s += c.gameObject.activeSelf ? " " + c.name : "";
+		s += l.GetComponent<UISprite>().enabled ? " " + l.name : "";
+		foreach (Component c in new Component[] { l.key, l.levelLock, l.paid }) s += c.gameObject.activeInHierarchy ? " " + c.name : "";
 		return s;
 	}
 

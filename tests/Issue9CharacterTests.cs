@@ -67,6 +67,7 @@ public class Issue9CharacterTests
 	{
 		Level();
 		GameObject g = Granny("apple", "cup");
+		g.GetComponent<ApplyTrigger>().OneTime = false;
 		g.SendMessage("showInfoPopup");
 		Assert.Equal("Knock Knock", Bar().info);
 		Assert.True(WalkIn(g));

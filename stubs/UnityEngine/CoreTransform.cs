@@ -21,7 +21,7 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentTr == null ? lp : parentTr.TransformPoint(lp); }
+            get { if (destroyed) throw new System.InvalidOperationException("The object of type 'Transform' has been destroyed but you are still trying to access it."); return parentTr == null ? lp : parentTr.TransformPoint(lp); }
             set { lp = parentTr == null ? value : parentTr.InverseTransformPoint(value); }
         }
         public Quaternion rotation
