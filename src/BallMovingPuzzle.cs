@@ -63,7 +63,7 @@ public class BallMovingPuzzle : PuzzleBase {
 			ballHighlight.position = ball.position + (Vector3) ndir * ball.GetComponent<SpriteRenderer>().bounds.size.x;
 		}
 		
-		if(Input.GetKeyDown(KeyCode.A)){
+		if(Input.GetKeyDown(KeyCode.A) && ball != null){
 			ball.rigidbody2D.velocity = Vector2.zero;
 			ball.rigidbody2D.isKinematic = true;
 		}

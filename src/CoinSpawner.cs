@@ -47,6 +47,7 @@ public class CoinSpawner : Singleton<CoinSpawner> {
 			}
 			coinsToCollect = 0;
 			collectedCoins = 0;
+			stop();
 			start();
 		}
 	}

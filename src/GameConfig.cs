@@ -109,6 +109,7 @@ public class GameConfig : Singleton<GameConfig>
 			yield break;
 		}
 		map = ParceCSV(www.text);
+		www.Dispose();
 
 		if (onComplete != null) onComplete(true);
 		if (newConfigDataLoaded != null) newConfigDataLoaded(true);
@@ -129,6 +130,7 @@ public class GameConfig : Singleton<GameConfig>
 		}
 		// A failed localization download keeps whatever NGUI Localization already loaded.
 		Localization.LoadCSV(www.bytes);
+		www.Dispose();
 
     }
 
@@ -145,6 +147,7 @@ public class GameConfig : Singleton<GameConfig>
             yield break;
         }
         _ratioConfig = new RatioConfig(www.bytes);
+        www.Dispose();
 
     }
 

@@ -75,7 +75,7 @@ public class GameEndPopup : MonoBehaviour
         if (GameEnergy.instance.HasMana(LevelHintsData.GetLevelCost(level)))
         {
             GameEnergy.instance.UseMana(LevelHintsData.GetLevelCost(level));
-            UserData.instance.lastPlayedChapter = int.Parse(level[0].ToString());
+            UserData.instance.lastPlayedChapter = int.Parse(level.Substring(0, level.IndexOf("-")));
             int lastPlayedLevel = int.Parse(level.Substring(level.IndexOf("-") + 1));
             UserData.instance.lastPlayedLevel = lastPlayedLevel;
             UserData.instance.LevelUnlocked("Level" + level);
@@ -143,7 +143,7 @@ public class GameEndPopup : MonoBehaviour
     /// </summary>
     public static void LoadLevel(string newLevelName)
     {
-        UserData.instance.lastPlayedChapter = int.Parse(newLevelName[0].ToString());
+        UserData.instance.lastPlayedChapter = int.Parse(newLevelName.Substring(0, newLevelName.IndexOf("-")));
         int lastPlayedLevel = int.Parse(newLevelName.Substring(newLevelName.IndexOf("-") + 1));
         UserData.instance.lastPlayedLevel = lastPlayedLevel;
         Fading fd = FindObjectOfType<Fading>();

@@ -113,9 +113,11 @@ public class GrannyLogic : MonoBehaviour {
 	}
 
 	void Update() {
+#if UNITY_EDITOR
 		if (Input.GetKeyDown(KeyCode.T)) {
 			giveItemWithTween(itemsToGiveQueue.Peek());
 		}
+#endif
 	}
 
 	void goBack() {

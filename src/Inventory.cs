@@ -13,6 +13,7 @@ public class Inventory : Singleton<Inventory> {
 
 	public List<Pair<string, GameObject>> inventory = new List<Pair<string, GameObject>>();
 	public Dictionary<GameObject, Dict> inventoryValues = new Dictionary<GameObject, Dict>();
+	private int addedCount;
 
 	private void Start() {
 		UIStretch uIStretch = scrollView.transform.parent.GetComponent<UIStretch>();
@@ -124,8 +125,8 @@ public class Inventory : Singleton<Inventory> {
 		}
 
 		inventory.Add(new Utils.Pair<string, GameObject>(itemId, newItem));
-		// The count prefix keeps items sorted by the order they were added.
-		newItem.name = inventory.Count.ToString() + "-" + newItem.name;
+		// The running, zero-padded count prefix keeps items sorted by the order they were added.
+		newItem.name = (++addedCount).ToString("D3") + "-" + newItem.name;
 
 		StartCoroutine(blinkNewItem(newItem));
 

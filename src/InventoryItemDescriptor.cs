@@ -26,7 +26,7 @@ public class InventoryItemDescriptor : MonoBehaviour
 		{
 			(collider as BoxCollider).size = new Vector3((collider as BoxCollider).size.x,
 				                                             Singleton<GameConfig>.instance.ratioConfig.Get<float>("inventory_item_collider_y"),
-				                                             (collider as BoxCollider).size.y);
+				                                             (collider as BoxCollider).size.z);
 		}
 	}
 	

@@ -33,6 +33,7 @@ public class LoadingLabel : MonoBehaviour
             loadingLabel.text += '.';
         }
 
-        yield return StartCoroutine(changeLoadLebelPoints());
+        // The next cycle runs as a new coroutine and this one ends, so nothing nests.
+        StartCoroutine(changeLoadLebelPoints());
     }
 }

@@ -71,11 +71,12 @@ public class LunchLadyLogic : MonoBehaviour
     }
 
     /// <summary>
-    /// Each tap adds itemsMustGet to the task bar again and subscribes OnItemApply once more per
-    /// item trigger, so repeated taps add duplicates and extra handlers.
+    /// The first tap gives the task: itemsMustGet go to the task bar and each item trigger gets
+    /// OnItemApply once.
     /// </summary>
     void TappedOnGranny(InteractiveObjectLogic obj)
     {
+        obj.OnApply -= TappedOnGranny;
         if (taskBar == null)
         {
             taskBar = TaskBarManager.instance.AddTask(iconSprite);
@@ -136,11 +137,13 @@ public class LunchLadyLogic : MonoBehaviour
 
     void Update()
     {
-        // Key T hands out the next reward at once; Peek throws if the queue is already empty.
+        // In the editor, key T hands out the next reward at once; Peek throws if the queue is already empty.
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.T))
         {
             giveItemWithTween(itemsToGiveQueue.Peek());
         }
+#endif
     }
 
     void goBack()

@@ -36,6 +36,11 @@ public class RubpixSquare : MonoBehaviour
         drag.OnDragEnd += DragEnd;
     }
 
+    void OnDisable()
+    {
+        drag.OnDragEnd -= DragEnd;
+    }
+
     /// <summary>
     /// Reparents the whole row or column under this square so the line moves with the drag.
     /// restrictX picks the column.

@@ -32,8 +32,7 @@ public class SetRendererLayer : MonoBehaviour
 			renderer.sortingLayerName = sortingLayer;
 			renderer.sortingOrder = orderInLayer;
 		}
-		// Runs even when renderer is null, and would then throw.
-		if(renderer.GetComponent<LineRenderer>()!=null)
+		if(renderer != null && renderer.GetComponent<LineRenderer>()!=null)
 		{
 			lineRenderer = (LineRenderer)renderer.GetComponent<LineRenderer>();
 			lineRenderer.sortingLayerName = sortingLayer;

@@ -50,7 +50,7 @@ public class SkipButton : MonoBehaviour
 		StoreEvents.OnCurrencyBalanceChanged += onBalanceChanged;
 	}
 
-	void OnDesable()
+	void OnDisable()
 	{
 		if ((bool)Singleton<ZoomObjectContainer>.instance)
 		{

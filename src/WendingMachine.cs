@@ -37,7 +37,7 @@ public class WendingMachine : PuzzleBase , PuzzleButtonListener {
 				choice.Value = btnIndex;
 				if(choice.Key == code.Key && choice.Value == code.Value)
 				{
-					if(cost <= balance)
+					if(cost <= balance && !itemGiven)
 						StartCoroutine(doPurchase());
 				}
 			}
