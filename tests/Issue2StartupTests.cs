@@ -99,6 +99,15 @@ public class Issue2StartupTests
 		World.NoErrors();
 	}
 
+	/// <summary>Runs f on a device whose locale writes decimals with a comma, then restores the locale.</summary>
+	static T OnACommaLocale<T>(Func<T> f)
+	{
+		CultureInfo was = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { return f(); }
+		finally { CultureInfo.CurrentCulture = was; }
+	}
+
 	[Fact]
 	public void ConfigParsingAndTypedValues()
 	{
@@ -108,9 +117,7 @@ public class Issue2StartupTests
 		GameConfig config = World.Add<GameConfig>();
 		config.map = map;
 		Assert.Equal(1, config.Get("a", 0));
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		Assert.Equal(2.5f, config.Get("c", 0f));
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Assert.Equal(2.5f, OnACommaLocale(() => config.Get("c", 0f)));
 		Assert.Equal("x,y", config.Get("b", ""));
 		Assert.Equal(9, config.Get("missing", 9));
 		Assert.Throws<Exception>(() => config.Get("a", 1.0));
@@ -122,11 +129,9 @@ public class Issue2StartupTests
 	{
 		World.Fresh();
 		Host.ScreenWidth = 1024; Host.ScreenHeight = 768;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		RatioConfig ratio = new RatioConfig(Encoding.UTF8.GetBytes(RatioCsv));
+		RatioConfig ratio = OnACommaLocale(() => new RatioConfig(Encoding.UTF8.GetBytes(RatioCsv)));
 		Assert.Equal(1.333f, ratio.ratio);
-		Assert.Equal(0.5f, ratio.Get<float>("inventory_container_stretch"));
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Assert.Equal(0.5f, OnACommaLocale(() => ratio.Get<float>("inventory_container_stretch")));
 		Assert.Throws<ArgumentException>(() => new RatioConfig(Encoding.UTF8.GetBytes(RatioCsv + "inventory_item_scale,2,2\n")));
 	}
 
