@@ -22,7 +22,7 @@ public class CoinSpawner : Singleton<CoinSpawner> {
 	/// <summary>
 	/// Seconds counted since the last spawn, advanced by timeRoutine.
 	/// </summary>
-	int _t;
+	int _secondsSinceSpawn;
 
 	protected override void Awake ()
 	{
@@ -42,8 +42,8 @@ public class CoinSpawner : Singleton<CoinSpawner> {
 	void Update () {
 		if(Input.GetKeyDown(KeyCode.R)) {
 			var items = FindObjectsOfType<ThrowCoins>();
-			foreach(var i in items) {
-				Destroy(i);
+			foreach(var item in items) {
+				Destroy(item);
 			}
 			coinsToCollect = 0;
 			collectedCoins = 0;
@@ -56,13 +56,13 @@ public class CoinSpawner : Singleton<CoinSpawner> {
 		while(true) {
 			// Spawning happens once more than _secondsPerSpawn ticks have passed, and the timer
 			// then stops until all spawned coins are collected.
-			if(_t > _secondsPerSpawn) {
-				_t = 0;
+			if(_secondsSinceSpawn > _secondsPerSpawn) {
+				_secondsSinceSpawn = 0;
 				stop();
 				spawn();
 			}
 			yield return new WaitForSeconds(1f);
-			++_t;
+			++_secondsSinceSpawn;
 		}
 	}
 
@@ -123,10 +123,10 @@ public class CoinSpawner : Singleton<CoinSpawner> {
 	List<InteractiveObject> findInteractiveObjects() {
 		List<InteractiveObject> visitedObjects = new List<InteractiveObject>();
 		InteractiveObject[] objs = FindObjectsOfType<InteractiveObject>();
-		foreach(var v in objs) {
+		foreach(var obj in objs) {
 			// Objects with their own InteractiveObjectLogic are skipped.
-			if(v.addCoin && v.GetComponents<InteractiveObjectLogic>().Length == 0) {
-				visitedObjects.Add(v);
+			if(obj.addCoin && obj.GetComponents<InteractiveObjectLogic>().Length == 0) {
+				visitedObjects.Add(obj);
 			}
 		}
 		return visitedObjects;
