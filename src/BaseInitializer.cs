@@ -84,8 +84,8 @@ public class BaseInitializer : Singleton<BaseInitializer>
 
 		// The first-time gift is given before startGame sets the "firstTime" flag, so it is given
 		// only on a run where the flag is still 0.
-		bool firstTime2 = PlayerPrefs.GetInt("firstTime", 0) == 0;
-		if (firstTime2)
+		bool firstTime = PlayerPrefs.GetInt("firstTime", 0) == 0;
+		if (firstTime)
 		{
 			StoreInventory.GiveItem("currency_coin",200);
 		}
