@@ -51,7 +51,7 @@ public class BaseInitializer : Singleton<BaseInitializer>
     {
         GameEnergy energy = GameEnergy.instance;
         GameEnergyDescriptor descriptor = energy.getDescriptor();
-        int totalManas = GameConfig.instance.Get("TotalManas", (int)descriptor.TotalManas);
+        int totalManas = GameConfig.instance.Get("TotalManas", descriptor.TotalManas);
         JSONObject timePerMana = GameConfig.instance.Get<JSONObject>("RefillTimePerMana", new JSONObject());
 
         GameEnergy.instance.notification_body = GameConfig.instance.Get("energy_refill_title",GameEnergy.instance.notification_body);

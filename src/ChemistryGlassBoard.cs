@@ -67,6 +67,6 @@ public class ChemistryGlassBoard : ChemistryBoard {
 		for(int i = 0; i < dragedChemistryGlassColors.Count; i++){
 		    finalColor += dragedChemistryGlassColors[i];
 		}
-		checkedGlass.gameObject.GetComponent<SpriteRenderer>().color = finalColor / (float)dragedChemistryGlassColors.Count;
+		checkedGlass.gameObject.GetComponent<SpriteRenderer>().color = finalColor / dragedChemistryGlassColors.Count;
 	}
 }

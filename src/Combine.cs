@@ -37,7 +37,7 @@ public class Combine : InventoryItem
 		}
 		// The overlap uses the UI-space point, since inventory items live under the GUI camera.
 		Collider[] colliders = Physics.OverlapSphere(uiPoint,0.1f);
-		var inventItem = (InventoryItem)null;
+		InventoryItem inventItem = null;
 		for(int i = 0;i<colliders.Length;i++)
 		{
 			if(colliders[i].tag == "InventoryItem" )
