@@ -60,11 +60,11 @@ public class CharacterMovement : MonoBehaviour {
 
 	void Update () {
 		if(moving) {
-			Vector3 f = (dest - transform.position).normalized;
+			Vector3 direction = (dest - transform.position).normalized;
 			if(hasCollision) {
 				// After hitting a wall, moving on in the same direction stops at once while the
 				// way is still blocked; turning around clears the flag.
-				if(lastDir == Mathf.Sign(f.x) && !isClearForCharacter(transform.position, dest)) {
+				if(lastDir == Mathf.Sign(direction.x) && !isClearForCharacter(transform.position, dest)) {
 					pathCompleted();
 					return;
 				} else {
@@ -72,7 +72,7 @@ public class CharacterMovement : MonoBehaviour {
 				}
 			}
 
-			Move(Mathf.Sign(f.x));
+			Move(Mathf.Sign(direction.x));
 			// Arrival is measured on x only: within 0.1 units (0.01 squared).
 			if(Math.Pow(transform.position.x - dest.x, 2) < 0.01f) {
 				pathCompleted();
