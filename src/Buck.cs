@@ -43,8 +43,8 @@ public class Buck : MonoBehaviour {
 		setValue((slider.transform.localPosition.y - min.y) / (max.y - min.y));
 	}
 
-	public void setValue(float v){
-		level = v;
+	public void setValue(float value){
+		level = value;
 		liquid.material.SetFloat("_Length", level);
 		// Truncates: a level of 0.49 with maxValue 10 shows 4.
 		intLevel = (int)(level * maxValue);
@@ -52,7 +52,7 @@ public class Buck : MonoBehaviour {
 
 		Vector3 pos = slider.transform.localPosition;
 		// Moves the slider back to match the level; the Abs means max is taken to lie above min.
-		pos.y = min.y + v * Mathf.Abs(max.y - min.y);
+		pos.y = min.y + value * Mathf.Abs(max.y - min.y);
 		slider.transform.localPosition = pos;
 	}
 }
