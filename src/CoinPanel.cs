@@ -24,10 +24,10 @@ public class CoinPanel : MonoBehaviour {
 	
 	}
 
-	void onBalanceChanged (VirtualCurrency arg1, int arg2, int arg3)
+	void onBalanceChanged (VirtualCurrency currency, int balance, int amountAdded)
 	{
 		// Only the soft currency updates this label.
-		if (arg1.ID == PlayroomStoreAssets.SOFT_CURRENCY.ItemId) {
+		if (currency.ID == PlayroomStoreAssets.SOFT_CURRENCY.ItemId) {
 			textLabel.text = StoreInventory.GetItemBalance(PlayroomStoreAssets.SOFT_CURRENCY.ItemId).ToString();
 		}
 	}
