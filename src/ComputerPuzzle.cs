@@ -82,13 +82,13 @@ public class ComputerPuzzle : UIPuzzleBase {
 		}
 		// Deferred query, run once by the foreach. Only the temperature label's text before the
 		// first space is compared, so a unit after a space is ignored.
-		IEnumerable<Patient> predicate = patients.Where (patient => {
+		IEnumerable<Patient> filteredPatients = patients.Where (patient => {
 			return (bloodTypePopup.value == "Any" || patient.bloodType == bloodTypePopup.value) && 
 					(temperaturePopup.value == "Any" || patient.temperature == temperaturePopup.value.Split(new char[]{' '})[0]) &&
 					(diseasePopup.value == "Any" || patient.diseaseName == diseasePopup.value);
 		});
 		int i = 0;
-		foreach (Patient patient in predicate) {
+		foreach (Patient patient in filteredPatients) {
 			GameObject obj = NGUITools.AddChild (grid.gameObject, patientPrefab);
 			// Rows are numbered from 1 in filtered order.
 			obj.transform.Find ("OrderNumber").GetComponent<UILabel> ().text = ++i + ".";
