@@ -33,14 +33,14 @@ public class CDrag : MonoBehaviour {
 			if (dragObj){
 				// Velocity is distance times speed, capped at maxSpeed. Example: 2 units away
 				// gives 20, which is scaled down to 15. The camera's depth is not a distance.
-				Vector3 temp = (point - dragObj.position) * speed;
-				temp.z = 0;
-				if (temp.magnitude > maxSpeed)
-					temp *= maxSpeed / temp.magnitude;
+				Vector3 velocity = (point - dragObj.position) * speed;
+				velocity.z = 0;
+				if (velocity.magnitude > maxSpeed)
+					velocity *= maxSpeed / velocity.magnitude;
 
-				temp.x = restrictX ? 0 : temp.x;
-				temp.y = restrictY ? 0 : temp.y;
-				dragObj.rigidbody2D.velocity = temp;
+				velocity.x = restrictX ? 0 : velocity.x;
+				velocity.y = restrictY ? 0 : velocity.y;
+				dragObj.rigidbody2D.velocity = velocity;
 			}
 		}
     }
