@@ -12,7 +12,7 @@ public class CatapultWorld : MonoBehaviour {
 	float initialDifference;
 	float initialRotaton;
 
-	JointAngleLimits2D temp;
+	JointAngleLimits2D limits;
 
 	// Use this for initialization
 	void Start () 
@@ -34,21 +34,21 @@ public class CatapultWorld : MonoBehaviour {
 	/// </summary>
 	public void Adjust(float value)
 	{
-		temp = handJoint.limits;
+		limits = handJoint.limits;
 
 		// A negative x scale means the catapult is mirrored, so the opposite limit is narrowed.
 		if (handJoint.transform.localScale.x > 0)
 		{
-			temp.min = initialDifference * value + initialLimits.min;
-			hand.transform.localRotation = Quaternion.Euler(0,0, initialRotaton - temp.min);
+			limits.min = initialDifference * value + initialLimits.min;
+			hand.transform.localRotation = Quaternion.Euler(0,0, initialRotaton - limits.min);
 		}
 		else
 		{
-			temp.max = -initialDifference * value + initialLimits.max;
-			hand.transform.localRotation = Quaternion.Euler(0,0, initialRotaton - temp.max);
+			limits.max = -initialDifference * value + initialLimits.max;
+			hand.transform.localRotation = Quaternion.Euler(0,0, initialRotaton - limits.max);
 		}
 
-		handJoint.limits = temp;
+		handJoint.limits = limits;
 	}
 
 	public void Fire()
