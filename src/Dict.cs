@@ -27,7 +27,7 @@ public class Dict : IEnumerable<DictNode>
     }
     IEnumerator IEnumerable.GetEnumerator()
     {
-        return (IEnumerator)GetEnumerator();
+        return GetEnumerator();
     }
 
     /// <summary>
@@ -148,9 +148,9 @@ public class Dict : IEnumerable<DictNode>
 
     public IEnumerator<DictNode> GetEnumerator()
     {
-        // The explicit interface method above casts this result back to the non-generic
+        // The explicit interface method above returns this result as the non-generic
         // IEnumerator.
-        return (IEnumerator<DictNode>)nodes.GetEnumerator();
+        return nodes.GetEnumerator();
     }
 
     /// <summary>
