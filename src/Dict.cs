@@ -84,8 +84,7 @@ public class Dict : IEnumerable<DictNode>
     /// </summary>
     public bool HasKey(string key)
     {
-        var nodeIndex = nodes.FindIndex(node => node.key == key);
-        return nodeIndex != -1;
+        return nodes.FindIndex(node => node.key == key) != -1;
     }
     /// <summary>
     /// Получить значение по ключу

@@ -76,8 +76,7 @@ public class GameEndPopup : MonoBehaviour
         {
             GameEnergy.instance.UseMana(LevelHintsData.GetLevelCost(level));
             UserData.instance.lastPlayedChapter = int.Parse(level.Substring(0, level.IndexOf("-")));
-            int lastPlayedLevel = int.Parse(level.Substring(level.IndexOf("-") + 1));
-            UserData.instance.lastPlayedLevel = lastPlayedLevel;
+            UserData.instance.lastPlayedLevel = int.Parse(level.Substring(level.IndexOf("-") + 1));
             UserData.instance.LevelUnlocked("Level" + level);
             GameObject key = Utils.InstantiateGUI(keyPrefab);
             // Keys are spent first, so with a cost of 1 and 3 keys, Manas is 2 and keys[2] is the
@@ -144,8 +143,7 @@ public class GameEndPopup : MonoBehaviour
     public static void LoadLevel(string newLevelName)
     {
         UserData.instance.lastPlayedChapter = int.Parse(newLevelName.Substring(0, newLevelName.IndexOf("-")));
-        int lastPlayedLevel = int.Parse(newLevelName.Substring(newLevelName.IndexOf("-") + 1));
-        UserData.instance.lastPlayedLevel = lastPlayedLevel;
+        UserData.instance.lastPlayedLevel = int.Parse(newLevelName.Substring(newLevelName.IndexOf("-") + 1));
         Fading fd = FindObjectOfType<Fading>();
         if (fd != null)
         {

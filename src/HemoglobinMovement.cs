@@ -41,8 +41,7 @@ public class HemoglobinMovement : MonoBehaviour {
 
 	public bool ClampPositionToCircle(Vector2 center, float radius, Vector2 position)
 	{
-		Vector2 _v2TempVec2 = position - center;
-		float magnitude = _v2TempVec2.magnitude;
+		float magnitude = (position - center).magnitude;
 		if (radius < magnitude)
 		{
 			return false;
