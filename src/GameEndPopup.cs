@@ -88,14 +88,14 @@ public class GameEndPopup : MonoBehaviour
 
             // The flying key ends on the key icon of UseBtn and grows to that icon's width and
             // height.
-            UI2DSprite k = popup.getButton("UseBtn").transform.FindChild("keysprite").GetComponent<UI2DSprite>();
+            UI2DSprite keySprite = popup.getButton("UseBtn").transform.FindChild("keysprite").GetComponent<UI2DSprite>();
 
-            CTween move = CoolestTween.moveTo(key.transform, k.transform.position, 0.6f, null);
+            CTween move = CoolestTween.moveTo(key.transform, keySprite.transform.position, 0.6f, null);
             CTween rotate = CoolestTween.rotateZTo(key.transform, -720, 0.6f, null);
             CTween scaleUp = CoolestTween.scaleTo(key.transform, new Vector3(2, 2, 2), 0.3f, new CTweenConfig().setTweenType(CTweenType.PingPong).setRepeatCount(2));
 
-            goKeyTW.to = k.width;
-            goKeyTH.to = k.height;
+            goKeyTW.to = keySprite.width;
+            goKeyTH.to = keySprite.height;
 
             goKeyTW.PlayForward();
             goKeyTH.PlayForward();
