@@ -15,9 +15,9 @@ public class FrogSkeletonPuzzleController : PuzzleBase
         get
         {
             bool puzzleComplete = true;
-            foreach (Transform tmp in SkeletonModel)
+            foreach (Transform modelBone in SkeletonModel)
             {
-                if (!tmp.GetComponent<ModelBoneController>().isRight)
+                if (!modelBone.GetComponent<ModelBoneController>().isRight)
                 {
                     puzzleComplete = false;
                     break;
