@@ -21,8 +21,8 @@ public class GenerateHemoglobins : MonoBehaviour {
 	public Vector2 RandomOnUnitCircle2()
 	{
 		// A point inside the circle, not on its edge, is chosen, so the cells fill the whole disk.
-		Vector2 r = Random.insideUnitCircle;
-		r *= radius;
-		return r;
+		Vector2 point = Random.insideUnitCircle;
+		point *= radius;
+		return point;
 	}
 }
