@@ -12,8 +12,8 @@ public class HemoglobinMovement : MonoBehaviour {
 		{
 			// Each step goes up to 4*coefficient units in a random direction from the current
 			// local position.
-			Vector2 targetPos = Random.insideUnitCircle * 4f * coefficient;
-			Vector2 tarPos = new Vector2(transform.localPosition.x + targetPos.x , transform.localPosition.y + targetPos.y);
+			Vector2 offset = Random.insideUnitCircle * 4f * coefficient;
+			Vector2 tarPos = new Vector2(transform.localPosition.x + offset.x , transform.localPosition.y + offset.y);
 			Vector2 center = new Vector2(0, 0);
 			
 			// A target outside radius 4 of the local origin is dropped and a new one is rolled next frame.
