@@ -78,18 +78,18 @@ public class HexagonBoard : PuzzleBase {
     /// </summary>
     public override object getData()
     {
-        NodeInfo[,] prefZeraData = new NodeInfo[rowsCount, columsCount];
+        NodeInfo[,] savedData = new NodeInfo[rowsCount, columsCount];
         for (int i = 0; i < rowsCount; i++)
         {
             for (int j = 0; j < columsCount; j++)
             {
-                prefZeraData[i, j] = new NodeInfo();
+                savedData[i, j] = new NodeInfo();
 
                 if (items[i, j] != null)
                 {
-                    prefZeraData[i, j].objName = items[i, j].objName;
-                    prefZeraData[i, j].parrentName = items[i, j].parrentName;
-                    prefZeraData[i, j].edges = items[i, j].edges;
+                    savedData[i, j].objName = items[i, j].objName;
+                    savedData[i, j].parrentName = items[i, j].parrentName;
+                    savedData[i, j].edges = items[i, j].edges;
                     foreach (Transform child in items[i, j].obj)
                     {
                         // A sprite counts as lit only when its colour exactly equals one of the
@@ -100,11 +100,11 @@ public class HexagonBoard : PuzzleBase {
                             
                             // Edge sprites must be named by their edge index 0 to 5, since the
                             // name is parsed as the slot index.
-                            prefZeraData[i, j].isColorOn[int.Parse(child.name)] = true;                           
+                            savedData[i, j].isColorOn[int.Parse(child.name)] = true;                           
                         }
                         else
                         {
-                            prefZeraData[i, j].isColorOn[int.Parse(child.name)] = false;
+                            savedData[i, j].isColorOn[int.Parse(child.name)] = false;
                         }
                     }
                 }
@@ -112,7 +112,7 @@ public class HexagonBoard : PuzzleBase {
             }
         }
 
-        return prefZeraData;
+        return savedData;
     }
 
     // Use this for initialization
@@ -120,8 +120,8 @@ public class HexagonBoard : PuzzleBase {
     {
         float y = 0;
         float x = 0;
-        int indexJ = 0;
-        int indexK = 0;
+        int rowIndex = 0;
+        int columnIndex = 0;
         // Tiles are laid out relative to the centre of the Bounds collider, so its size sets the
         // board's origin.
         Bounds b = transform.FindChild("Bounds").collider2D.bounds;
@@ -155,8 +155,8 @@ public class HexagonBoard : PuzzleBase {
                                 {
                                     y = (-i) * 0.45f + bSize.y / 2 - 0.45f;
                                     x = j * 0.85f - bSize.x / 2 + 0.425f;
-                                    indexJ = i;
-                                    indexK = j;
+                                    rowIndex = i;
+                                    columnIndex = j;
                                     // This break leaves only the inner column loop; the row loop
                                     // keeps scanning, which is harmless while each name and parent
                                     // pair appears once.
@@ -175,18 +175,18 @@ public class HexagonBoard : PuzzleBase {
                 {
                     if (!firstTime)
                     {
-                        if (numberData[indexJ, indexK].objName != null)
+                        if (numberData[rowIndex, columnIndex].objName != null)
                         {
                             // Edge value 0 means no colour, so the sprite keeps its prefab colour.
-                            if (numberData[indexJ, indexK].edges[int.Parse(grandChild.name)] != 0)
+                            if (numberData[rowIndex, columnIndex].edges[int.Parse(grandChild.name)] != 0)
                             {
-                                if (numberData[indexJ, indexK].isColorOn[int.Parse(grandChild.name)] == true)
+                                if (numberData[rowIndex, columnIndex].isColorOn[int.Parse(grandChild.name)] == true)
                                 {
-                                    grandChild.gameObject.GetComponent<SpriteRenderer>().color = ColorOn(numberData[indexJ, indexK].edges[int.Parse(grandChild.name)]);
+                                    grandChild.gameObject.GetComponent<SpriteRenderer>().color = ColorOn(numberData[rowIndex, columnIndex].edges[int.Parse(grandChild.name)]);
                                 }
                                 else
                                 {
-                                    grandChild.gameObject.GetComponent<SpriteRenderer>().color = ColorOff(numberData[indexJ, indexK].edges[int.Parse(grandChild.name)]);
+                                    grandChild.gameObject.GetComponent<SpriteRenderer>().color = ColorOff(numberData[rowIndex, columnIndex].edges[int.Parse(grandChild.name)]);
                                 }
                             }
                         }
@@ -275,11 +275,11 @@ public class HexagonBoard : PuzzleBase {
     /// Edge values 1 to 4 map to red, green, yellow, blue; any other value returns a default Color
     /// of all zeros.
     /// </summary>
-    Color ColorOn(int i)
+    Color ColorOn(int edgeValue)
     {
         Color newColor = new Color();
 
-        switch (i)
+        switch (edgeValue)
         {
             case 1:
                 newColor = redOn;
@@ -299,11 +299,11 @@ public class HexagonBoard : PuzzleBase {
         return newColor;
     }
 
-    Color ColorOff(int i)
+    Color ColorOff(int edgeValue)
     {
         Color newColor = new Color();
 
-        switch (i)
+        switch (edgeValue)
         {
             case 1:
                 newColor = redOff;
