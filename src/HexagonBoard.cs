@@ -124,8 +124,7 @@ public class HexagonBoard : PuzzleBase {
         int columnIndex = 0;
         // Tiles are laid out relative to the centre of the Bounds collider, so its size sets the
         // board's origin.
-        Bounds b = transform.FindChild("Bounds").collider2D.bounds;
-        Vector3 bSize = b.size;
+        Vector3 bSize = transform.FindChild("Bounds").collider2D.bounds.size;
 
         foreach (Transform parrent in nodeRoot)
         {
