@@ -38,9 +38,9 @@ public class HudController : MonoBehaviour
 		ratingChapter = GameConfig.instance.Get<int>("ratingChapter", 1);
 		ratingLevel = GameConfig.instance.Get<int>("ratingLevel", 5);
 
-		Fading f = FindObjectOfType<Fading>();
-		if(f != null){
-			f.SendMessage("OnLevelWasLoaded",0.2f);
+		Fading fading = FindObjectOfType<Fading>();
+		if(fading != null){
+			fading.SendMessage("OnLevelWasLoaded",0.2f);
 		}
 
 	    // Levels whose name contains "0-1" skip the task popup and only turn off its collider.
