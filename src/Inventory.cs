@@ -16,9 +16,9 @@ public class Inventory : Singleton<Inventory> {
 	private int addedCount;
 
 	private void Start() {
-		UIStretch uIStretch = scrollView.transform.parent.GetComponent<UIStretch>();
+		UIStretch containerStretch = scrollView.transform.parent.GetComponent<UIStretch>();
 		// Bar width and cell size come from the screen-ratio config.
-		uIStretch.relativeSize = new Vector2(GameConfig.instance.ratioConfig.Get<float>("inventory_container_stretch"), uIStretch.relativeSize.y);
+		containerStretch.relativeSize = new Vector2(GameConfig.instance.ratioConfig.Get<float>("inventory_container_stretch"), containerStretch.relativeSize.y);
 		grid.cellWidth = GameConfig.instance.ratioConfig.Get<float>("inventory_grid_cell_width");
 		grid.repositionNow = true;
 	}
