@@ -122,7 +122,7 @@ public class Laser : MonoBehaviour
             Vector3 nextPoint = points[p + 1];
             for (int i = 0; i <= pointsCount; i++)
             {
-                newPoints.Add(Vector3.Lerp(currentPoint, nextPoint, (float)i / (float)pointsCount));
+                newPoints.Add(Vector3.Lerp(currentPoint, nextPoint, (float)i / pointsCount));
             }
 
         }

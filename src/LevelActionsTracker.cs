@@ -98,12 +98,12 @@ public class LevelActionsTracker : MonoBehaviour {
     {
         // The action count is the event value. For example, two collections and one solve send
         // "…Collected-a / Collected-b / Solved-p / " with value 3.
-        GA.API.Design.NewEvent("LevelActions:" + Application.loadedLevelName + ":" + levelActions, (float)actionCount);
+        GA.API.Design.NewEvent("LevelActions:" + Application.loadedLevelName + ":" + levelActions, actionCount);
     }
 
     void onEnergyUsed(GameEnergy gameEnergy, int usedCount)
     {
         // Sends gameEnergy.Manas as the value, not usedCount.
-        GA.API.Design.NewEvent("EnergyUsed", (float)gameEnergy.Manas);
+        GA.API.Design.NewEvent("EnergyUsed", gameEnergy.Manas);
     }
 }
