@@ -27,8 +27,7 @@ public class ParentalGate : Singleton<ParentalGate>
 	{
 		callback = function;
 		parentGatePopup.SetActive(true);
-		var temp = parentGatePopup.GetComponentInChildren<UIInput>();
-		temp.value = string.Empty;
+		parentGatePopup.GetComponentInChildren<UIInput>().value = string.Empty;
 
 		// Both factors run from 1 to 9, as the upper bound is exclusive for ints, so answers range
 		// 1 to 81.

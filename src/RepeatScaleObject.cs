@@ -10,7 +10,6 @@ public class RepeatScaleObject : MonoBehaviour
 	{
 		float time = Time.timeSinceLevelLoad *speed;
 		// Pulses scale 1 ± fluctRadius; x and y move together, z stays 0.
-		Vector3 vector = new Vector3(Mathf.Sin(time),Mathf.Sin(time),0)*fluctRadius+Vector3.one;
-		transform.localScale = vector;
+		transform.localScale = new Vector3(Mathf.Sin(time),Mathf.Sin(time),0)*fluctRadius+Vector3.one;
 	}
 }
