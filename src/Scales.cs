@@ -23,10 +23,9 @@ public class Scales : PuzzleBase
         bucket.GetComponent<ApplyTrigger>().OnApply += OnTouchedToItem;
         blockContainer.GetComponent<ApplyTrigger>().OnApply += OnTouchedToItem;
 
-        ApplyTrigger[] arr = dragArea.GetComponents<ApplyTrigger>();
-        foreach (var aT in arr)
+        foreach (var trigger in dragArea.GetComponents<ApplyTrigger>())
         {
-            aT.OnApply += OnItemDrag;
+            trigger.OnApply += OnItemDrag;
         }
     }
 
