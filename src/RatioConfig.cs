@@ -13,7 +13,7 @@ public class RatioConfig
 	public RatioConfig(byte[] csv)
 	{
 		// Aspect ratio as width divided by height, for example 1920/1080 ≈ 1.778.
-		deviceRatio = (float)Screen.width / (float)Screen.height;
+		deviceRatio = (float)Screen.width / Screen.height;
 
         float MinRatio = float.MaxValue;
 		int index = -1;
