@@ -15,7 +15,7 @@ public class RatioConfig
 		// Aspect ratio as width divided by height, for example 1920/1080 ≈ 1.778.
 		deviceRatio = (float)Screen.width / Screen.height;
 
-        float MinRatio = float.MaxValue;
+        float minDifference = float.MaxValue;
 		int index = -1;
 		ByteReader byteReader = new ByteReader(csv);
 		BetterList<string> keyString = byteReader.ReadCSV();
@@ -24,9 +24,9 @@ public class RatioConfig
 		// tie the first column is kept.
 		for (int i = 1; i < ratios.size; i++)
 		{
-            if (Mathf.Abs(deviceRatio - float.Parse(ratios[i], CultureInfo.InvariantCulture)) < MinRatio)
+            if (Mathf.Abs(deviceRatio - float.Parse(ratios[i], CultureInfo.InvariantCulture)) < minDifference)
 			{
-                MinRatio = Mathf.Abs(deviceRatio - float.Parse(ratios[i], CultureInfo.InvariantCulture));
+                minDifference = Mathf.Abs(deviceRatio - float.Parse(ratios[i], CultureInfo.InvariantCulture));
 				index = i;
 				ratio = float.Parse(ratios[i], CultureInfo.InvariantCulture);
 			}
