@@ -70,7 +70,7 @@ public class RoutesPuzzle : MonoBehaviour
 	
 	public void onBulbTouched(RoutesPuzzleBulb touched)
 	{
-        bool flag = false;
+        bool isNeighbour = false;
 		// The first touch only picks the start bulb and adds one line vertex; no route is used
 		// yet.
 		if(prevBulb == null)
@@ -89,12 +89,12 @@ public class RoutesPuzzle : MonoBehaviour
 				if(prevBulb.neighbours[i] == touched)
 				{				
 					prevBulb.neighbours[i] = null;
-                    flag = true;
+                    isNeighbour = true;
 					break;
 				}
 			}
 			
-			if(flag)
+			if(isNeighbour)
 			{
                 curBulb = touched;
                                
