@@ -69,12 +69,12 @@ public class PuzzleHintManager : MonoBehaviour
 
 		// Reset Grid and scroll 
         
-		List<Transform> a = imagesGrid.GetChildList();
+		List<Transform> children = imagesGrid.GetChildList();
 		// Starts at 1 because child 0 is the template image that later copies are cloned from;
 		// destroying it would break showImage.
-		for (int i = 1; i < a.Count; i++)
+		for (int i = 1; i < children.Count; i++)
 		{
-            NGUITools.Destroy(a[i]);
+            NGUITools.Destroy(children[i]);
 		}
 		imagesGrid.Reposition();
 		image.SetActive(false);
@@ -288,10 +288,10 @@ public class PuzzleHintManager : MonoBehaviour
 
     public void showImage()
     {
-        List<Transform> a = imagesGrid.GetChildList();
-        for (int i = 1; i < a.Count; i++)
+        List<Transform> children = imagesGrid.GetChildList();
+        for (int i = 1; i < children.Count; i++)
         {
-            NGUITools.Destroy(a[i]);
+            NGUITools.Destroy(children[i]);
         }
 
         hintText.gameObject.SetActive(false);
