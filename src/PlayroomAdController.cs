@@ -16,9 +16,9 @@ public class PlayroomAdController : Singleton<PlayroomAdController> {
 			this.interstitial = null;
 		}
 		
-		AdCriteria a = new AdCriteria();
+		AdCriteria criteria = new AdCriteria();
 		this.interstitial = AdFactory.CreateInterstitialAd(InterstitialAdType.Google, PlayroomAdController.adUnitId);
-		this.interstitial.LoadAd(a);
+		this.interstitial.LoadAd(criteria);
 		
 		if(this.interstitial != null){
 			// Stopping first keeps a single polling loop when this is called again quickly.
