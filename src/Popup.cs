@@ -90,11 +90,11 @@ public class Popup : MonoBehaviour
 
     public UILabel getLabel(string labelName)
     {
-        foreach (var l in labels)
+        foreach (var label in labels)
         {
-            if (l.name == labelName)
+            if (label.name == labelName)
             {
-                return l;
+                return label;
             }
         }
         return null;
