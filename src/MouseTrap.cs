@@ -28,14 +28,14 @@ public class MouseTrap : MonoBehaviour
 		float fx =Random.Range(-0.5f,0.5f);
 		float fy = Random.Range (0.5f,1.0f);
 
-		Vector2 f = new Vector2 (fx, fy) * force;
+		Vector2 push = new Vector2 (fx, fy) * force;
 
 		if (coll.gameObject.name.Contains (itemForCollison)) 
 		{
 			Destroy(coll.gameObject);
 
 			cheese.isKinematic = false;
-			cheese.AddForce(f);
+			cheese.AddForce(push);
 			cheese.GetComponent<AddToInventoryLogic>().enabled = true;
 			cheese.GetComponent<ChangeMessagesOnEnable>().enabled =true;
 		}
