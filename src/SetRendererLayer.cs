@@ -34,7 +34,7 @@ public class SetRendererLayer : MonoBehaviour
 		}
 		if(renderer != null && renderer.GetComponent<LineRenderer>()!=null)
 		{
-			lineRenderer = (LineRenderer)renderer.GetComponent<LineRenderer>();
+			lineRenderer = renderer.GetComponent<LineRenderer>();
 			lineRenderer.sortingLayerName = sortingLayer;
 			lineRenderer.sortingOrder = orderInLayer;
 		}
