@@ -61,8 +61,8 @@ public class ShopManager : MonoBehaviour {
 	
 	}
 
-	private void onBalanceChanged (Soomla.Store.VirtualCurrency arg1, int arg2, int arg3) {
-		if (arg1.ID == PlayroomStoreAssets.SOFT_CURRENCY.ItemId) {
+	private void onBalanceChanged (Soomla.Store.VirtualCurrency currency, int balance, int addedAmount) {
+		if (currency.ID == PlayroomStoreAssets.SOFT_CURRENCY.ItemId) {
 			// A missing or hidden bar is skipped.
 			if (coinsBar != null && coinsBar.activeSelf) {
 				coinsBar.GetComponentInChildren<UILabel>().text = Soomla.Store.StoreInventory.GetItemBalance(PlayroomStoreAssets.SOFT_CURRENCY.ItemId).ToString();
