@@ -71,10 +71,10 @@ public class ShopBuilder : Singleton<ShopBuilder> {
 					// Every currency pack must be sold through PurchaseWithMarket. The cast gives
 					// null for any other purchase type.
 					Soomla.Store.PurchaseWithMarket purchaseType = (Soomla.Store.StoreInfo.CurrencyPacks[i].PurchaseType as Soomla.Store.PurchaseWithMarket);
-					Soomla.Store.MarketItem _m = purchaseType.MarketItem;
+					Soomla.Store.MarketItem marketItem = purchaseType.MarketItem;
 					// "C" formats with the device culture's currency symbol, not the market
 					// currency code.
-					_textLabels[j].text = _m.Price.ToString("C");
+					_textLabels[j].text = marketItem.Price.ToString("C");
 				}
 			}
 
@@ -102,8 +102,8 @@ public class ShopBuilder : Singleton<ShopBuilder> {
 
 	public void onItemPurchased (Soomla.Store.PurchasableVirtualItem obj, string payload) {
 		if (obj != null && obj is Soomla.Store.VirtualCurrencyPack) {
-			Soomla.Store.PurchaseWithMarket x = obj.PurchaseType as Soomla.Store.PurchaseWithMarket;
-			Debug.Log ("currencyCode: " + x.MarketItem.MarketCurrencyCode + "\nprice: " + x.MarketItem.Price + "\nid: " + x.MarketItem.ProductId + "\nwtf: " + x.MarketItem.MarketPriceAndCurrency);
+			Soomla.Store.PurchaseWithMarket purchaseType = obj.PurchaseType as Soomla.Store.PurchaseWithMarket;
+			Debug.Log ("currencyCode: " + purchaseType.MarketItem.MarketCurrencyCode + "\nprice: " + purchaseType.MarketItem.Price + "\nid: " + purchaseType.MarketItem.ProductId + "\nwtf: " + purchaseType.MarketItem.MarketPriceAndCurrency);
 			processingWindow.SetActive (false);
 			Debug.Log ("onItemPurchased " + obj);
 			// Rebuilds the grid after a pack is bought.
