@@ -38,9 +38,9 @@ public class SpherePuzzle: PuzzleBase {
 	public override void init(object data) {
 		if(data == null) return;
 		// Saved layout is [pieceAdded, pieceRotated], matching getData.
-		bool[] a = (bool[])data;
-		pieceAdded = a[0];
-		pieceRotated = a[1];
+		bool[] state = (bool[])data;
+		pieceAdded = state[0];
+		pieceRotated = state[1];
 
 	}
 	

@@ -92,28 +92,28 @@ public class SpongeCoinPuzzle : PuzzleBase {
 	
 	public override void init(object data) {
 		if(data == null) return;
-		bool[] a = (bool[])data;
-		applied[0] = a[0];
-		applied[1] = a[1];
-		applied[2] = a[2];
-		applied[3] = a[3];
+		bool[] state = (bool[])data;
+		applied[0] = state[0];
+		applied[1] = state[1];
+		applied[2] = state[2];
+		applied[3] = state[3];
 		// Candle and first "pastavka" both applied means the plank had already tipped, so it is
 		// set to the tipped pose and the glass shown emptied.
-		if (a[0] && a[1]) {
+		if (state[0] && state[1]) {
 			candle.GetComponent<SpriteRenderer>().sprite = burningCandle;
 
 			// The x and y angles come from this object's transform, not the plank's.
 			plank.transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, 1);
-			if (!a[2]) {
+			if (!state[2]) {
 				fullGlass.gameObject.SetActive(true);
 				onRotateEnd();
 			}else {
 				fullGlass.gameObject.SetActive(false);
 			}
-		} else if (a[0]) {
+		} else if (state[0]) {
 			candle.GetComponent<SpriteRenderer>().sprite = burningCandle;
 			applied[0] = true;
-		} else if (a[1]) {
+		} else if (state[1]) {
 			fullGlass.gameObject.SetActive(true);
 			fullGlass.GetComponent<SpriteRenderer>().sprite = fullGlassSprt;
 			applied[1] = true;
