@@ -34,12 +34,12 @@ public class SkeletonBonesController : MonoBehaviour {
                     if (child.GetComponent<ModelBoneController>().tag == tag)
                     {
                         child.GetComponent<ModelBoneController>().isRight = true;
-                        foreach (Transform child1 in rightBones)
+                        foreach (Transform rightBone in rightBones)
                         {
-                            if (child1.gameObject.name == gameObject.name)
+                            if (rightBone.gameObject.name == gameObject.name)
                             {
-                                gameObject.transform.position = new Vector3(child1.transform.position.x, 
-                                    child1.transform.position.y, gameObject.transform.position.z);
+                                gameObject.transform.position = new Vector3(rightBone.transform.position.x, 
+                                    rightBone.transform.position.y, gameObject.transform.position.z);
                                 break;
                             }
                         }             
