@@ -77,12 +77,12 @@ public class SimpleLock : PuzzleBase
 
     public void OnClickToCell()
     {
-        TouchCell obj = TouchCell.current;
+        TouchCell cell = TouchCell.current;
         // The cell index is read from the object name after its first five characters, so the
         // names must follow that pattern.
-        int index = int.Parse(obj.name.Substring(5));
+        int index = int.Parse(cell.name.Substring(5));
         logic.increment(index);
-		obj.setState(logic.getState(index));
+		cell.setState(logic.getState(index));
         checkComplete();
     }
 
