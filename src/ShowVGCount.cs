@@ -44,10 +44,10 @@ public class ShowVGCount : MonoBehaviour {
 		GetComponent<UILabel>().text = string.Format(format, balance);
 		UITweener[] _tweens = GetComponents<UITweener>();
 
-		foreach (UITweener i in _tweens) {
+		foreach (UITweener tween in _tweens) {
 			// Reset before play so the tween restarts even if it is mid-run or finished.
-			i.ResetToBeginning();
-			i.PlayForward();
+			tween.ResetToBeginning();
+			tween.PlayForward();
 		}
 	}
 
