@@ -20,7 +20,7 @@ public class WineBottleController : MonoBehaviour
 		// Bottles starting off are shrunk once at start so their size matches their state.
 		if(currentStatus==false)
 		{
-			tempScale = new Vector2(transform.localScale.x * (float)(0.8),transform.localScale.y * (float)(0.8));
+			tempScale = new Vector2(transform.localScale.x * 0.8f,transform.localScale.y * 0.8f);
 			transform.localScale = tempScale;
 		}
 	}
@@ -32,7 +32,7 @@ public class WineBottleController : MonoBehaviour
 		Vector2 tempScale;
 		if(currentStatus == true)
 		{
-			tempScale = new Vector2(transform.localScale.x * (float)(0.8),transform.localScale.y * (float)(0.8));
+			tempScale = new Vector2(transform.localScale.x * 0.8f,transform.localScale.y * 0.8f);
 			transform.localScale = tempScale;
 			currentStatus = false;
 	
@@ -40,7 +40,7 @@ public class WineBottleController : MonoBehaviour
 		else
 		{
 			// Dividing by 0.8 undoes the earlier shrink, e.g. 1 becomes 0.8 then back to 1.
-			tempScale = new Vector2(transform.localScale.x / (float)(0.8),transform.localScale.y / (float)(0.8));
+			tempScale = new Vector2(transform.localScale.x / 0.8f,transform.localScale.y / 0.8f);
 			transform.localScale = tempScale;
 			currentStatus = true;
 
