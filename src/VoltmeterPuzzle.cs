@@ -34,11 +34,11 @@ public class VoltmeterPuzzle : PuzzleBase {
 		
 	}
 	
-	void onPosChanged(Pin arg1, Transform arg2) {
+	void onPosChanged(Pin movedPin, Transform newTarget) {
 		// Targets are told apart by the GameObject names "1" to "4", each mapped to the
 		// arrowAngles slot of the same number. Any other name uses slot 0, so arrowAngles needs
 		// five entries.
-		switch (arg2.gameObject.name) {
+		switch (newTarget.gameObject.name) {
 		case "1":
 			arrow.eulerAngles = new Vector3(0, 0, arrowAngles[1]);
 			break;
