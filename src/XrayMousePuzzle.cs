@@ -58,8 +58,7 @@ public class XrayMousePuzzle : PuzzleBase
 		// A scanned save restores the finished look with both wipes at 0.
 		if(getState("itemScaned"))
 		{
-			Dict _values = getState<Dict>("values");
-			values= _values;
+			values= getState<Dict>("values");
 
 			itemScaned = true;
 			itemForScan.gameObject.SetActive(false);
