@@ -133,12 +133,12 @@ public class XrayMousePuzzle : PuzzleBase
 		applyTriggerED (true);
 	}
 
-	void applyTriggerED (bool arg)
+	void applyTriggerED (bool enable)
 	{
 		ApplyTrigger[] trigers = x_RayPanel.GetComponents<ApplyTrigger> ();
 		for (int i = 0; i < trigers.Length; i++)
 		{
-			trigers[i].enabled =arg;
+			trigers[i].enabled =enable;
 		}
 	}
 
