@@ -24,7 +24,7 @@ public class CoinPanel : MonoBehaviour {
 	
 	}
 
-	void onBalanceChanged (VirtualCurrency currency, int balance, int amountAdded)
+	void onBalanceChanged (VirtualCurrency currency, int balance, int addedAmount)
 	{
 		// Only the soft currency updates this label.
 		if (currency.ID == PlayroomStoreAssets.SOFT_CURRENCY.ItemId) {

@@ -142,10 +142,10 @@ public class HintMenuManager : MonoBehaviour {
 		}
 	}
 
-	void onBalanceChanged (Soomla.Store.VirtualCurrency arg1, int arg2, int arg3)
+	void onBalanceChanged (Soomla.Store.VirtualCurrency currency, int balance, int addedAmount)
 	{
 		// Only soft currency changes update the bar, and only while it is visible.
-		if (arg1.ID == PlayroomStoreAssets.SOFT_CURRENCY.ItemId && coinsBar != null && coinsBar.activeSelf) {
+		if (currency.ID == PlayroomStoreAssets.SOFT_CURRENCY.ItemId && coinsBar != null && coinsBar.activeSelf) {
 			coinsBar.GetComponentInChildren<UILabel>().text = StoreInventory.GetItemBalance(PlayroomStoreAssets.SOFT_CURRENCY.ItemId).ToString();
 		}
 	}

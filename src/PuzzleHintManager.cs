@@ -181,9 +181,9 @@ public class PuzzleHintManager : MonoBehaviour
 	}
 
 
-	void onBalanceChanged (VirtualCurrency arg1, int arg2, int arg3)
+	void onBalanceChanged (VirtualCurrency currency, int balance, int addedAmount)
 	{
-		if (arg1.ID == PlayroomStoreAssets.SOFT_CURRENCY.ItemId && coinsBar != null && coinsBar.activeSelf)
+		if (currency.ID == PlayroomStoreAssets.SOFT_CURRENCY.ItemId && coinsBar != null && coinsBar.activeSelf)
 		{
 			coinsBar.GetComponentInChildren<UILabel>().text = StoreInventory.GetItemBalance(PlayroomStoreAssets.SOFT_CURRENCY.ItemId).ToString();
 		}
