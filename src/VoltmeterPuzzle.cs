@@ -16,8 +16,6 @@ public class VoltmeterPuzzle : PuzzleBase {
 	private bool dirtCleaned;
 	private bool pinEntered;
 	
-	private static Dictionary<string, int> ly;
-
 	public override bool IsComplete
 	{
 		get{
