@@ -41,7 +41,7 @@ public class InteractWithZoomed : InventoryItem
 		if(invalidObject != null)
 		{
 			GA.API.Design.NewEvent("ItemUsed:Fail:"+itemName+":InteractWithZoomed:"+invalidObject.name);
-			Singleton <HudDialog>.instance.showText(invalidObject.getDefaultMessage(Localization.Get("CantDoThat")),Philosopher.TEY);
+			Singleton <HudDialog>.instance.showText(invalidObject.getDefaultMessage(Localization.Get("CantDoThat")),Philosopher.MessageFontSize);
 		}
 		Singleton <Inventory>.instance.repositionInNextFrame();
 	}

@@ -1,6 +1,6 @@
 /// <summary>
-/// Font sizes for the Philosopher font; TEY is the size of HUD rejection messages.
+/// Font sizes for the Philosopher font.
 /// </summary>
 public static class Philosopher {
-	public const int TEY = 30;
+	public const int MessageFontSize = 30;
 }

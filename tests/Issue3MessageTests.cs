@@ -15,11 +15,11 @@ public class Issue3MessageTests
 		toast.stayDuration = 1;
 		toast.showAlphaTime = toast.hideAlpaTime = 0.25f;
 		toast.gameObject.SetActive(true);
-		toast.showText("Hello", Philosopher.TEY);
+		toast.showText("Hello", Philosopher.MessageFontSize);
 		Host.RunFrames(30);
 		Assert.Equal("Hello", text.text);
 		Assert.Equal(1f, text.alpha);
-		Assert.Equal(Philosopher.TEY, text.fontSize);
+		Assert.Equal(Philosopher.MessageFontSize, text.fontSize);
 		Host.RunFrames(60);
 		Assert.Equal(0f, text.alpha);
 
